@@ -1,0 +1,360 @@
+#region
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using Microsoft.Win32;
+using SynoDor.Serialization;
+#endregion
+
+namespace SynoDor
+{
+    /// <summary>
+    /// Owns the open label document: its temp working folder, file path, dirty flag and per-file
+    /// settings. Only one document is held per process, because New starts a fresh process instead
+    /// of resetting this one.
+    /// </summary>
+    internal class Document
+    {
+        private const string FileExt = "onl";
+        private readonly MyCanvas _canvas;
+        private readonly TheMainWindow _window;
+        private SynoDorFileInfo _synoDorFileInfo;
+        public FileSettings FileSettings => _fileSettings;
+        public string TempFileFolder { get; private set; }
+
+        private string FileName { get; set; }
+        private string FullFilePath { get; set; }
+        private bool _isDirty;
+        private FileSettings _fileSettings;
+
+        /// <summary>
+        /// Setting the same value again does nothing, so the title is only rebuilt when the dirty
+        /// state really flips.
+        /// </summary>
+        public bool IsDirty
+        {
+            get => _isDirty;
+            set
+            {
+                if (value == _isDirty) return;
+                _isDirty = value;
+                SetWindowTitle();
+            }
+        }
+
+        public Document(TheMainWindow window)
+        {
+            _window = window;
+            _canvas = window.TheCanvas;
+        }
+
+        /// <summary>
+        /// Loops until it finds a random name that is not already taken, so each document unpacks
+        /// into a folder of its own.
+        /// </summary>
+        private static string CreateTempFolder()
+        {
+            string path;
+            do
+            {
+                path = Path.GetTempPath() + Path.GetRandomFileName();
+            } while (Directory.Exists(path));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Failures are swallowed because a leftover temp folder must not stop a new or opened
+        /// document from loading.
+        /// </summary>
+        private void DeleteCurrentTempFolder()
+        {
+            if (string.IsNullOrEmpty(TempFileFolder)) return;
+            try
+            {
+                Directory.Delete(TempFileFolder, true);
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        private void SetWindowTitle()
+        {
+            var star = IsDirty ? "*" : "";
+            var name = string.IsNullOrEmpty(FileName) ? "(new document)" : FileName;
+            _window.Title = name + star + " - " + AppConstants.ProgramName;
+        }
+
+        /// <summary>
+        /// A new document opens in a second instance of this executable. The arguments carry the
+        /// chosen layout id and the window's left and top, rounded to whole pixels, so the new
+        /// window can appear in the same place.
+        /// </summary>
+        public void New()
+        {
+            // Dims the window while the modal dialog is open. Opacity goes back to 1 whether or
+            // not the dialog was confirmed.
+            _window.Opacity = 0.8;
+            var labelSelectionWindow = new LabelSelectionDialog(_canvas.SelectedLabel) { Owner = _window };
+            if (labelSelectionWindow.ShowDialog() == true)
+            {
+                using var p = new Process();
+                p.StartInfo.FileName = Process.GetCurrentProcess().MainModule.FileName;
+                p.StartInfo.UseShellExecute = false;
+                p.StartInfo.Arguments =
+                    $"new {labelSelectionWindow.SelectedLabelLayout.Id} {Convert.ToInt32(_window.Left)} {Convert.ToInt32(_window.Top)}";
+                p.Start();
+            }
+
+            _window.Opacity = 1;
+        }
+
+        /// <summary>
+        /// Runs when the process starts with the "new" argument. It builds an empty document with
+        /// default settings on a fresh temp folder and clears the path, so the first Save goes
+        /// through SaveAs.
+        /// </summary>
+        public void NewFileContinue(int layoutId)
+        {
+            _synoDorFileInfo = new SynoDorFileInfo { LabelLayout = LabelsList.FindLayout(layoutId), FileSettings = new FileSettings() };
+
+            // The old folder is deleted before the new one is made, so only one temp folder is in
+            // use at a time.
+            DeleteCurrentTempFolder();
+            TempFileFolder = CreateTempFolder();
+
+            LoadSynoDorFileInfoIntoProgram();
+
+            FullFilePath = null;
+            FileName = null;
+        }
+
+        /// <summary>
+        /// A document that has never been saved has no path, so it falls through to SaveAs.
+        /// </summary>
+        public void Save()
+        {
+            if (string.IsNullOrEmpty(FullFilePath))
+            {
+                SaveAs();
+            }
+            else
+            {
+                // Grid column sizes and visibilities are copied into the file settings before
+                // serializing, so the package keeps the grid layout the user currently sees.
+                SaveDataGridColumnSizes();
+                SaveDataGridColumnVisibilities();
+                Serializer.SaveCanvasObjectsToFile(FullFilePath, TempFileFolder,
+                    _canvas.GetAllCanvasObjects().ToList(), _canvas.SelectedLabel,
+                    _fileSettings);
+                IsDirty = false;
+                SetWindowTitle();
+            }
+        }
+
+        public void SaveAs()
+        {
+            // The suggested name is only used while the document has never been saved. After that,
+            // the current file name is offered.
+            var name = string.IsNullOrEmpty(FileName) ? "RenlaLia1.onl" : FileName;
+            var dlg = new SaveFileDialog
+            {
+                Filter = "SynoDor Documents(*.onl)|*.onl|All Files(*.*)|*.*",
+                FileName = name,
+                InitialDirectory = UserSettings.UserFilesFolder
+            };
+            if (dlg.ShowDialog(_window) == true)
+            {
+                var fileName = dlg.FileName;
+                SaveDataGridColumnSizes();
+                SaveDataGridColumnVisibilities();
+                Serializer.SaveCanvasObjectsToFile(fileName, TempFileFolder,
+                    _canvas.GetAllCanvasObjects().ToList(), _canvas.SelectedLabel,
+                    _fileSettings);
+                FullFilePath = fileName;
+                FileName = Path.GetFileName(fileName);
+                IsDirty = false;
+                _window.AddFileToMru(fileName);
+                SetWindowTitle();
+            }
+        }
+
+        /// <summary>
+        /// An empty or missing list leaves the stored sizes as they are, so saving with a grid that
+        /// has no columns keeps the older layout.
+        /// </summary>
+        private void SaveDataGridColumnSizes()
+        {
+            List<double> columnSizeList = _window.TheGrid.GetColumnSizes();
+            if (columnSizeList == null || columnSizeList.Count == 0) return;
+            _fileSettings.DataTableColumnSizes = columnSizeList;
+        }
+
+        private void SaveDataGridColumnVisibilities()
+        {
+            List<int> columnSizeList = _window.TheGrid.GetColumnVisibilities();
+            if (columnSizeList == null || columnSizeList.Count == 0) return;
+            _fileSettings.DataTableColumnVisibilities = columnSizeList;
+        }
+
+        /// <summary>
+        /// Same load sequence as OpenFileFromMenu. On failure it still leaves a usable blank
+        /// document on layout 824 instead of an empty canvas.
+        /// </summary>
+        public bool OpenFromCommandPrompt(string filePath)
+        {
+            DeleteCurrentTempFolder();
+            TempFileFolder = CreateTempFolder();
+
+            _synoDorFileInfo = Serializer.LoadFile(filePath, TempFileFolder);
+            bool worked = LoadSynoDorFileInfoIntoProgram();
+
+            if (worked)
+            {
+                _window.TheBackstage.IsOpen = false;
+                _window.AddFileToMru(filePath);
+
+                FullFilePath = filePath;
+                FileName = Path.GetFileName(filePath);
+                IsDirty = false;
+                SetWindowTitle();
+                _window.Focus();
+                return true;
+            }
+
+            // A FileNotFoundException rethrown by LoadFile is not caught here and reaches the
+            // caller.
+            NewFileContinue(824);
+            // The error box is queued on the dispatcher, so it appears after the current startup
+            // work finishes rather than blocking it.
+            _window.Dispatcher.BeginInvoke(
+                (Action)(() => MessageBox.Show("There was an error opening the document " + filePath)));
+            return false;
+        }
+
+        /// <summary>
+        /// A null fileName asks the user to pick a file. A given name is expected to come from the
+        /// recent-files list.
+        /// </summary>
+        public void OpenFileFromMenu(string fileName = null)
+        {
+            try
+            {
+                var fileToOpen = fileName ?? AskForFileNameToOpen();
+                if (fileToOpen == null) return;
+
+                // The current document's temp folder is deleted before loading starts, so a failed
+                // load cannot fall back to it.
+                DeleteCurrentTempFolder();
+                TempFileFolder = CreateTempFolder();
+
+                _synoDorFileInfo = Serializer.LoadFile(fileToOpen, TempFileFolder);
+                bool worked = LoadSynoDorFileInfoIntoProgram();
+
+                if (worked)
+                {
+                    _window.TheBackstage.IsOpen = false;
+                    _window.AddFileToMru(fileToOpen);
+
+                    FullFilePath = fileToOpen;
+                    FileName = Path.GetFileName(fileToOpen);
+                    IsDirty = false;
+                    SetWindowTitle();
+                    _window.Focus();
+                }
+                else
+                {
+                    _window.Dispatcher.BeginInvoke(
+                        (Action)(() => MessageBox.Show("There was an error opening the document " + fileToOpen)));
+                }
+            }
+            catch (FileNotFoundException)
+            {
+                // Only an entry passed in by the caller is dropped from the recent list, and only
+                // when that file no longer exists on disk.
+                if (!File.Exists(fileName))
+                    _window.RemoveFileFromMru(fileName);
+            }
+            catch (Exception)
+            {
+                // ignored
+            }
+        }
+
+        private string AskForFileNameToOpen()
+        {
+            var openFileDialog1 = new OpenFileDialog
+            {
+                Filter = "SynoDor Documents(*.onl)|*.onl|All Files(*.*)|*.*",
+                InitialDirectory = UserSettings.UserFilesFolder
+            };
+
+            var result = openFileDialog1.ShowDialog(_window);
+            if (result == null || result == false) return null;
+            return openFileDialog1.FileName;
+        }
+
+        /// <summary>
+        /// Returns false when loading produced nothing or any step throws. The canvas may already
+        /// be partly cleared by then.
+        /// </summary>
+        private bool LoadSynoDorFileInfoIntoProgram()
+        {
+            if (_synoDorFileInfo == null) return false;
+
+            try
+            {
+                _canvas.Children.Clear();
+                _canvas.SetNewBackgroundLabel(_synoDorFileInfo.LabelLayout);
+                // The quantity column source and the data table are reset before objects are
+                // inserted, so data-bound objects never see the previous document's data.
+                _window.ResetQuantityColumnSource();
+                if (_synoDorFileInfo.DataTable != null)
+                    DataGridData.LoadTable(_synoDorFileInfo.DataTable);
+                else
+                    DataGridData.ClearTable();
+                if (_synoDorFileInfo.CanvasObjects != null)
+                {
+                    foreach (var canvasObject in _synoDorFileInfo.CanvasObjects)
+                    {
+                        _canvas.InsertObjectWithAdorners(canvasObject, null, true, false);
+                    }
+                }
+
+                // Settings are taken before any grid calls that use them.
+                _fileSettings = _synoDorFileInfo.FileSettings;
+                _window.TheGrid.SelectFirstRow();
+
+                // Stored column sizes and visibilities are only applied when the table has rows.
+                // They are matched to grid columns by position.
+                if (DataGridData.HasRecords)
+                {
+                    _canvas.UpdateDataItems();
+
+                    if (_fileSettings.DataTableColumnSizes != null)
+                    {
+                        _window.TheGrid.SetColumnSizes(_fileSettings.DataTableColumnSizes);
+                    }
+                    if (_fileSettings.DataTableColumnVisibilities != null)
+                    {
+                        _window.TheGrid.SetColumnVisibilities(_fileSettings.DataTableColumnVisibilities);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}

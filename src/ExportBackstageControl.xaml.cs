@@ -1,0 +1,125 @@
+using System;
+using System.ComponentModel;
+using Microsoft.Win32;
+using SynoDor;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SynoDor
+{
+    /// <summary>
+    /// Interaction logic for ExportBackstageControl.xaml
+    /// </summary>
+    public partial class ExportBackstageControl : UserControl
+    {
+        public ExportBackstageControl()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            // Every record selection change rebuilds the print info and refreshes the preview.
+            RecordSelectorControl.SelectionUpdated += (sender, args) => ReloadPreview();
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            // In the designer there is no TheMainWindow to read the selected label from.
+            if (DesignerProperties.GetIsInDesignMode(this)) return;
+            ThePrintPreviewUserControl.SetLabelLayout(((TheMainWindow) Application.Current.MainWindow).TheCanvas.SelectedLabel);
+        }
+
+        public void ReloadPreview()
+        {
+            ThePrintPreviewUserControl.SetPrintInfo(LoadPrintInfo());
+            ThePrintPreviewUserControl.ReloadPreview();
+        }
+
+        private PrintJobInfo LoadPrintInfo()
+        {
+            var theInfo = RecordSelectorControl.CreatePrintJobInfo();
+            return theInfo;
+        }
+
+        private void btnExport_Click(object sender, RoutedEventArgs e)
+        {
+            ExportToFile();
+        }
+
+        private void ExportToFile()
+        {
+            PrintOutputType printOutputType;
+            var dlg = new SaveFileDialog();
+            // Anything other than PDF being checked, including neither button, exports XPS.
+            if (radioExportPDF.IsChecked == true)
+            {
+                dlg.DefaultExt = ".pdf";
+                dlg.FileName = "Labels";
+                dlg.Filter = "PDF Documents (.pdf)|*.pdf";
+                printOutputType = PrintOutputType.ExportToPdf;
+            }
+            else
+            {
+                dlg.DefaultExt = ".xps";
+                dlg.FileName = "Labels";
+                dlg.Filter = "XPS Documents (.xps)|*.xps";
+                printOutputType = PrintOutputType.ExportToXps;
+            }
+
+            // Show save file dialog box
+            var result = dlg.ShowDialog(App.Current.MainWindow);
+
+            // Process save file dialog box results
+            if (result == true)
+            {
+                if (FileIsInUse(dlg.FileName))
+                {
+                    MessageBox.Show(App.Current.MainWindow, "The file is used in another program. Please use a different file name.");
+                    // Reopens the dialog for another name; this repeats until the user picks a
+                    // usable file or cancels.
+                    ExportToFile();
+                }
+                else
+                {
+                    var exporter = new Exporter();
+                    // Print info is rebuilt here so the export uses the record selection as it
+                    // stands at save time.
+                    exporter.Export(LoadPrintInfo(), printOutputType, dlg.FileName);
+                }
+            }
+        }
+
+        private static bool FileIsInUse(string filePath)
+        {
+            try
+            {
+                // OpenOrCreate creates the file when it does not exist; any IOException, such as
+                // another program holding a lock, counts as in use.
+                using (new FileStream(filePath, FileMode.OpenOrCreate))
+                {
+                }
+                return false;
+            }
+            catch (IOException)
+            {
+                return true;
+            }
+        }
+
+        private void radioExportPDF_Checked(object sender, RoutedEventArgs e)
+        {
+            var bitmapImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_pdf.png", UriKind.Relative));
+            IconImage.Source = bitmapImage;
+        }
+
+        private void radioExportXPS_Checked(object sender, RoutedEventArgs e)
+        {
+            var bitmapImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_xps.png", UriKind.Relative));
+            IconImage.Source = bitmapImage;
+        }
+
+        public void ResetQuantityColumnSource()
+        {
+            RecordSelectorControl.qtyColumnCombo.ItemsSource = null;
+        }
+    }
+}

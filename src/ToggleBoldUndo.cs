@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+namespace SynoDor
+{
+	/// <summary>
+	/// Sets bold on or off for all font objects at once; Undo restores each object's own earlier
+	/// state by index.
+	/// </summary>
+	class ToggleBoldUndo : AnUndo
+	{
+		private readonly bool _isChecked;
+		private readonly List<bool> _oldIsChecked = new List<bool>();
+
+		public ToggleBoldUndo(MyCanvas canvas, bool isChecked)
+			: base(canvas, FilterCanvasObjects.HaveFontProperties)
+		{
+			_isChecked = isChecked;
+
+			List<ACanvasObject> items = GetCanvasObjects();
+
+			foreach (var item in items)
+				_oldIsChecked.Add(((IHaveFontProperties)item).FontBold);
+		}
+
+		public override void Do()
+		{
+			List<ACanvasObject> items = GetCanvasObjects();
+
+			foreach (var item in items)
+				((IHaveFontProperties)item).FontBold = _isChecked;
+		}
+		
+		public override void Undo()
+		{
+			List<ACanvasObject> items = GetCanvasObjects();
+
+			for (int i = 0; i < items.Count; i++)
+				((IHaveFontProperties)items[i]).FontBold = _oldIsChecked[i];
+		}
+
+		public override string Name => "Bold";
+	}
+}
