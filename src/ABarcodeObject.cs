@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using SynoDor.PublicInterfaces;
 using SynoDor.Serialization;
 
 namespace SynoDor

@@ -337,7 +337,7 @@ namespace SynoDor
                 // They are matched to grid columns by position.
                 if (DataGridData.HasRecords)
                 {
-                    _canvas.UpdateDataItems();
+                    _canvas.UpdateDataItems(DataGridData.FirstSelectedRowNumber() ?? -1);
 
                     if (_fileSettings.DataTableColumnSizes != null)
                     {

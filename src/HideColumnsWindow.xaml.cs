@@ -1,12 +1,8 @@
 using Syncfusion.UI.Xaml.Grid;
 using System.Windows;
 using System.Windows.Controls;
-using Syncfusion.Data;
-using Syncfusion.Data.Extensions;
-using Syncfusion.UI.Xaml.Grid.ScrollAxis;
 using Syncfusion.XlsIO;
 using Microsoft.Win32;
-using Syncfusion.Pdf.Graphics;
 
 
 namespace SynoDor

@@ -9,7 +9,7 @@ namespace SynoDor
     /// </summary>
     static class InterfaceExtensionMethods
     {
-        public static void ParseData(this IDataCapable data, int? rowNum)
+        public static void ParseData(this IDataCapable data, int? rowNum = null)
         {
             // look for [ColumnName] - Look up the mapping - See if [ColumnName] is present in the column list
             // If it is present, then replace with row.Field<name>

@@ -1,5 +1,5 @@
 using System.Windows;
-using static SynoDor.Serialization;
+using SynoDor.Serialization;
 
 namespace SynoDor
 {

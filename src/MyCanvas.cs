@@ -203,7 +203,7 @@ namespace SynoDor
       return Children.OfType<ACanvasObject>();
     }
 
-    public void NewInsert(CanvasObjectType canvasObjectType, Symbology? symbology, Point? suggestedPoint, Size? suggestedSize)
+    public void NewInsert(CanvasObjectType canvasObjectType, Symbology? symbology = null, Point? suggestedPoint = null, Size? suggestedSize = null)
     {
       string picturePath = null;
       if (canvasObjectType == CanvasObjectType.Picture)

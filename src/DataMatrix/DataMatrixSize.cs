@@ -1,0 +1,7 @@
+// SKELETON: compiling placeholder, to be replaced by the real implementation.
+namespace SynoDor.DataMatrix;
+
+internal enum DataMatrixSize
+{
+    Auto,
+}

@@ -1,0 +1,16 @@
+// SKELETON: compiling placeholder, to be replaced by the real implementation.
+namespace SynoDor;
+
+internal class Interleaved2Of5 : AMultiWidthSymbologyBase
+{
+    public bool AddOptionalCheckDigit { get; set; }
+    public bool ShowCheckDigitInText { get; set; }
+    public bool InsertLeadingZero { get; set; }
+    public Interleaved2Of5(ABarcodeObject bc) : base(bc) { }
+    Interleaved2Of5(Interleaved2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc) { }
+    public Interleaved2Of5(SynoDor.Serialization.DbSerializeItemProperties info) : base(info) { }
+    public override ASymbologyBase DeepCopy(ABarcodeObject bc) => new Interleaved2Of5(this, bc);
+    public override SymbologyInfo SymbologyInfo => throw new NotImplementedException();
+    protected override string BuildPattern() => throw new NotImplementedException();
+    public override bool CheckValid() => throw new NotImplementedException();
+}

@@ -1,0 +1,10 @@
+namespace SynoDor;
+
+/// <summary>
+/// The file format of an export.
+/// </summary>
+internal enum PrintOutputType
+{
+    ExportToPdf,
+    ExportToXps,
+}

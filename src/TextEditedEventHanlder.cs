@@ -1,0 +1,6 @@
+namespace SynoDor;
+
+/// <summary>
+/// Raised with the text box's change when a barcode's text is edited in place.
+/// </summary>
+internal delegate void TextEditedEventHanlder(object sender, System.Windows.Controls.TextChangedEventArgs e);

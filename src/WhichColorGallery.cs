@@ -1,0 +1,12 @@
+namespace SynoDor;
+
+/// <summary>
+/// Which colour a ColorDropDownButton sets.
+/// </summary>
+internal enum WhichColorGallery
+{
+    TextColor,
+    BackgroundColor,
+    OutlineColor,
+    BarcodeColor,
+}

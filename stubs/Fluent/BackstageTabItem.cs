@@ -1,0 +1,9 @@
+// Stand-in for Fluent.Ribbon's BackstageTabItem: a WPF TabItem (Header, IsSelected, Content).
+using System.Windows.Controls;
+
+namespace Fluent
+{
+    public class BackstageTabItem : TabItem
+    {
+    }
+}

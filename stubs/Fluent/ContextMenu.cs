@@ -1,0 +1,7 @@
+// Stand-in for Fluent.Ribbon's ContextMenu: a plain WPF ContextMenu.
+namespace Fluent
+{
+    public class ContextMenu : System.Windows.Controls.ContextMenu
+    {
+    }
+}
