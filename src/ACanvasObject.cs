@@ -886,6 +886,9 @@ internal abstract class ACanvasObject : FrameworkElement
         layer.Remove(TheMovingAdorner);
         TheMovingAdorner.UnhookEvents();
         TheMovingAdorner = null;
+        // A barcode's error adorner sits on the same layer and goes with the object.
+        foreach (var errorAdorner in (layer.GetAdorners(this) ?? Array.Empty<Adorner>()).OfType<ErrorAdorner>())
+            layer.Remove(errorAdorner);
 
         ((TheMainWindow)Application.Current.MainWindow).upperAdornerDecorator.AdornerLayer.Remove(TheResizingAdorner);
         // TheResizingAdorner remains referenced after removal, so SetResizingAdornerVisibility can

@@ -58,14 +58,16 @@ namespace SynoDor
         }
 
         /// <summary>
-        /// Centres the selection inside the label rectangle. This overload fills only the aligned
-        /// points, so the before points stay empty.
+        /// Centres the selection inside the label rectangle.
         /// </summary>
         public AlignObjectsUndo(MyCanvas canvas, Rect labelRect, bool centerHorz) : base(canvas, FilterCanvasObjects.All)
         {
             // Reads the live selection rather than the guid list from the base class, so the order
             // here must match GetCanvasObjects for Do to pair points correctly.
             var canvasObjects = canvas.TheCanvasSelection.SelectedCanvasObjects;
+
+            foreach (var item in canvasObjects)
+                _beforeAlignmentPoints.Add(new Point(item.GetLeftRotated(), item.GetTopRotated()));
 
             if (centerHorz)
                 CenterInLabelHorz(canvasObjects, labelRect);
@@ -90,8 +92,6 @@ namespace SynoDor
         {
             var canvasObjects = GetCanvasObjects();
 
-            // Reads the before points, which the label-centring constructor never fills, so with a
-            // non-empty selection this throws there.
             for (var i = 0; i < canvasObjects.Count; i++)
             {
                 canvasObjects[i].SetLeftRotated(_beforeAlignmentPoints[i].X);

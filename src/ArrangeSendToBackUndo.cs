@@ -7,7 +7,7 @@ namespace SynoDor
     /// </summary>
     internal class ArrangeSendToBackUndo : ArrangeUndo
     {
-        public override string Name => "Bring To Back";
+        public override string Name => "Send To Back";
 
         public ArrangeSendToBackUndo(MyCanvas myCanvas) : base(myCanvas)
         {

@@ -28,7 +28,9 @@ namespace SynoDor
         public CreateLabelDialog(LabelLayout currentLayout, bool editExisting = false)
         {
             InitializeComponent();
-            SelectedLabelLayout = currentLayout;
+            // The dialog edits a copy, so closing it without saving leaves the caller's layout as
+            // it was.
+            SelectedLabelLayout = new LabelLayout(currentLayout);
             _editExistingLabel = editExisting;
         }
 
@@ -109,9 +111,9 @@ namespace SynoDor
 
         private void spn_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            // Values set in code before the window loads (including from LoadValuesFromLayout)
-            // skip the clamping and preview refresh.
-            if (this.IsLoaded)
+            // Values set in code while the window loads (LoadValuesFromLayout) skip the clamping
+            // and preview refresh; for custom paper the paper spinners are still 0 then.
+            if (_initialValuesLoaded)
             {
                 if (radioContinuous.IsChecked == true)
                 {

@@ -272,6 +272,10 @@ namespace SynoDor
                 }
                 else
                 {
+                    // LoadFile gives null for a file that no longer exists, so a recent-files
+                    // entry that points to it is dropped here.
+                    if (fileName != null && !File.Exists(fileName))
+                        _window.RemoveFileFromMru(fileName);
                     _window.Dispatcher.BeginInvoke(
                         (Action)(() => MessageBox.Show("There was an error opening the document " + fileToOpen)));
                 }

@@ -16,6 +16,8 @@ namespace SynoDor
         public ExportBackstageControl()
         {
             InitializeComponent();
+            // PDF is the default format; checking it also sets the button's icon.
+            radioExportPDF.IsChecked = true;
             Loaded += OnLoaded;
             // Every record selection change rebuilds the print info and refreshes the preview.
             RecordSelectorControl.SelectionUpdated += (sender, args) => ReloadPreview();
@@ -28,8 +30,21 @@ namespace SynoDor
             ThePrintPreviewUserControl.SetLabelLayout(((TheMainWindow) Application.Current.MainWindow).TheCanvas.SelectedLabel);
         }
 
+        /// <summary>
+        /// Restores the saved print options, as the print tab does, which reloads the preview.
+        /// </summary>
+        public void BackstageOpened()
+        {
+            ThePrintPreviewUserControl.BackstageOpened();
+            RecordSelectorControl.SetOptionsOnOpen();
+        }
+
         public void ReloadPreview()
         {
+            // Until the record selector has loaded, its combos may have no selection yet; its
+            // OnLoaded restores the options and then asks for the preview.
+            if (!RecordSelectorControl.IsLoaded) return;
+            RecordSelectorControl.SetLabelLayout(((TheMainWindow)Application.Current.MainWindow).TheCanvas.SelectedLabel);
             ThePrintPreviewUserControl.SetPrintInfo(LoadPrintInfo());
             ThePrintPreviewUserControl.ReloadPreview();
         }

@@ -22,6 +22,8 @@ namespace SynoDor
             lblQuantity.Content = $"Quantity (There are {number} rows in your table):";
             if (number > 0)
                 spnQuantity.Value = number;
+            // Built once now, so OK has a sequence even when no input is changed (an empty table).
+            Recalculate();
         }
 
         private void Any_TextChanged(object sender, RoutedEventArgs e)

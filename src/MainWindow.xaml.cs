@@ -528,11 +528,25 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         info.Do();
     }
 
+    /// <summary>
+    /// The ribbon toggles pass their new IsChecked. The Ctrl+B/I/U gestures pass no parameter: they
+    /// flip the toggle, if it is enabled (that is, font objects are selected), and use its new
+    /// state. Null means there is nothing to apply.
+    /// </summary>
+    private static bool? ToggleValue(ExecutedRoutedEventArgs e, Fluent.ToggleButton button)
+    {
+        if (e.Parameter != null) return (bool)e.Parameter;
+        if (!button.IsEnabled) return null;
+        button.IsChecked = button.IsChecked != true;
+        return button.IsChecked;
+    }
+
     private void ToggleBold_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var value = (bool)e.Parameter;
-        var info = new ToggleBoldUndo(TheCanvas, value);
+        var value = ToggleValue(e, buttonBold);
+        if (value == null) return;
+        var info = new ToggleBoldUndo(TheCanvas, value.Value);
         PushUndoCommand(info);
         info.Do();
     }
@@ -540,8 +554,9 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void ToggleItalic_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var value = (bool)e.Parameter;
-        var info = new ToggleItalicUndo(TheCanvas, value);
+        var value = ToggleValue(e, buttonItalic);
+        if (value == null) return;
+        var info = new ToggleItalicUndo(TheCanvas, value.Value);
         PushUndoCommand(info);
         info.Do();
     }
@@ -549,8 +564,9 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void ToggleUnderline_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var value = (bool)e.Parameter;
-        var info = new ToggleUnderlineUndo(TheCanvas, value);
+        var value = ToggleValue(e, buttonUnderline);
+        if (value == null) return;
+        var info = new ToggleUnderlineUndo(TheCanvas, value.Value);
         PushUndoCommand(info);
         info.Do();
     }
@@ -708,6 +724,14 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         MruGallery.ItemsSource = mruCollection.RetrieveTheList();
     }
 
+    private void MruGallery_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (MruGallery.SelectedItem is not MruItem item) return;
+        // The selection is cleared first, so the same entry can be chosen again.
+        MruGallery.SelectedItem = null;
+        ApplicationCommands.Open.Execute(item.FullFilePath, this);
+    }
+
     private static void OffsetObjectPosition(ACanvasObject canvasObject, double distance)
     {
         // Adds the same distance to both Left and Top. An object with no Left or Top set returns
@@ -848,9 +872,14 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         // the window as they are created.
         DataContext = this;
         InitializeComponent();
+        // The items are strings in the current culture, as RibbonToggler selects them by text.
+        FontSizeCombo.ItemsSource = RibbonResources.FontSizesInPoints.Select(size => size.ToString(CultureInfo.CurrentCulture)).ToList();
         AddCommandBindings();
         TheCanvas.TheCanvasSelection.DoButtons();
         TheDocument = new Document(this);
+        // The Open tab lists the recent files from the start; AddFileToMru and RemoveFileFromMru
+        // refresh it later.
+        MruGallery.ItemsSource = RibbonResources.MruItemsList;
         Loaded += TheMainWindow_Loaded;
         _undoHistory = new CommandHistory(this);
 
@@ -862,15 +891,15 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
 
     private void TheBackstageOnIsOpenChanged(object sender, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
     {
-        // When the backstage opens or closes with Export selected, the else branch reloads the
-        // export preview.
+        // When the backstage opens on Print or Export, that tab restores its print options and
+        // reloads its preview.
         if (TheBackstage.IsOpen && PrintPreviewBackstage.IsSelected)
         {
             PrintPreviewLeftSideControl.BackstageOpened();
         }
-        else if (ExportBackstage.IsSelected)
+        else if (TheBackstage.IsOpen && ExportBackstage.IsSelected)
         {
-            ExportControl.ReloadPreview();
+            ExportControl.BackstageOpened();
         }
     }
 
@@ -1194,7 +1223,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         if (result == okPressed)
         {
             if (x.Save) TheDocument.Save();
-            e.Cancel = false;
+            // A Save whose Save As dialog was cancelled leaves the document dirty and the window open.
+            e.Cancel = x.Save && TheDocument.IsDirty;
         }
         else
         {

@@ -149,7 +149,7 @@ internal class MovingThumb : Thumb
                     CommandTarget = this
                 };
 
-                if (controlSource == columnName)
+                if (controlSource == $"[{columnName}]")
                     columnContextMenu.IsChecked = true;
 
                 _dataBindingContextMenu.Items.Add(columnContextMenu);

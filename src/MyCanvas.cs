@@ -35,9 +35,12 @@ namespace SynoDor
     public MyCanvas()
     {
       MyDebug.DebugLog("MyCanvas ctor");
+      // Focusable so that Focus() takes keyboard focus for the arrow keys and the command
+      // gestures; no focus rectangle is drawn around the whole canvas.
+      Focusable = true;
+      FocusVisualStyle = null;
       Loaded += OnLoaded;
-      DragEnter += OnDragEnter;
-      DragLeave += OnDragLeave;
+      DragEnter += OnDragOver;
       DragOver += OnDragOver;
       Drop += OnDrop;
     }
@@ -68,23 +71,19 @@ namespace SynoDor
 
       if (dataCapableItem == null) return;
 
-      dataCapableItem.ControlSource = dci.ColumnNameWithBrackets;
+      // Through the command, so the binding is its own undo step after the insert.
+      TheMainWindow.SetControlSource.Execute(dci.ColumnNameWithBrackets, this);
       TheCanvasSelection.SelectSingleItem(dataCapableItem as ACanvasObject);
       TheCanvasSelection.DoButtons();
     }
 
-    private void OnDragOver(object sender, DragEventArgs dragEventArgs)
+    /// <summary>
+    /// Only a dragged data column can be dropped; it is copied as a binding.
+    /// </summary>
+    private void OnDragOver(object sender, DragEventArgs e)
     {
-      
-    }
-
-    private void OnDragEnter(object sender, DragEventArgs e)
-    {
-      
-    }
-
-    private void OnDragLeave(object sender, DragEventArgs e)
-    {
+      e.Effects = e.Data.GetDataPresent(typeof(DraggedColumnInfo)) ? DragDropEffects.Copy : DragDropEffects.None;
+      e.Handled = true;
     }
 
 

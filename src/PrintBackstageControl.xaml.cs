@@ -52,12 +52,16 @@ namespace SynoDor
 
         public void BackstageOpened()
         {
+            ThePrintPreviewUserControl.BackstageOpened();
             TheRecordSelectorControl.SetOptionsOnOpen();
         }
 
         public void ReloadPreview()
         {
             //Called when record selector changes toggle (to reload it).
+            // Until the record selector has loaded, its combos may have no selection yet; its
+            // OnLoaded restores the options and then asks for the preview.
+            if (!TheRecordSelectorControl.IsLoaded) return;
 
             TheRecordSelectorControl.SetLabelLayout(((TheMainWindow)Application.Current.MainWindow).TheCanvas.SelectedLabel);
             ThePrintPreviewUserControl.SetPrintInfo(LoadPrintInfo());
@@ -163,6 +167,8 @@ namespace SynoDor
             }
             else
             {
+                // The bins of a previously chosen printer must not be sent with this printer's job.
+                PaperSourceComboBox.ItemsSource = null;
                 PaperSourceGrid.Visibility = Visibility.Collapsed;
             }
         }

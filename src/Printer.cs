@@ -84,7 +84,7 @@ namespace SynoDor {
       using (var doc = new XpsDocument(TempXpsFileName, FileAccess.Read)) {
         var xpsWriter = PrintQueue.CreateXpsDocumentWriter(printQueue);
         var fixedDocSeq = doc.GetFixedDocumentSequence();
-        xpsWriter.Write(fixedDocSeq, printTicket);
+        xpsWriter.Write(fixedDocSeq, correctedPrintTicket);
       }
     }
 
@@ -191,9 +191,11 @@ namespace SynoDor {
 
     /// <summary>
     /// Rewrites the first option of the same bin feature in the ticket to the chosen bin, and
-    /// returns a new ticket built from the edited XML.
+    /// returns a new ticket built from the edited XML. Without a chosen bin (printers with one
+    /// tray) the ticket is returned unchanged.
     /// </summary>
     private static PrintTicket ModifyPrintTicketToCorrectInputBin(PrintTicket ticket, InputBinInfo inputBinInfo) {
+      if (inputBinInfo == null) return ticket;
       var returnTicket = new System.Xml.XmlDocument();
       returnTicket.Load(ticket.GetXmlStream());
       var namespaceMann = new System.Xml.XmlNamespaceManager(returnTicket.NameTable);
@@ -202,9 +204,8 @@ namespace SynoDor {
       var res = returnTicket.SelectSingleNode(xpath, namespaceMann);
       if (res != null) {
         // A vendor prefix must be declared on the root, or the new option name would refer to an
-        // undeclared prefix. Prefix is null when the bin name had no colon, and then Equals
-        // throws.
-        if (!inputBinInfo.Prefix.Equals("psk", StringComparison.InvariantCultureIgnoreCase)) {
+        // undeclared prefix. A name without a colon has no prefix to declare.
+        if (inputBinInfo.Prefix != null && !inputBinInfo.Prefix.Equals("psk", StringComparison.InvariantCultureIgnoreCase)) {
           var newAttribute = returnTicket.CreateAttribute("xmlns:" + inputBinInfo.Prefix);
           newAttribute.Value = inputBinInfo.NamespaceUri;
           returnTicket.DocumentElement.Attributes.Append(newAttribute);
@@ -354,7 +355,8 @@ namespace SynoDor {
       try {
         xpsOmPackage = xpsOmObjectFactory.CreatePackageFromFile(xpsFilePath, false);
         using (var completionEvent = new ManualResetEvent(false)) {
-          var result = NativeMethods.StartXpsPrintJob(_printerName,
+          // The full name is "\\server\queue" for a network queue, which XpsPrint needs.
+          var result = NativeMethods.StartXpsPrintJob(printQueue.FullName,
             "RENLALIA",
             null, IntPtr.Zero, completionEvent.SafeWaitHandle,
             null, 0,
@@ -390,12 +392,12 @@ namespace SynoDor {
     }
 
     /// <summary>
-    /// Any exception from native printing is shown to the user; the base completion always runs
-    /// afterwards.
+    /// Any exception from printing is shown to the user; the base completion always runs
+    /// afterwards. Where XpsPrint cannot print the file, the XPS writer of System.Printing does.
     /// </summary>
     protected override void PrintingThreadCompleted() {
       try {
-        PrintNative(TempXpsFileName);
+        if (!PrintNative(TempXpsFileName)) PrintXps();
       }
       catch (Exception e) {
         MessageBox.Show(Application.Current.MainWindow, "Error: " + e.Message);

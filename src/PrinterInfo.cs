@@ -9,12 +9,12 @@ class PrinterInfo {
 
   /// <summary>
   /// A null printer stands in for an empty printer list. It is marked default and given the generic
-  /// print icon.
+  /// print icon; the printer combo shows its PrinterName.
   /// </summary>
   public PrinterInfo(bool isNullPrinter = false) {
     NullPrinter = isNullPrinter;
     if (isNullPrinter) {
-      PrinterNameDisplayOnly = "No Printers Installed";
+      PrinterName = "No Printers Installed";
       IsDefault = true;
       var x = new BitmapImage(new Uri("pack://application:,,,/SynoDor;component/Resources/Icons/32/print.png"));
       Source = x;
@@ -87,7 +87,6 @@ class PrinterInfo {
   }
 
   public string PrinterName { get; set; }
-  public string PrinterNameDisplayOnly { get; set; }
   public string Location { get; set; }
   public bool IsDefault { get; set; }
   public BitmapSource Source { get; set; }

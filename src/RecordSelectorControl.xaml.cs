@@ -546,9 +546,11 @@ namespace SynoDor
             BigComboWithLabelSelection selected = LabelSelectionComboBox.SelectedItem as BigComboWithLabelSelection;
             if (selected is null) return;
             var labelSelection = selected.EnumValue;
-            // The label combo only holds SingleLabel, PageOfLabels and Merge, so this branch does
-            // not run from this combo.
-            if (labelSelection == LabelSelection.MergeLabelsSpecify) rangeTextBox.Text = DataGridData.GetSelectedRowsRangeAsText();
+            // Switching to a merge that specifies records fills the range box from the rows
+            // selected in the table.
+            if (labelSelection == LabelSelection.Merge &&
+                ((BigComboWithLabelSelection)MergeSelectionComboBox.SelectedItem).EnumValue == LabelSelection.MergeLabelsSpecify)
+                rangeTextBox.Text = DataGridData.GetSelectedRowsRangeAsText();
             UpdatingEvent(null, null);
         }
 

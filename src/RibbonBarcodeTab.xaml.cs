@@ -20,9 +20,23 @@ namespace SynoDor
         /// </summary>
         public Symbology Symbology { get; set; }
 
+        /// <summary>
+        ///   Counts the tabs, to give each tab's text position buttons a group name of their own
+        /// </summary>
+        private static int _tabCount;
+
         public RibbonBarcodeTab()
         {
             InitializeComponent();
+            // A group name is shared by the whole ribbon and all 16 tabs come from this XAML, so
+            // each tab numbers its own group; only one position button per tab is checked.
+            string groupName = "BarcodeTextAlign" + (++_tabCount);
+            BarcodeTextAlignTopLeft.GroupName = groupName;
+            BarcodeTextAlignTopCenter.GroupName = groupName;
+            BarcodeTextAlignTopRight.GroupName = groupName;
+            BarcodeTextAlignBottomLeft.GroupName = groupName;
+            BarcodeTextAlignBottomCenter.GroupName = groupName;
+            BarcodeTextAlignBottomRight.GroupName = groupName;
             Loaded += OnLoaded;
         }
         /// <summary>
@@ -217,7 +231,9 @@ namespace SynoDor
         /// </summary>
         private void LoadDataMatrixCombos()
         {
-            DataMatrixSizeCombo.Items.Clear();
+            // Loaded can fire again; the list is bound only once, because Items.Clear() throws
+            // once ItemsSource is set.
+            if (DataMatrixSizeCombo.ItemsSource != null) return;
 
             //Note that we are going to bind the combo box to the items that it needs to ensure that the object that gets selected, to our knowledge, is the one stated
 

@@ -691,6 +691,12 @@ namespace SynoDor
                 bs.BarcodeInterleaved2Of5ShowCheckDigitInTextAllSame = (bs.BarcodeInterleaved2Of5ShowCheckDigitInText == interleaved2Of5.ShowCheckDigitInText);
             }
 
+            if (bs.BarcodeInterleaved2Of5InsertLeadingZeroAllSame)
+            {
+                if (!bs.BarcodeInterleaved2Of5InsertLeadingZero.HasValue) bs.BarcodeInterleaved2Of5InsertLeadingZero = interleaved2Of5.InsertLeadingZero;
+                bs.BarcodeInterleaved2Of5InsertLeadingZeroAllSame = (bs.BarcodeInterleaved2Of5InsertLeadingZero == interleaved2Of5.InsertLeadingZero);
+            }
+
             return bs;
         }
 
@@ -1631,6 +1637,8 @@ namespace SynoDor
             _window.Interleaved2Of5Tab.Interleaved2Of5CheckDigit.IsChecked = bs.BarcodeInterleaved2Of5AddCheckDigitAllSame && bs.BarcodeInterleaved2Of5AddCheckDigit == true;
             // Show check digit
             _window.Interleaved2Of5Tab.Interleaved2Of5ShowCheckDigit.IsChecked = (bs.BarcodeInterleaved2Of5ShowCheckDigitInTextAllSame && bs.BarcodeInterleaved2Of5ShowCheckDigitInText == true);
+            // Leading zero
+            _window.Interleaved2Of5Tab.Interleaved2Of5LeadingZero.IsChecked = bs.BarcodeInterleaved2Of5InsertLeadingZeroAllSame && bs.BarcodeInterleaved2Of5InsertLeadingZero == true;
         }
 
         // ===================================
@@ -2281,6 +2289,8 @@ namespace SynoDor
             public bool? BarcodeInterleaved2Of5AddCheckDigit;
             public bool BarcodeInterleaved2Of5ShowCheckDigitInTextAllSame;
             public bool? BarcodeInterleaved2Of5ShowCheckDigitInText;
+            public bool BarcodeInterleaved2Of5InsertLeadingZeroAllSame;
+            public bool? BarcodeInterleaved2Of5InsertLeadingZero;
             // MsiPlessey tab
             public bool BarcodeMsiPlesseyTextPositionAllSame;
             public BarcodeTextPosition? BarcodeMsiPlesseyTextPosition;
@@ -2414,6 +2424,7 @@ namespace SynoDor
                 BarcodeInterleaved2Of5HeightAllSame = true;
                 BarcodeInterleaved2Of5AddCheckDigitAllSame = true;
                 BarcodeInterleaved2Of5ShowCheckDigitInTextAllSame = true;
+                BarcodeInterleaved2Of5InsertLeadingZeroAllSame = true;
                 BarcodeMsiPlesseyTextVisibleAllSame = true;
                 BarcodeMsiPlesseyTextPositionAllSame = true;
                 BarcodeMsiPlesseyXDimAllSame = true;

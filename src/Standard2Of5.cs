@@ -1,15 +1,111 @@
-// SKELETON: compiling placeholder, to be replaced by the real implementation.
+using System.Collections.Generic;
+using System.Text;
+
 namespace SynoDor;
 
+/// <summary>
+/// Standard (Industrial) 2 of 5: every digit is five bars, two of them wide, each followed by a
+/// narrow space; the spaces carry no data. The optional check digit is modulo 10 with weights 3
+/// and 1, as for Interleaved 2 of 5.
+/// </summary>
 internal class Standard2Of5 : AMultiWidthSymbologyBase
 {
-    public bool AddOptionalCheckDigit { get; set; }
-    public bool ShowCheckDigitInText { get; set; }
+    /// <summary>
+    /// Start: wide, wide and narrow bar; stop: wide, narrow and wide bar; narrow spaces.
+    /// </summary>
+    const string Start = "313111";
+    const string Stop = "31113";
+
+    bool _addOptionalCheckDigit;
+    bool _showCheckDigitInText;
+
+    public override SymbologyInfo SymbologyInfo => new SymbologyInfo(
+        new List<string>
+        {
+            "Standard 2 of 5",
+            "Valid Characters:|0-9",
+            "Number of Characters:|Variable",
+            "Check Digit:|Optional, modulo 10 (weights 3 and 1)",
+        }
+    );
+
+    public bool AddOptionalCheckDigit
+    {
+        get => _addOptionalCheckDigit;
+        set
+        {
+            _addOptionalCheckDigit = value;
+            RedrawBarcodeObject();
+        }
+    }
+
+    public bool ShowCheckDigitInText
+    {
+        get => _showCheckDigitInText;
+        set
+        {
+            _showCheckDigitInText = value;
+            RedrawBarcodeObject();
+        }
+    }
+
     public Standard2Of5(ABarcodeObject bc) : base(bc) { }
-    Standard2Of5(Standard2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc) { }
-    public Standard2Of5(SynoDor.Serialization.DbSerializeItemProperties info) : base(info) { }
+
+    Standard2Of5(Standard2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
+    {
+        _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
+        _showCheckDigitInText = copyFrom._showCheckDigitInText;
+    }
+
+    public Standard2Of5(DbSerializeItemProperties info) : base(info)
+    {
+        if (info.Exists(nameof(AddOptionalCheckDigit)))
+            _addOptionalCheckDigit = info.GetBoolean(nameof(AddOptionalCheckDigit));
+        if (info.Exists(nameof(ShowCheckDigitInText)))
+            _showCheckDigitInText = info.GetBoolean(nameof(ShowCheckDigitInText));
+    }
+
     public override ASymbologyBase DeepCopy(ABarcodeObject bc) => new Standard2Of5(this, bc);
-    public override SymbologyInfo SymbologyInfo => throw new NotImplementedException();
-    protected override string BuildPattern() => throw new NotImplementedException();
-    public override bool CheckValid() => throw new NotImplementedException();
+
+    public override void DbSerialize(DbSerializeItemProperties info)
+    {
+        base.DbSerialize(info);
+        info.AddValue(nameof(AddOptionalCheckDigit), AddOptionalCheckDigit);
+        info.AddValue(nameof(ShowCheckDigitInText), ShowCheckDigitInText);
+    }
+
+    public override bool CheckValid() => MyMath.HasOnlyDigits(DataAsString());
+
+    /// <summary>
+    /// Sets the text with or without the check digit.
+    /// </summary>
+    protected override void FixBarcodeData()
+    {
+        TheBarcodeData.SetTheIntsWithOptionalCheckDigit(AddOptionalCheckDigit, Interleaved2Of5.CheckDigit(DataAsString()), ShowCheckDigitInText);
+    }
+
+    protected override string BuildPattern()
+    {
+        var digits = DataAsString();
+        if (AddOptionalCheckDigit) digits += Interleaved2Of5.CheckDigit(digits);
+
+        var pat = new StringBuilder(Start);
+        foreach (var d in digits)
+        {
+            foreach (var bar in Interleaved2Of5.DigitWidths[MyMath.ToDigit(d)])
+            {
+                pat.Append(bar);
+                pat.Append('1');
+            }
+        }
+        pat.Append(Stop);
+        return pat.ToString();
+    }
+
+    string DataAsString()
+    {
+        var sb = new StringBuilder();
+        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
+        return sb.ToString();
+    }
 }

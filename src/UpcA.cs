@@ -135,6 +135,9 @@ internal class UpcA : AUpcEanSymbologyBase
            )
             return true;
 
+        if (TheBarcodeData.DisplayText.Length == 12 + addChars && TheBarcodeData.DisplayText[11] == CheckDigit(11, null)[0])
+            return true;
+
         return false;
     }
 

@@ -162,7 +162,7 @@ internal class UpcE : AUpcEanSymbologyBase
 
         // When FixCheckDigitIfIncorrect is off, the eighth digit has to match the computed check
         // digit.
-        if (TheBarcodeData.DisplayText[7] == CheckDigit(7, null)[0])
+        if (TheBarcodeData.DisplayText[7] == CheckDigit(11, UpceToUpca(TheBarcodeData.DisplayText[..7]))[0])
             return true;
 
         return false;

@@ -44,7 +44,7 @@ namespace SynoDor
             _theSymbologyBase = objectCopyFromFrom._theSymbologyBase.DeepCopy(this);
             TheBarcodeData = new BarcodeData(objectCopyFromFrom.TheBarcodeData);
             TheVisual = new CommonBarcodeVisual(_theSymbologyBase);
-            TheText = new UpcEanBarcodeText(TheBarcodeData, objectCopyFromFrom.TheText as UpcEanBarcodeText, forPrintOnly);
+            TheText = new UpcEanBarcodeText(TheBarcodeData, objectCopyFromFrom.TheText as UpcEanBarcodeText, forPrintOnly) {BarcodeDigitOptions = _theSymbologyBase as IBarcodeDigitOptions};
             TheText.SetOwner(this);
             BarcodeTextPosition = objectCopyFromFrom.BarcodeTextPosition;
             _controlSource = objectCopyFromFrom._controlSource;

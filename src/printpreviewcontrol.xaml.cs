@@ -37,8 +37,12 @@ namespace SynoDor
             ReloadZoomPrintPreview();
         }
 
+        /// <summary>
+        /// Each opening of the backstage starts the preview on the first page.
+        /// </summary>
         public void BackstageOpened()
         {
+            _currentPageNumber = 0;
         }
 
         public void SetPrintInfo(PrintJobInfo pinfo)

@@ -27,12 +27,19 @@ namespace SynoDor.Serialization
             // Objects are sorted by z-index, so pasting recreates them in the same stacking order.
             List<ACanvasObject> orderedList = objectList.OrderBy(Panel.GetZIndex).ToList();
             List<DbSerializeItemProperties> returnList = CanvasObjectsListToDbSerializeItemPropertiesList(orderedList);
-            Clipboard.SetData("RenlaLiaCanvasObjects", returnList);
+            // The clipboard takes the property lists as JSON, since it no longer stores [Serializable] objects.
+            Clipboard.SetDataAsJson("RenlaLiaCanvasObjects", returnList.Select(p => p.AllProperties().ToList()).ToList());
         }
 
         public static List<ACanvasObject> GetCanvasObjectsFromClipboard(string tempFileFolder)
         {
-            if (Clipboard.GetData("RenlaLiaCanvasObjects") is not List<DbSerializeItemProperties> propsList) return null;
+            if (!Clipboard.TryGetData("RenlaLiaCanvasObjects", out List<List<DbSerializeItem>> itemLists)) return null;
+            var propsList = itemLists.Select((items, i) =>
+            {
+                DbSerializeItemProperties props = new(i);
+                foreach (var item in items) props.AddValue(item.PropertyName, item.PropertyValue);
+                return props;
+            }).ToList();
             return DbSerializeItemPropertiesListToCanvasObjectsList(propsList, tempFileFolder);
         }
         public static List<ACanvasObject> SortByZIndex(List<ACanvasObject> input)
