@@ -73,7 +73,7 @@ internal class Code39 : AMultiWidthSymbologyBase
 
     public Code39(ABarcodeObject bc) : base(bc) { }
 
-    Code39(Code39 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
+    protected Code39(Code39 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
     {
         _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
         _showCheckDigitInText = copyFrom._showCheckDigitInText;
@@ -113,17 +113,20 @@ internal class Code39 : AMultiWidthSymbologyBase
     /// </summary>
     protected override void FixBarcodeData()
     {
-        TheBarcodeData.SetTheIntsWithOptionalCheckDigit(AddOptionalCheckDigit, CheckCharacter(DataAsString()), ShowCheckDigitInText);
+        TheBarcodeData.SetTheIntsWithOptionalCheckDigit(AddOptionalCheckDigit, CheckCharacter(SymbolCharacters()), ShowCheckDigitInText);
     }
 
     protected override string BuildPattern()
     {
-        var symbolChars = DataAsString();
+        var symbolChars = SymbolCharacters();
         if (AddOptionalCheckDigit) symbolChars += CheckCharacter(symbolChars);
         return PatternWithStartStop(symbolChars);
     }
 
-    string DataAsString()
+    /// <summary>
+    /// The data as Code 39 characters.
+    /// </summary>
+    protected virtual string SymbolCharacters()
     {
         var sb = new StringBuilder();
         foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);

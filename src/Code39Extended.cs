@@ -8,11 +8,8 @@ namespace SynoDor;
 /// characters, those outside the Code 39 set as a pair led by $, %, / or +. The optional mod 43
 /// check character is taken over the Code 39 characters and is itself not expanded.
 /// </summary>
-internal class Code39Extended : AMultiWidthSymbologyBase
+internal class Code39Extended : Code39
 {
-    bool _addOptionalCheckDigit;
-    bool _showCheckDigitInText;
-
     public override SymbologyInfo SymbologyInfo => new SymbologyInfo(
         new List<string>
         {
@@ -25,50 +22,13 @@ internal class Code39Extended : AMultiWidthSymbologyBase
         }
     );
 
-    public bool AddOptionalCheckDigit
-    {
-        get => _addOptionalCheckDigit;
-        set
-        {
-            _addOptionalCheckDigit = value;
-            RedrawBarcodeObject();
-        }
-    }
-
-    public bool ShowCheckDigitInText
-    {
-        get => _showCheckDigitInText;
-        set
-        {
-            _showCheckDigitInText = value;
-            RedrawBarcodeObject();
-        }
-    }
-
     public Code39Extended(ABarcodeObject bc) : base(bc) { }
 
-    Code39Extended(Code39Extended copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
-    {
-        _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
-        _showCheckDigitInText = copyFrom._showCheckDigitInText;
-    }
+    Code39Extended(Code39Extended copyFrom, ABarcodeObject bc) : base(copyFrom, bc) { }
 
-    public Code39Extended(DbSerializeItemProperties info) : base(info)
-    {
-        if (info.Exists(nameof(AddOptionalCheckDigit)))
-            _addOptionalCheckDigit = info.GetBoolean(nameof(AddOptionalCheckDigit));
-        if (info.Exists(nameof(ShowCheckDigitInText)))
-            _showCheckDigitInText = info.GetBoolean(nameof(ShowCheckDigitInText));
-    }
+    public Code39Extended(DbSerializeItemProperties info) : base(info) { }
 
     public override ASymbologyBase DeepCopy(ABarcodeObject bc) => new Code39Extended(this, bc);
-
-    public override void DbSerialize(DbSerializeItemProperties info)
-    {
-        base.DbSerialize(info);
-        info.AddValue(nameof(AddOptionalCheckDigit), AddOptionalCheckDigit);
-        info.AddValue(nameof(ShowCheckDigitInText), ShowCheckDigitInText);
-    }
 
     public override bool CheckValid()
     {
@@ -82,24 +42,9 @@ internal class Code39Extended : AMultiWidthSymbologyBase
     }
 
     /// <summary>
-    /// Sets the text with or without the check character.
-    /// </summary>
-    protected override void FixBarcodeData()
-    {
-        TheBarcodeData.SetTheIntsWithOptionalCheckDigit(AddOptionalCheckDigit, Code39.CheckCharacter(ExpandedData()), ShowCheckDigitInText);
-    }
-
-    protected override string BuildPattern()
-    {
-        var symbolChars = ExpandedData();
-        if (AddOptionalCheckDigit) symbolChars += Code39.CheckCharacter(symbolChars);
-        return Code39.PatternWithStartStop(symbolChars);
-    }
-
-    /// <summary>
     /// The data as Code 39 characters, e.g. "Ab" gives "A+B".
     /// </summary>
-    string ExpandedData()
+    protected override string SymbolCharacters()
     {
         var sb = new StringBuilder();
         foreach (var c in TheBarcodeData.TheInts) sb.Append(ToCode39(c));
