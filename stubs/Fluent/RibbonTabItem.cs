@@ -1,5 +1,6 @@
 // Stand-in for Fluent.Ribbon's RibbonTabItem: a tab header in the Ribbon's tab row; while selected, the
-// Ribbon shows its Groups below the tab row. Clicking the header selects it.
+// Ribbon shows its Groups below the tab row. Clicking the header selects it. A tab of a contextual Group
+// shows the group's caption colour above its header.
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -15,6 +16,9 @@ namespace Fluent
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
             nameof(Header), typeof(object), typeof(RibbonTabItem), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty GroupProperty = DependencyProperty.Register(
+            nameof(Group), typeof(RibbonContextualTabGroup), typeof(RibbonTabItem), new PropertyMetadata(null));
 
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(
             nameof(IsSelected), typeof(bool), typeof(RibbonTabItem),
@@ -35,6 +39,12 @@ namespace Fluent
         {
             get => GetValue(HeaderProperty);
             set => SetValue(HeaderProperty, value);
+        }
+
+        public RibbonContextualTabGroup Group
+        {
+            get => (RibbonContextualTabGroup)GetValue(GroupProperty);
+            set => SetValue(GroupProperty, value);
         }
 
         public bool IsSelected
