@@ -673,6 +673,9 @@ internal abstract class ACanvasObject : FrameworkElement
             ReferencePointPosition);
         Canvas.SetLeft(this, orgLeft + oldOffset.X);
         Canvas.SetTop(this, orgTop + oldOffset.Y);
+        // The rendered size may already be the new one (a barcode is as large as its bars and
+        // text), and then layout alone would not draw the outline rect at the new size.
+        InvalidateVisual();
     }
 
     /// <summary>

@@ -989,7 +989,7 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     {
         // ScrollChanged bubbles up from any nested ScrollViewer. Only this viewer's own changes
         // should drive zoom and ruler placement.
-        if (!((ScrollViewer)e.Source).Equals(TheScrollViewer)) return;
+        if (!Equals(e.Source, TheScrollViewer)) return;
         // In auto-fit mode every scroll or size change refits the label, but without recentring.
         // Recentring here would reset any scrolling the user does.
         if (IsLoaded && _zoomAutoMainWindow) ReloadZoomMainWindow(true, false);
