@@ -32,6 +32,8 @@ namespace SynoDor
         private string FullFilePath { get; set; }
         private bool _isDirty;
         private FileSettings _fileSettings;
+        // Set while a document's own table is put into the grid, which is no change to it.
+        private bool _loadingTable;
 
         /// <summary>
         /// Setting the same value again does nothing, so the title is only rebuilt when the dirty
@@ -52,6 +54,9 @@ namespace SynoDor
         {
             _window = window;
             _canvas = window.TheCanvas;
+            // Imported, added or cleared merge data is saved with the document but has no undo
+            // entry, so it marks the change here.
+            DataGridData.TableChanged += () => { if (!_loadingTable) IsDirty = true; };
         }
 
         /// <summary>
@@ -73,12 +78,12 @@ namespace SynoDor
         /// Failures are swallowed because a leftover temp folder must not stop a new or opened
         /// document from loading.
         /// </summary>
-        private void DeleteCurrentTempFolder()
+        private static void DeleteTempFolder(string folder)
         {
-            if (string.IsNullOrEmpty(TempFileFolder)) return;
+            if (string.IsNullOrEmpty(folder)) return;
             try
             {
-                Directory.Delete(TempFileFolder, true);
+                Directory.Delete(folder, true);
             }
             catch
             {
@@ -128,7 +133,7 @@ namespace SynoDor
 
             // The old folder is deleted before the new one is made, so only one temp folder is in
             // use at a time.
-            DeleteCurrentTempFolder();
+            DeleteTempFolder(TempFileFolder);
             TempFileFolder = CreateTempFolder();
 
             LoadSynoDorFileInfoIntoProgram();
@@ -211,7 +216,7 @@ namespace SynoDor
         /// </summary>
         public bool OpenFromCommandPrompt(string filePath)
         {
-            DeleteCurrentTempFolder();
+            DeleteTempFolder(TempFileFolder);
             TempFileFolder = CreateTempFolder();
 
             _synoDorFileInfo = Serializer.LoadFile(filePath, TempFileFolder);
@@ -251,13 +256,22 @@ namespace SynoDor
                 var fileToOpen = fileName ?? AskForFileNameToOpen();
                 if (fileToOpen == null) return;
 
-                // The current document's temp folder is deleted before loading starts, so a failed
-                // load cannot fall back to it.
-                DeleteCurrentTempFolder();
+                // The file is unpacked into a new folder. The shown document's folder is deleted
+                // only once the new one has loaded: after a failed load the shown document keeps
+                // it, and so the pictures it saves.
+                var shownTempFolder = TempFileFolder;
                 TempFileFolder = CreateTempFolder();
-
-                _synoDorFileInfo = Serializer.LoadFile(fileToOpen, TempFileFolder);
-                bool worked = LoadSynoDorFileInfoIntoProgram();
+                bool worked = false;
+                try
+                {
+                    _synoDorFileInfo = Serializer.LoadFile(fileToOpen, TempFileFolder);
+                    worked = LoadSynoDorFileInfoIntoProgram();
+                }
+                finally
+                {
+                    DeleteTempFolder(worked ? shownTempFolder : TempFileFolder);
+                    if (!worked) TempFileFolder = shownTempFolder;
+                }
 
                 if (worked)
                 {
@@ -317,14 +331,17 @@ namespace SynoDor
             try
             {
                 _canvas.Children.Clear();
+                _window.ClearUndoHistory();
                 _canvas.SetNewBackgroundLabel(_synoDorFileInfo.LabelLayout);
                 // The quantity column source and the data table are reset before objects are
                 // inserted, so data-bound objects never see the previous document's data.
                 _window.ResetQuantityColumnSource();
+                _loadingTable = true;
                 if (_synoDorFileInfo.DataTable != null)
                     DataGridData.LoadTable(_synoDorFileInfo.DataTable);
                 else
                     DataGridData.ClearTable();
+                _loadingTable = false;
                 if (_synoDorFileInfo.CanvasObjects != null)
                 {
                     foreach (var canvasObject in _synoDorFileInfo.CanvasObjects)
@@ -352,9 +369,14 @@ namespace SynoDor
                         _window.TheGrid.SetColumnVisibilities(_fileSettings.DataTableColumnVisibilities);
                     }
                 }
+
+                // The ribbon and the control-source box still showed the selection of the objects
+                // just removed.
+                _canvas.TheCanvasSelection.DoButtons();
             }
             catch (Exception)
             {
+                _loadingTable = false;
                 return false;
             }
 

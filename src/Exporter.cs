@@ -88,6 +88,11 @@ internal class Exporter : APrinterExporterBase
         {
             for (var pageNum = 0; pageNum < pageCount; pageNum++)
             {
+                // A cancel stops before the next page, and no file is saved.
+                var cancel = false;
+                Application.Current.Dispatcher.Invoke(new Action(() => ShouldICancel(out cancel)));
+                if (cancel) return;
+
                 var fixedPage = fixedDocument.Pages[pageNum].Child;
                 var pageSize = new Size(fixedPage.Width, fixedPage.Height);
                 // Without a background the unprinted paper would be transparent in the image.

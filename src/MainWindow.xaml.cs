@@ -90,7 +90,7 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     public static readonly RoutedCommand Exit = new RoutedCommand("Exit", typeof(TheMainWindow));
     public static readonly RoutedCommand SetControlSource = new RoutedCommand("SetControlSource", typeof(TheMainWindow));
 
-    private readonly CommandHistory _undoHistory;
+    private CommandHistory _undoHistory;
 
     public bool SuppressButtonEvents { get; set; }
 
@@ -140,8 +140,11 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         this.CommandBindings.Add(new CommandBinding(ApplicationCommands.Print, Print_Executed));
 
         this.CommandBindings.Add(new CommandBinding(EditingCommands.ToggleBold, ToggleBold_Executed));
+        EditingCommands.ToggleBold.InputGestures.Add(new KeyGesture(Key.B, ModifierKeys.Control));
         this.CommandBindings.Add(new CommandBinding(EditingCommands.ToggleItalic, ToggleItalic_Executed));
+        EditingCommands.ToggleItalic.InputGestures.Add(new KeyGesture(Key.I, ModifierKeys.Control));
         this.CommandBindings.Add(new CommandBinding(EditingCommands.ToggleUnderline, ToggleUnderline_Executed));
+        EditingCommands.ToggleUnderline.InputGestures.Add(new KeyGesture(Key.U, ModifierKeys.Control));
         this.CommandBindings.Add(new CommandBinding(ToggleStrikethrough, ToggleStrikethrough_Executed));
         this.CommandBindings.Add(new CommandBinding(EditingCommands.IncreaseFontSize, IncreaseFontSize_Executed));
         this.CommandBindings.Add(new CommandBinding(EditingCommands.DecreaseFontSize, DecreaseFontSize_Executed));
@@ -199,6 +202,12 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     {
         _undoHistory.PushUndoCommand(command);
     }
+
+    /// <summary>
+    /// A document loaded into this window starts with an empty history: the old entries name
+    /// objects of the document it replaced.
+    /// </summary>
+    public void ClearUndoHistory() => _undoHistory = new CommandHistory(this);
 
     private void MoveObjects_CanExecute(object sender, CanExecuteRoutedEventArgs e)
     {
@@ -265,6 +274,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         // The entry is pushed before Do runs, the same order every undoable command here uses.
         PushUndoCommand(info);
         info.Do();
+        // The Control Source box follows a binding set from an object's context menu as well.
+        TheCanvas.TheCanvasSelection.DoButtons();
     }
 
     private void ShowBarcodeText_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -623,8 +634,9 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
 
     private void Print_Executed(object sender, ExecutedRoutedEventArgs e)
     {
-        TheBackstage.IsOpen = true;
+        // The tab is chosen first, so the opening backstage restores the print tab.
         PrintPreviewBackstage.IsSelected = true;
+        TheBackstage.IsOpen = true;
     }
 
     private void ArrangeBringToFront_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -679,7 +691,7 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void ResizeObjectsComplete_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         // Any parameter that is not this exact tuple type is ignored without pushing an entry.
-        var resizeInfo = e.Parameter as Tuple<List<ACanvasObject>, List<Rect>>;
+        var resizeInfo = e.Parameter as Tuple<List<ACanvasObject>, List<Rect>, List<Point>>;
         if (resizeInfo == null) return;
         // No Do call is made here. The objects already have their new bounds, and the entry is
         // only recorded so the resize can be undone.
@@ -1039,6 +1051,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         // ShowDialog returns bool?, so a null result counts as cancel along with false.
         if (result != okPressed) return;
         TheCanvas.SetNewBackgroundLabel(theDialog.SelectedLabelLayout);
+        // The label is saved with the document but has no undo entry, so it marks the change here.
+        TheDocument.IsDirty = true;
     }
 
     private void FontSizeCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -118,8 +118,9 @@ namespace SynoDor
       new MultiLineTextObject(this, true);
 
     /// <summary>
-    /// Here _controlSource is written to the field directly, so ParseData does not run in this
-    /// constructor.
+    /// A current design sets ControlSource through the property, so its text is parsed at once (a
+    /// pasted copy or an undone delete shows its text); an old design's source is written to the
+    /// field directly.
     /// </summary>
     public MultiLineTextObject(DbSerializeItemProperties info) : base(info)
     {
@@ -139,7 +140,7 @@ namespace SynoDor
       }
       else
       {
-        _controlSource = info.GetString("ControlSource");
+        ControlSource = info.GetString("ControlSource");
       }
 
       FontName = info.GetString("FontName");
@@ -263,12 +264,10 @@ namespace SynoDor
     {
       // Width and Height are copied back so that MeasureOverride, which reports them, matches the
       // new size.
+      // The box changes size only when it is resized on purpose (thumbs, undo, redo), and those
+      // set its position as well, so the reference point does not move it again here.
       Width = sizeChangedEventArgs.NewSize.Width;
       Height = sizeChangedEventArgs.NewSize.Height;
-
-      this.RepositionObjectToRefPoint(
-        sizeChangedEventArgs.PreviousSize,
-        sizeChangedEventArgs.NewSize);
     }
 
     /// <summary>

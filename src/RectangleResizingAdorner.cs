@@ -77,6 +77,11 @@ namespace SynoDor {
 		/// Positions at drag start, handed to the completion command together with the selection.
 		/// </summary>
 		private readonly List<Rect> _oldPositions = new List<Rect>();
+		/// <summary>
+		/// X dimension (X) and bar height (Y) of each object at drag start, in the same order; a drag
+		/// changes these on a barcode, and (0, 0) stands for any other object.
+		/// </summary>
+		private readonly List<Point> _oldBarcodeSizes = new List<Point>();
 
 		private double _prevZoom = 1.0;
 
@@ -235,11 +240,13 @@ namespace SynoDor {
 			// steps.
 			_mouseDownPoint = Mouse.GetPosition(TheCanvas);
 			_oldPositions.Clear();
+			_oldBarcodeSizes.Clear();
 			_canvasObjectsForResizing = new List<CanvasObjectForResizing>();
 
 			foreach(ACanvasObject aco in TheCanvas.TheCanvasSelection.SelectedCanvasObjects) {
 				Rect rect = new Rect(Canvas.GetLeft(aco), Canvas.GetTop(aco), aco.Width, aco.Height);
 				_oldPositions.Add(rect);
+				_oldBarcodeSizes.Add(aco is ABarcodeObject barcode ? new Point(barcode.XDimension, barcode.BarcodeHeight) : new Point());
 
 				_canvasObjectsForResizing.Add(new CanvasObjectForResizing(aco));
 			}
@@ -249,7 +256,7 @@ namespace SynoDor {
 		/// Hands the old positions to the command, so the whole drag is one change.
 		/// </summary>
 		private void ThumbDragCompleted(object sender, DragCompletedEventArgs args) {
-				Tuple<List<ACanvasObject>, List<Rect>> tuple = new Tuple<List<ACanvasObject>, List<Rect>>(TheCanvas.TheCanvasSelection.SelectedCanvasObjects, _oldPositions);
+				Tuple<List<ACanvasObject>, List<Rect>, List<Point>> tuple = new Tuple<List<ACanvasObject>, List<Rect>, List<Point>>(TheCanvas.TheCanvasSelection.SelectedCanvasObjects, _oldPositions, _oldBarcodeSizes);
 				TheMainWindow.ResizeObjectsComplete.Execute(tuple, null);
 		}
 

@@ -258,6 +258,10 @@ namespace SynoDor
             SetZoomAutoPrintPreview(false);
             _zoomLevelPrintPreview = 1;
             ReloadZoomPrintPreview();
+            // Outside fit mode ReloadZoomPrintPreview leaves the slider alone, so it is moved here.
+            _ignoreSliderEvent = true;
+            ZoomSliderPreview.Value = ZoomRatioToSliderValue(_zoomLevelPrintPreview);
+            _ignoreSliderEvent = false;
             e.Handled = true;
         }
 

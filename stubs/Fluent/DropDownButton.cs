@@ -1,5 +1,6 @@
 // Stand-in for Fluent.Ribbon's DropDownButton: a button showing Icon and Header that drops down a popup
-// listing its Items; the popup closes when a menu item is clicked or a colour is picked.
+// listing its Items; the popup closes when a menu item is clicked, a colour is picked or a gallery item is
+// chosen, and closing it closes the submenus of its menu items.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -28,6 +29,7 @@ namespace Fluent
         {
             AddHandler(System.Windows.Controls.MenuItem.ClickEvent, new RoutedEventHandler(CloseDropDown));
             AddHandler(ColorGallery.SelectedColorChangedEvent, new RoutedEventHandler(CloseDropDown));
+            AddHandler(Selector.SelectionChangedEvent, new SelectionChangedEventHandler(CloseDropDown));
         }
 
         public object Header
@@ -52,13 +54,23 @@ namespace Fluent
                 button.Click += (s, e) => _popup.IsOpen = true;
                 // While open the button ignores the mouse, so the click that closes the popup cannot reopen it.
                 _popup.Opened += (s, e) => button.IsHitTestVisible = false;
-                _popup.Closed += (s, e) => button.IsHitTestVisible = true;
+                _popup.Closed += (s, e) =>
+                {
+                    button.IsHitTestVisible = true;
+                    CloseSubmenus();
+                };
             }
         }
 
         private void CloseDropDown(object sender, RoutedEventArgs e)
         {
             if (_popup != null) _popup.IsOpen = false;
+        }
+
+        internal void CloseSubmenus()
+        {
+            foreach (var item in Items)
+                if (item is System.Windows.Controls.MenuItem menuItem) menuItem.IsSubmenuOpen = false;
         }
     }
 }
