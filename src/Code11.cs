@@ -113,13 +113,6 @@ internal class Code11 : AMultiWidthSymbologyBase
         return pat.ToString();
     }
 
-    string DataAsString()
-    {
-        var sb = new StringBuilder();
-        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
-        return sb.ToString();
-    }
-
     /// <summary>
     /// The check digits the option asks for: "", C, or C and K. For example "123-45" gives C 5 and
     /// K 2.

@@ -126,12 +126,7 @@ internal class Code39 : AMultiWidthSymbologyBase
     /// <summary>
     /// The data as Code 39 characters.
     /// </summary>
-    protected virtual string SymbolCharacters()
-    {
-        var sb = new StringBuilder();
-        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
-        return sb.ToString();
-    }
+    protected virtual string SymbolCharacters() => DataAsString();
 
     /// <summary>
     /// The mod 43 check character over Code 39 characters (all must be in <see cref="Characters"/>).

@@ -146,13 +146,6 @@ internal class Interleaved2Of5 : AMultiWidthSymbologyBase
     /// </summary>
     bool IsOddCount(string digits) => (digits.Length + (AddOptionalCheckDigit ? 1 : 0)) % 2 == 1;
 
-    string DataAsString()
-    {
-        var sb = new StringBuilder();
-        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
-        return sb.ToString();
-    }
-
     /// <summary>
     /// Modulo 10 check digit: weight 3 on the rightmost digit, then 1, 3, 1 … to the left; the
     /// check digit brings the sum to a multiple of 10. For example "123456" gives

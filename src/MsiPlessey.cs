@@ -98,13 +98,6 @@ internal class MsiPlessey : AMultiWidthSymbologyBase
         return pat.ToString();
     }
 
-    string DataAsString()
-    {
-        var sb = new StringBuilder();
-        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
-        return sb.ToString();
-    }
-
     /// <summary>
     /// The check digits the option asks for: "", one or two.
     /// </summary>

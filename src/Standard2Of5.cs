@@ -101,11 +101,4 @@ internal class Standard2Of5 : AMultiWidthSymbologyBase
         pat.Append(Stop);
         return pat.ToString();
     }
-
-    string DataAsString()
-    {
-        var sb = new StringBuilder();
-        foreach (var c in TheBarcodeData.TheInts) sb.Append((char)c);
-        return sb.ToString();
-    }
 }
