@@ -8,7 +8,7 @@ namespace SynoDor;
 /// characters the class adds itself. The optional check character is the sum of the character
 /// values modulo 43.
 /// </summary>
-internal class Code39 : AMultiWidthSymbologyBase
+internal class Code39 : AOptionalCheckDigitSymbologyBase
 {
     /// <summary>
     /// The character set in value order: the index is the value used by the mod 43 check.
@@ -37,9 +37,6 @@ internal class Code39 : AMultiWidthSymbologyBase
     /// </summary>
     const string StartStop = "131131311";
 
-    bool _addOptionalCheckDigit;
-    bool _showCheckDigitInText;
-
     public override SymbologyInfo SymbologyInfo => new SymbologyInfo(
         new List<string>
         {
@@ -51,50 +48,13 @@ internal class Code39 : AMultiWidthSymbologyBase
         }
     );
 
-    public bool AddOptionalCheckDigit
-    {
-        get => _addOptionalCheckDigit;
-        set
-        {
-            _addOptionalCheckDigit = value;
-            RedrawBarcodeObject();
-        }
-    }
-
-    public bool ShowCheckDigitInText
-    {
-        get => _showCheckDigitInText;
-        set
-        {
-            _showCheckDigitInText = value;
-            RedrawBarcodeObject();
-        }
-    }
-
     public Code39(ABarcodeObject bc) : base(bc) { }
 
-    protected Code39(Code39 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
-    {
-        _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
-        _showCheckDigitInText = copyFrom._showCheckDigitInText;
-    }
+    protected Code39(Code39 copyFrom, ABarcodeObject bc) : base(copyFrom, bc) { }
 
-    public Code39(DbSerializeItemProperties info) : base(info)
-    {
-        if (info.Exists(nameof(AddOptionalCheckDigit)))
-            _addOptionalCheckDigit = info.GetBoolean(nameof(AddOptionalCheckDigit));
-        if (info.Exists(nameof(ShowCheckDigitInText)))
-            _showCheckDigitInText = info.GetBoolean(nameof(ShowCheckDigitInText));
-    }
+    public Code39(DbSerializeItemProperties info) : base(info) { }
 
     public override ASymbologyBase DeepCopy(ABarcodeObject bc) => new Code39(this, bc);
-
-    public override void DbSerialize(DbSerializeItemProperties info)
-    {
-        base.DbSerialize(info);
-        info.AddValue(nameof(AddOptionalCheckDigit), AddOptionalCheckDigit);
-        info.AddValue(nameof(ShowCheckDigitInText), ShowCheckDigitInText);
-    }
 
     public override bool CheckValid()
     {

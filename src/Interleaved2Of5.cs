@@ -8,7 +8,7 @@ namespace SynoDor;
 /// spaces, so the digit count (check digit included) must be even; InsertLeadingZero makes an odd
 /// count even with a leading '0'. The optional check digit is modulo 10 with weights 3 and 1.
 /// </summary>
-internal class Interleaved2Of5 : AMultiWidthSymbologyBase
+internal class Interleaved2Of5 : AOptionalCheckDigitSymbologyBase
 {
     /// <summary>
     /// The five element widths of each digit, two of them wide (three narrow bars). Standard 2 of 5
@@ -22,8 +22,6 @@ internal class Interleaved2Of5 : AMultiWidthSymbologyBase
     const string Start = "1111";
     const string Stop = "311";
 
-    bool _addOptionalCheckDigit;
-    bool _showCheckDigitInText;
     bool _insertLeadingZero;
 
     public override SymbologyInfo SymbologyInfo => new SymbologyInfo(
@@ -36,26 +34,6 @@ internal class Interleaved2Of5 : AMultiWidthSymbologyBase
             "Insert Leading Zero adds a 0 in front of an odd number of digits.",
         }
     );
-
-    public bool AddOptionalCheckDigit
-    {
-        get => _addOptionalCheckDigit;
-        set
-        {
-            _addOptionalCheckDigit = value;
-            RedrawBarcodeObject();
-        }
-    }
-
-    public bool ShowCheckDigitInText
-    {
-        get => _showCheckDigitInText;
-        set
-        {
-            _showCheckDigitInText = value;
-            RedrawBarcodeObject();
-        }
-    }
 
     public bool InsertLeadingZero
     {
@@ -71,17 +49,11 @@ internal class Interleaved2Of5 : AMultiWidthSymbologyBase
 
     Interleaved2Of5(Interleaved2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
     {
-        _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
-        _showCheckDigitInText = copyFrom._showCheckDigitInText;
         _insertLeadingZero = copyFrom._insertLeadingZero;
     }
 
     public Interleaved2Of5(DbSerializeItemProperties info) : base(info)
     {
-        if (info.Exists(nameof(AddOptionalCheckDigit)))
-            _addOptionalCheckDigit = info.GetBoolean(nameof(AddOptionalCheckDigit));
-        if (info.Exists(nameof(ShowCheckDigitInText)))
-            _showCheckDigitInText = info.GetBoolean(nameof(ShowCheckDigitInText));
         if (info.Exists(nameof(InsertLeadingZero)))
             _insertLeadingZero = info.GetBoolean(nameof(InsertLeadingZero));
     }
@@ -91,8 +63,6 @@ internal class Interleaved2Of5 : AMultiWidthSymbologyBase
     public override void DbSerialize(DbSerializeItemProperties info)
     {
         base.DbSerialize(info);
-        info.AddValue(nameof(AddOptionalCheckDigit), AddOptionalCheckDigit);
-        info.AddValue(nameof(ShowCheckDigitInText), ShowCheckDigitInText);
         info.AddValue(nameof(InsertLeadingZero), InsertLeadingZero);
     }
 

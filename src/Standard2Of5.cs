@@ -8,16 +8,13 @@ namespace SynoDor;
 /// narrow space; the spaces carry no data. The optional check digit is modulo 10 with weights 3
 /// and 1, as for Interleaved 2 of 5.
 /// </summary>
-internal class Standard2Of5 : AMultiWidthSymbologyBase
+internal class Standard2Of5 : AOptionalCheckDigitSymbologyBase
 {
     /// <summary>
     /// Start: wide, wide and narrow bar; stop: wide, narrow and wide bar; narrow spaces.
     /// </summary>
     const string Start = "313111";
     const string Stop = "31113";
-
-    bool _addOptionalCheckDigit;
-    bool _showCheckDigitInText;
 
     public override SymbologyInfo SymbologyInfo => new SymbologyInfo(
         new List<string>
@@ -29,50 +26,13 @@ internal class Standard2Of5 : AMultiWidthSymbologyBase
         }
     );
 
-    public bool AddOptionalCheckDigit
-    {
-        get => _addOptionalCheckDigit;
-        set
-        {
-            _addOptionalCheckDigit = value;
-            RedrawBarcodeObject();
-        }
-    }
-
-    public bool ShowCheckDigitInText
-    {
-        get => _showCheckDigitInText;
-        set
-        {
-            _showCheckDigitInText = value;
-            RedrawBarcodeObject();
-        }
-    }
-
     public Standard2Of5(ABarcodeObject bc) : base(bc) { }
 
-    Standard2Of5(Standard2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc)
-    {
-        _addOptionalCheckDigit = copyFrom._addOptionalCheckDigit;
-        _showCheckDigitInText = copyFrom._showCheckDigitInText;
-    }
+    Standard2Of5(Standard2Of5 copyFrom, ABarcodeObject bc) : base(copyFrom, bc) { }
 
-    public Standard2Of5(DbSerializeItemProperties info) : base(info)
-    {
-        if (info.Exists(nameof(AddOptionalCheckDigit)))
-            _addOptionalCheckDigit = info.GetBoolean(nameof(AddOptionalCheckDigit));
-        if (info.Exists(nameof(ShowCheckDigitInText)))
-            _showCheckDigitInText = info.GetBoolean(nameof(ShowCheckDigitInText));
-    }
+    public Standard2Of5(DbSerializeItemProperties info) : base(info) { }
 
     public override ASymbologyBase DeepCopy(ABarcodeObject bc) => new Standard2Of5(this, bc);
-
-    public override void DbSerialize(DbSerializeItemProperties info)
-    {
-        base.DbSerialize(info);
-        info.AddValue(nameof(AddOptionalCheckDigit), AddOptionalCheckDigit);
-        info.AddValue(nameof(ShowCheckDigitInText), ShowCheckDigitInText);
-    }
 
     public override bool CheckValid() => MyMath.HasOnlyDigits(DataAsString());
 
