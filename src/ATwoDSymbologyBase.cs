@@ -60,6 +60,18 @@ internal abstract class ATwoDSymbologyBase : ASymbologyBase
         return pattern.ToString();
     }
 
+    /// <summary>
+    /// For Encode of the subclasses: the codes the user typed (TheInts), one character each, or
+    /// null when there are none or one is not a byte value 0-255 (a character above 255, ^F1-^F4),
+    /// so nothing is dropped or replaced by the encoder.
+    /// </summary>
+    protected string DataAsBytes()
+    {
+        var codes = TheBarcodeData.TheInts;
+        if (codes.Count == 0 || codes.Any(c => c < 0 || c > 255)) return null;
+        return new string(codes.Select(c => (char)c).ToArray());
+    }
+
     protected override double CalculateWidthInNarrowBars() => NumberOfModulesHorz;
 
     /// <summary>

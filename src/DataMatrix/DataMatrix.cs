@@ -66,7 +66,7 @@ internal class DataMatrix : ATwoDSymbologyBase
     public override SymbologyInfo SymbologyInfo => new(new List<string>
     {
         "Data Matrix",
-        "Valid Characters:|ASCII 32-126",
+        "Valid Characters:|ASCII 0-255",
         "Error Correction:|ECC 200",
         "Size:|10 x 10 to 144 x 144, or rectangular 8 x 18 to 16 x 48",
         "The data must fit the chosen size.",
@@ -118,10 +118,13 @@ internal class DataMatrix : ATwoDSymbologyBase
 
     /// <summary>
     /// The symbol's modules (Width = columns, Height = rows; with width and height 0 ZXing neither
-    /// scales nor adds a quiet zone), or null when there is no data or it does not fit the size.
+    /// scales nor adds a quiet zone), or null when there is no data, a code it cannot hold, or data
+    /// that does not fit the size. Codes 128-255 go through the encoder's upper shift.
     /// </summary>
     private BitMatrix Encode()
     {
+        var text = DataAsBytes();
+        if (text == null) return null;
         var desc = FindSymbolDesc(_dataMatrixVersion);
         var size = new Dimension(desc.Columns, desc.Rows);
         var hints = new Dictionary<EncodeHintType, object>
@@ -132,11 +135,11 @@ internal class DataMatrix : ATwoDSymbologyBase
         };
         try
         {
-            return new DataMatrixWriter().encode(TheBarcodeData.DisplayText, BarcodeFormat.DATA_MATRIX, 0, 0, hints);
+            return new DataMatrixWriter().encode(text, BarcodeFormat.DATA_MATRIX, 0, 0, hints);
         }
         catch (ArgumentException)
         {
-            // "Found empty contents", or no symbol of this size holds the data.
+            // No symbol of this size holds the data.
             return null;
         }
     }

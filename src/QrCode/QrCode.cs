@@ -25,7 +25,7 @@ internal class QrCode : ATwoDSymbologyBase
     public override SymbologyInfo SymbologyInfo => new(new List<string>
     {
         "QR Code",
-        "Valid Characters:|ASCII 32-126",
+        "Valid Characters:|ASCII 0-255",
         "Error Correction:|L (7%), M (15%), Q (25%) or H (30%)",
         "Size:|Version 1 (21 x 21) to 40 (177 x 177)",
         "The data must fit the chosen version at the chosen error correction level.",
@@ -92,14 +92,18 @@ internal class QrCode : ATwoDSymbologyBase
     }
 
     /// <summary>
-    /// The symbol's modules without quiet zone, or null when there is no data or it does not fit
-    /// the version.
+    /// The symbol's modules without quiet zone, or null when there is no data, a code it cannot
+    /// hold, or data that does not fit the version. Byte values go in byte mode as ISO-8859-1.
     /// </summary>
     private ZXing.QrCode.Internal.ByteMatrix Encode()
     {
-        var text = TheBarcodeData.DisplayText;
-        if (string.IsNullOrEmpty(text)) return null;
-        var hints = new Dictionary<EncodeHintType, object> { { EncodeHintType.QR_VERSION, _qrCodeVersion } };
+        var text = DataAsBytes();
+        if (text == null) return null;
+        var hints = new Dictionary<EncodeHintType, object>
+        {
+            { EncodeHintType.QR_VERSION, _qrCodeVersion },
+            { EncodeHintType.CHARACTER_SET, "ISO-8859-1" },
+        };
         try
         {
             return ZxingQrEncoder.encode(text, ZxingLevels[_errorCorrectionLevel - 1], hints).Matrix;
