@@ -268,7 +268,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         // below.
         if (SuppressButtonEvents) return;
         // The parameter cast is a precondition. A null or a value of another type throws rather
-        // than being ignored. This applies to every cast handler below.
+        // than being ignored. This applies to every handler below that casts e.Parameter, except
+        // Bold, Italic and Underline, which take the null of a Ctrl+B/I/U gesture through ToggleValue.
         var sourceString = (string)e.Parameter;
         var info = new SetControlSourceUndo(TheCanvas, sourceString);
         // The entry is pushed before Do runs, the same order every undoable command here uses.
