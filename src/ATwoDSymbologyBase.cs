@@ -69,7 +69,7 @@ internal abstract class ATwoDSymbologyBase : ASymbologyBase
     {
         var codes = TheBarcodeData.TheInts;
         if (codes.Count == 0 || codes.Any(c => c < 0 || c > 255)) return null;
-        return new string(codes.Select(c => (char)c).ToArray());
+        return DataAsString();
     }
 
     protected override double CalculateWidthInNarrowBars() => NumberOfModulesHorz;
