@@ -149,8 +149,9 @@ internal abstract class ACanvasObject : FrameworkElement
         get => _outlineThickness;
         set
         {
-            // Compared with a tolerance because thickness is a double.
-            if (MyMath.AreEqual(value, _outlineThickness)) return;
+            // Compared with a tolerance because thickness is a double, and against the pen,
+            // because a new pen starts at thickness 1 while the field starts at 0.
+            if (OutlinePen != null && MyMath.AreEqual(value, OutlinePen.Thickness)) return;
             _outlineThickness = value;
             if (OutlinePen == null) OutlinePen = new Pen();
             OutlinePen.Thickness = value;
@@ -704,8 +705,8 @@ internal abstract class ACanvasObject : FrameworkElement
     /// </summary>
     private Point CalculateObjectPositionOffset(Size oldSize, Size newSize, ReferencePointPosition refPoint)
     {
-        // Width and height changes are handled separately, and each writes its own parts of
-        // offset. When both change, a later assignment replaces, not adds to, an earlier one.
+        // Width and height changes are handled separately; the height shift is added to the width
+        // shift, so both hold when both change.
         var offset = new Point(0, 0);
 
         var deltaWidth = newSize.Width - oldSize.Width;
@@ -781,15 +782,15 @@ internal abstract class ACanvasObject : FrameworkElement
                         case RotateDegrees.None:
                             break;
                         case RotateDegrees.Rotate90:
-                            offset.X = -deltaHeight / 2;
-                            offset.Y = -deltaHeight / 2;
+                            offset.X -= deltaHeight / 2;
+                            offset.Y -= deltaHeight / 2;
                             break;
                         case RotateDegrees.Rotate180:
-                            offset.Y = -deltaHeight;
+                            offset.Y -= deltaHeight;
                             break;
                         case RotateDegrees.Rotate270:
-                            offset.X = deltaHeight / 2;
-                            offset.Y = -deltaHeight / 2;
+                            offset.X += deltaHeight / 2;
+                            offset.Y -= deltaHeight / 2;
                             break;
                     }
 
@@ -798,7 +799,7 @@ internal abstract class ACanvasObject : FrameworkElement
                 case ReferencePointPosition.MiddleCenter:
                 case ReferencePointPosition.MiddleRight:
                     // Middle anchors stay vertically centred at any rotation.
-                    offset.Y = -deltaHeight / 2;
+                    offset.Y -= deltaHeight / 2;
                     break;
                 case ReferencePointPosition.BottomLeft:
                 case ReferencePointPosition.BottomCenter:
@@ -806,17 +807,17 @@ internal abstract class ACanvasObject : FrameworkElement
                     switch (RotatedDegrees)
                     {
                         case RotateDegrees.None:
-                            offset.Y = -deltaHeight;
+                            offset.Y -= deltaHeight;
                             break;
                         case RotateDegrees.Rotate90:
-                            offset.X = deltaHeight / 2;
-                            offset.Y = -deltaHeight / 2;
+                            offset.X += deltaHeight / 2;
+                            offset.Y -= deltaHeight / 2;
                             break;
                         case RotateDegrees.Rotate180:
                             break;
                         case RotateDegrees.Rotate270:
-                            offset.X = -deltaHeight / 2;
-                            offset.Y = -deltaHeight / 2;
+                            offset.X -= deltaHeight / 2;
+                            offset.Y -= deltaHeight / 2;
                             break;
                     }
 

@@ -57,14 +57,14 @@ namespace SynoDor
       double adjustment = OutlinePen.Thickness / 2;
 
       EllipseGeometry eg2 = new EllipseGeometry(rect);
+      dc.DrawGeometry(BackgroundColorBrush, null, eg2);
 
       rect.Inflate(-adjustment, -adjustment);
       // A pen thicker than the shape can make the inset rectangle empty; the outline is skipped
-      // then.
+      // then, and the fill stays.
       if (rect.IsEmpty) return;
 
       EllipseGeometry eg1 = new EllipseGeometry(rect);
-      dc.DrawGeometry(BackgroundColorBrush, null, eg2);
       dc.DrawGeometry(null, OutlinePen, eg1);
     }
   }

@@ -64,7 +64,8 @@ namespace SynoDor
         protected void MoveObjectUpToListPos(ACanvasObject selectedItem, int listPosOfItemAbove)
         {
             var zindexOfSelectedItem = Panel.GetZIndex(selectedItem);
-            var selectedItemListPos = FindItemWithZIndexOf(zindexOfSelectedItem);
+            // Found by guid, because another object can share the selected object's z-index.
+            var selectedItemListPos = _guidsOfAllItems.IndexOf(selectedItem.Guid);
 
             for (var i = 0; i < ZIndexesBefore.Count; ++i)
             {
@@ -75,14 +76,15 @@ namespace SynoDor
                     --ZIndexesAfter[i];
             }
 
-            if (selectedItemListPos != null)
-                ZIndexesAfter[selectedItemListPos.Value] = ZIndexesBefore[listPosOfItemAbove];
+            if (selectedItemListPos >= 0)
+                ZIndexesAfter[selectedItemListPos] = ZIndexesBefore[listPosOfItemAbove];
         }
 
         protected void MoveObjectDownToListPos(ACanvasObject selectedItem, int listPosOfItemBelow)
         {
             var zindexOfSelectedItem = Panel.GetZIndex(selectedItem);
-            var selectedItemListPos = FindItemWithZIndexOf(zindexOfSelectedItem);
+            // Found by guid, because another object can share the selected object's z-index.
+            var selectedItemListPos = _guidsOfAllItems.IndexOf(selectedItem.Guid);
 
             for (var i = 0; i < ZIndexesBefore.Count; ++i)
             {
@@ -92,8 +94,8 @@ namespace SynoDor
                     ++ZIndexesAfter[i];
             }
 
-            if (selectedItemListPos != null)
-                ZIndexesAfter[selectedItemListPos.Value] = ZIndexesBefore[listPosOfItemBelow];
+            if (selectedItemListPos >= 0)
+                ZIndexesAfter[selectedItemListPos] = ZIndexesBefore[listPosOfItemBelow];
         }
 
         /// <summary>

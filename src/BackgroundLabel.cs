@@ -55,8 +55,10 @@ internal class BackgroundLabel : FrameworkElement
                 MyMath.InchesToDiu(_selectedLabel.CornerRadius), MyMath.InchesToDiu(_selectedLabel.CornerRadius));
         }
 
-        // Each call adds another visual, so this is called once, from the constructor.
+        // Each call adds another visual, so this is called once, from the constructor. The visual
+        // is also made a child of this element, so WPF renders and invalidates it with it.
         _visuals.Add(drawingVisual);
+        AddVisualChild(drawingVisual);
     }
 
     // Provide a required override for the VisualChildrenCount property.

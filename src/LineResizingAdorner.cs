@@ -74,11 +74,12 @@ namespace SynoDor {
 			//snap to other vertical or horizontal
 			if(thumb.Equals(_thumbA)) {
 				// Snap only when the ends are already within 10 units and the drag step is small
-				// in screen terms (10 × zoom), so a fast drag can still pull away from level.
+				// in screen terms (10 × zoom), so a fast drag can still pull away from level. The
+				// gap is in canvas units, so it is scaled to screen terms like the drag step.
 				if(Math.Abs(verticalDiff) < minSnapTreshold && Math.Abs(verticalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
-					verticalChange = -verticalDiff;
+					verticalChange = -verticalDiff * TheCanvas.ZoomRatio;
 				if(Math.Abs(horizontalDiff) < minSnapTreshold && Math.Abs(horizontalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
-					horizontalChange = -horizontalDiff;
+					horizontalChange = -horizontalDiff * TheCanvas.ZoomRatio;
 
 				ResizeVertical(ref _theLineObject.PointA, ref _theLineObject.PointB, verticalChange / TheCanvas.ZoomRatio);
 				ResizeHorizontal(ref _theLineObject.PointA, ref _theLineObject.PointB, horizontalChange / TheCanvas.ZoomRatio);
@@ -87,9 +88,9 @@ namespace SynoDor {
 			} else {
 				// Same test as for A, but moving B by plus the gap brings B onto A.
 				if(Math.Abs(verticalDiff) < minSnapTreshold && Math.Abs(verticalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
-					verticalChange = verticalDiff;
+					verticalChange = verticalDiff * TheCanvas.ZoomRatio;
 				if(Math.Abs(horizontalDiff) < minSnapTreshold && Math.Abs(horizontalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
-					horizontalChange = horizontalDiff;
+					horizontalChange = horizontalDiff * TheCanvas.ZoomRatio;
 
 				// Changes arrive in screen pixels and are divided by zoom to get canvas units,
 				// e.g. 20 px at zoom 2 is 10 units.

@@ -253,6 +253,8 @@ internal class MovingThumb : Thumb
         // starts.
         if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
         {
+            // A Ctrl-click is no edit click, so the mouse up that follows must not start editing.
+            _wasObjectSelectedBeforeMouseDown = false;
             if (_canvasObject.Selected)
                 CanvasSelection.RemoveFromSelection(_canvasObject);
             else

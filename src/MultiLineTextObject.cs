@@ -93,6 +93,9 @@ namespace SynoDor
         _textBlock.FontStyle = copyFrom._textBlock.FontStyle;
         _textBlock.FontWeight = copyFrom._textBlock.FontWeight;
         _textBlock.Foreground = copyFrom._textBlock.Foreground;
+        _textBlock.TextDecorations = copyFrom._textBlock.TextDecorations;
+        _fontUnderline = copyFrom._fontUnderline;
+        _fontStrikethrough = copyFrom._fontStrikethrough;
         TextVisible = copyFrom.TextVisible;
         CommonConstructorProps(true);
       }
@@ -223,8 +226,8 @@ namespace SynoDor
     }
 
     /// <summary>
-    /// Escape discards the edit and Enter commits it. Because Enter ends editing here,
-    /// AcceptsReturn does not leave a typed line break in the text.
+    /// Escape discards the edit. Enter never arrives here: the TextBox accepts returns, so Enter
+    /// types a line break, and the edit is kept when the object is deselected.
     /// </summary>
     private void TextBox_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
     {

@@ -91,12 +91,11 @@ namespace SynoDor
     {
       MyDebug.DebugLog("MyCanvas OnLoaded");
       if(DesignerProperties.GetIsInDesignMode(this)) return;
-      // _theMainWindow is read directly here, so TheAppWindow must have been used before load to
-      // fill it.
-      _theMainWindow.ReloadZoomMainWindow(true, true);
+      // Read through TheAppWindow, which fills _theMainWindow on first use.
+      TheAppWindow.ReloadZoomMainWindow(true, true);
       UpdateStatusBarLabelInfo();
       // setup the adorners. 
-      AdornerLayer adornerLayer = _theMainWindow.commonAdorner.AdornerLayer;
+      AdornerLayer adornerLayer = TheAppWindow.commonAdorner.AdornerLayer;
       RulerAdorner = new RulerAdorner(TheAppWindow.TheScrollViewer, this);
       adornerLayer.Add(RulerAdorner);
 
@@ -298,8 +297,9 @@ namespace SynoDor
           }
           catch (System.Exception)
           {
-            // An unreadable picture is treated like a cancelled dialog; the temp copy is left in
-            // place.
+            // An unreadable picture inserts nothing; its temp copy is removed and the user told.
+            File.Delete(tempPath);
+            MessageBox.Show(TheAppWindow, "This file could not be loaded as a picture.");
             return null;
           }
           return po;

@@ -21,6 +21,9 @@ namespace SynoDor
 
 
 		private bool _firstRun = true;
+		// The pasted objects as first read from the clipboard, so a redo pastes them again
+		// whatever the clipboard holds by then.
+		private System.IO.FileStream _pasted;
 
 		public PasteUndo(MyCanvas canvas, double offset)
 			: base(canvas, FilterCanvasObjects.All)
@@ -31,10 +34,14 @@ namespace SynoDor
 
 		public override void Do()
 		{
-			List<ACanvasObject> loaded = Serializer.GetCanvasObjectsFromClipboard(_canvas.TheAppWindow.TheDocument.TempFileFolder);
+			var tempFolder = _canvas.TheAppWindow.TheDocument.TempFileFolder;
+			List<ACanvasObject> loaded = _firstRun
+				? Serializer.GetCanvasObjectsFromClipboard(tempFolder)
+				: Serializer.LoadFromMemoryStream(_pasted, tempFolder);
 
 			// If it's an invalid clipboard then we may have failed to get our items
 			if (loaded == null) return;
+			if (_firstRun) _pasted = Serializer.SaveToMemoryStream(loaded, false);
 
 			for (int i = 0; i < loaded.Count; i++)
 			{
@@ -42,9 +49,8 @@ namespace SynoDor
 
 				_canvas.InsertObjectWithAdorners(loaded[i], null, false, false);
 
-				// Redo reloads the clipboard and inserts new objects, so they take the first
-				// paste's guids, matched by index. This assumes the clipboard still holds the same
-				// number of objects.
+				// Redo reloads the first paste and inserts new objects, so they take its guids,
+				// matched by index.
 				if (_firstRun)
 				{
 					_guids.Add(loaded[i].Guid);

@@ -321,9 +321,9 @@ namespace SynoDor {
 						          (coResizing.OriginalPositionAsShown.Width - coResizing.OriginalPositionAsShown.Height);
 					}
 				}
-				else if (ctrlDown) {
+				else if (ctrlDown && !MyMath.EqualsZero(coResizing.OriginalPositionAsShown.Height)) {
 					// Ctrl keeps the original aspect ratio, e.g. 40 × 20 stretched to height 30
-					// gives width 60; a zero original height divides by zero.
+					// gives width 60; a zero original height has no ratio, so it resizes freely.
 					newWidth = newHeight * coResizing.OriginalPositionAsShown.Width / coResizing.OriginalPositionAsShown.Height;
 					if (resizingDirection.HasFlag(ResizingDirection.Left)) {
 						newLeft = coResizing.OriginalPositionAsShown.Left -

@@ -200,7 +200,7 @@ namespace SynoDor
 			guidelineSet.GuidelinesY.Add(RulerHeight + 0.5);
 
 			for(double y = 0.5; y < h; y += inchick)
-				guidelineSet.GuidelinesX.Add(y);
+				guidelineSet.GuidelinesY.Add(y);
 			dc.PushGuidelineSet(guidelineSet);
 
 			dc.DrawRectangle(_rulerBackBrush, null, rctop);

@@ -10,7 +10,7 @@ namespace SynoDor
 	class SetFontSizeDiuUndo : AnUndo
 	{
 		private readonly double _newSizePoints;
-		private readonly List<double> _previousSizesPoints = new List<double>();
+		private readonly List<double> _previousSizesDiu = new List<double>();
 
 		public SetFontSizeDiuUndo(MyCanvas canvas, double newSizeDiu)
 			: base(canvas, FilterCanvasObjects.HaveFontProperties)
@@ -21,11 +21,9 @@ namespace SynoDor
 
 			List<ACanvasObject> items = GetCanvasObjects();
 
+			// The old sizes are kept exactly, so Undo restores them unrounded.
 			foreach (var item in items)
-			{
-				double pointSize = MyMath.DiuToPointSizeRounded(((IHaveFontProperties)item).FontSizeInDIU);
-				_previousSizesPoints.Add(pointSize);
-			}
+				_previousSizesDiu.Add(((IHaveFontProperties)item).FontSizeInDIU);
 		}
 		
 		public override void Do()
@@ -41,7 +39,7 @@ namespace SynoDor
 			List<ACanvasObject> items = GetCanvasObjects();
 
 			for (int i = 0; i < items.Count; i++)
-				((IHaveFontProperties)items[i]).FontSizeInDIU = MyMath.PointSizeToDiu(_previousSizesPoints[i]);
+				((IHaveFontProperties)items[i]).FontSizeInDIU = _previousSizesDiu[i];
 		}
 
 		public override string Name => "Set Font Size";
