@@ -173,8 +173,8 @@ namespace SynoDor
             this._barcodeObject = barcodeObject;
             this.ThePattern = copyFrom.ThePattern;
             // The geometry is cloned rather than shared, so the copy's owner can rebuild or
-            // animate it independently; copyFrom must already have a geometry.
-            this._theGeometry = copyFrom._theGeometry.CloneCurrentValue();
+            // animate it independently. A symbology whose first build was invalid has none yet.
+            this._theGeometry = copyFrom._theGeometry?.CloneCurrentValue();
             this.TheWidthInNarrowBars = copyFrom.TheWidthInNarrowBars;
             this.BarcodeWidth = copyFrom.BarcodeWidth;
             this.BarcodeColor = copyFrom.BarcodeColor;

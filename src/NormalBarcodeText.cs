@@ -57,8 +57,9 @@ namespace SynoDor
 
         public override Color TextColor
         {
-            // I try to keep both controls (TextBox and TextBlock) synced on their colors.
-            get => ((SolidColorBrush)_textBox.Foreground).Color;
+            // I try to keep both controls (TextBox and TextBlock) synced on their colors. A print
+            // copy has only its TextBlock coloured, so the colour is read from there.
+            get => ((SolidColorBrush)_textBlock.Foreground).Color;
             set
             {
                 _textBlock.Foreground = new SolidColorBrush(value);
@@ -267,6 +268,9 @@ namespace SynoDor
                 _textBlock.FontStyle = copyFrom._textBlock.FontStyle;
                 _textBlock.FontWeight = copyFrom._textBlock.FontWeight;
                 _textBlock.Foreground = copyFrom._textBlock.Foreground;
+                _textBlock.TextDecorations = copyFrom._textBlock.TextDecorations;
+                _fontUnderline = copyFrom._fontUnderline;
+                _fontStrikethrough = copyFrom._fontStrikethrough;
                 _textBlock.Margin = new Thickness(0);
                 _textBlock.Padding = new Thickness(2, 0, 2, 0);
                 _textBlock.Background = Brushes.Transparent;
@@ -384,12 +388,12 @@ namespace SynoDor
 
         public override void StartEditing()
         {
+            // Editing works on the raw ControlSource, not on the formatted display text. It is
+            // loaded before the mode changes, so loading it raises no TextEdited.
+            _textBox.Text = TheBarcodeObject.ControlSource;
             _currentEditMode = TextEditMode.Editing;
             _textBlock.Visibility = Visibility.Collapsed;
             _textBox.Visibility = Visibility.Visible;
-
-            // Editing works on the raw ControlSource, not on the formatted display text.
-            _textBox.Text = TheBarcodeObject.ControlSource;
 
             _textBox.Focus();
 
