@@ -286,6 +286,15 @@ namespace SynoDor
                 }
                 else
                 {
+                    // A load that failed after clearing the canvas leaves it showing neither
+                    // document, so Save must not write it over the previous file.
+                    if (_synoDorFileInfo != null)
+                    {
+                        FullFilePath = null;
+                        FileName = null;
+                        IsDirty = true;
+                        SetWindowTitle();
+                    }
                     // LoadFile gives null for a file that no longer exists, so a recent-files
                     // entry that points to it is dropped here.
                     if (fileName != null && !File.Exists(fileName))

@@ -88,7 +88,7 @@ namespace SynoDor
             {
                 if (FileIsInUse(dlg.FileName))
                 {
-                    MessageBox.Show(App.Current.MainWindow, "The file is used in another program. Please use a different file name.");
+                    MessageBox.Show(App.Current.MainWindow, "The file is used in another program or cannot be written. Please use a different file name.");
                     // Reopens the dialog for another name; this repeats until the user picks a
                     // usable file or cancels.
                     ExportToFile();
@@ -108,13 +108,18 @@ namespace SynoDor
             try
             {
                 // OpenOrCreate creates the file when it does not exist; any IOException, such as
-                // another program holding a lock, counts as in use.
+                // another program holding a lock, counts as in use, and so does a read-only file
+                // or folder.
                 using (new FileStream(filePath, FileMode.OpenOrCreate))
                 {
                 }
                 return false;
             }
             catch (IOException)
+            {
+                return true;
+            }
+            catch (UnauthorizedAccessException)
             {
                 return true;
             }

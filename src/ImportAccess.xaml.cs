@@ -110,7 +110,11 @@ namespace SynoDor
             return true;
         }
 
-        protected override void OnClosed(EventArgs e) => Cleanup();
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            Cleanup();
+        }
 
         private void Cleanup()
         {
@@ -178,7 +182,7 @@ namespace SynoDor
             var ani = new DoubleAnimation
             {
                 To = 1,
-                FillBehavior = FillBehavior.HoldEnd,
+                FillBehavior = FillBehavior.Stop,
                 BeginTime = TimeSpan.FromSeconds(0),
                 Duration = new Duration(TimeSpan.FromSeconds(.5)),
             };
@@ -187,8 +191,8 @@ namespace SynoDor
             saveLabelSB.Children.Add(ani);
             Storyboard.SetTarget(ani, TheGrid);
             Storyboard.SetTargetProperty(ani, new PropertyPath(OpacityProperty));
-            // Sets Opacity directly on completion so the grid stays visible even if the animation
-            // is later removed.
+            // The animation stops when done, so a later PleaseWait can hide the grid again; Opacity
+            // is set directly on completion so the grid stays visible.
             saveLabelSB.Completed += (a, b) => { TheGrid.Opacity = 1; };
             saveLabelSB.Begin();
 

@@ -30,6 +30,7 @@ namespace SynoDor
         private ExcelEngine _excelEngine;
         private IApplication _application;
         private IWorkbook _workbook;
+        private System.IO.FileStream _fileStream;
 
         public ImportExcelFilePage2(string fileName): this()
         {
@@ -87,6 +88,7 @@ namespace SynoDor
 
         protected override void OnClosed(EventArgs e)
         {
+            base.OnClosed(e);
             Cleanup();
         }
 
@@ -110,8 +112,8 @@ namespace SynoDor
             {
                 // FileShare.ReadWrite lets the file open while another program still has it open
                 // for writing.
-                var fileStream = new System.IO.FileStream(FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
-                _workbook = _application.Workbooks.Open(fileStream); 
+                _fileStream = new System.IO.FileStream(FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                _workbook = _application.Workbooks.Open(_fileStream); 
             }
             catch (ArgumentException)
             {
@@ -131,8 +133,8 @@ namespace SynoDor
         }
 
         /// <summary>
-        /// Runs on each open and on close. Unhooks the password handler, closes the workbook,
-        /// disposes the engine and detaches OnLoaded so the page loads only once.
+        /// Runs on each open and on close. Unhooks the password handler, closes the workbook and
+        /// its file, disposes the engine and detaches OnLoaded so the page loads only once.
         /// </summary>
         private void Cleanup()
         {
@@ -141,6 +143,7 @@ namespace SynoDor
 
             // ReSharper disable once MethodHasAsyncOverload
             _workbook?.Close();
+            _fileStream?.Dispose();
 
             // ReSharper disable once MethodHasAsyncOverload
             _excelEngine?.Dispose();
@@ -392,7 +395,12 @@ namespace SynoDor
             var useFirstRowAsHeaders = checkBox1.IsChecked;
             Application.Current.Dispatcher.BeginInvoke(
                 DispatcherPriority.Background,
-                new Action(() => NewOpenExcelFile(sni.Index, true == useFirstRowAsHeaders)));
+                new Action(() =>
+                {
+                    // An empty or unreadable sheet loads nothing, and OK stays disabled.
+                    if (!NewOpenExcelFile(sni.Index, true == useFirstRowAsHeaders))
+                        MessageBox.Show(this, "This sheet has no data, or it could not be read.");
+                }));
         }
 
         // Delays and visibility are there just to make the UI look smooth
@@ -449,8 +457,8 @@ namespace SynoDor
         protected virtual void Dispose(bool disposing)
         {
             if (!disposing) return;
-            _dataTable.Dispose();
-            _excelEngine.Dispose();
+            _dataTable?.Dispose();
+            _excelEngine?.Dispose();
         }
     }
 }

@@ -73,6 +73,8 @@ namespace SynoDor
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            // An input that does not convert leaves no sequence, so there is nothing to add yet.
+            if (TheSequence == null) return;
             // Total rows is Quantity times RepeatTimes. For example, 5000 × 3 = 15000 asks for
             // confirmation before accepting.
             var totalAdded = TheSequence.Quantity * TheSequence.RepeatTimes;
@@ -138,7 +140,7 @@ namespace SynoDor
         /// </summary>
         public IEnumerable<string> GetPreviewItems()
         {
-            var count = (int)Quantity * RepeatTimes;
+            var count = Quantity * RepeatTimes;
             if (count > 9)
             {
                 yield return GetItem(0);
@@ -158,7 +160,7 @@ namespace SynoDor
             }
         }
 
-        string GetItem(int pos)
+        string GetItem(long pos)
         {
             if (pos > Quantity * RepeatTimes)
                 return "";
@@ -171,12 +173,13 @@ namespace SynoDor
 
         /// <summary>
         /// Adds leading zeros up to ZerosPadded characters and never truncates. For example, 42
-        /// with width 5 gives "00042". A minus sign counts toward the length.
+        /// with width 5 gives "00042". A minus sign counts toward the length, and the zeros go
+        /// after it: -42 with width 5 gives "-0042".
         /// </summary>
         private string ZeroPadNumber(long numberToPad)
         {
             var builder = new System.Text.StringBuilder(numberToPad.ToString(System.Globalization.CultureInfo.InvariantCulture), ZerosPadded);
-            builder.Insert(0, "0", Math.Max(0, ZerosPadded - builder.Length));
+            builder.Insert(numberToPad < 0 ? 1 : 0, "0", Math.Max(0, ZerosPadded - builder.Length));
 
             return builder.ToString();
         }

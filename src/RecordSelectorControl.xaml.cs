@@ -379,14 +379,14 @@ namespace SynoDor
                 var print = DataGridData.ValueForColumnNew(columnNameWithQuantity, (row - 1));
                 // Rows with an empty or non-numeric quantity are skipped and print nothing.
                 if (string.IsNullOrEmpty(print)) continue;
-                if (int.TryParse(print, out var qtyToPrint)) { }
+                if (int.TryParse(print, out var qtyToPrint)) { if (qtyToPrint > 1000000) continue; }
                 else
                 {
                     if (!double.TryParse(print, out var parsedVal)) continue; //Not a valid number?
                     if (parsedVal > 1000000) continue; //Protect against crazy numbers
                     // Whole numbers parse as int first; other numeric text is read as a double and
-                    // rounded by Convert.ToInt32, so "2.6" prints 3 copies. Values above 1000000
-                    // are skipped before the conversion.
+                    // rounded by Convert.ToInt32, so "2.6" prints 3 copies. Values above 1000000,
+                    // whole or not, are skipped.
                     qtyToPrint = System.Convert.ToInt32(parsedVal);
                 }
 
@@ -512,7 +512,8 @@ namespace SynoDor
             string[] splitList = numbers.Split(new[] { ',' });
             // The optional minus signs let negative bounds be read, so they are rejected by the
             // range check instead of failing the match.
-            var regViaRange = new Regex(@"(-?\d+)-(-?\d+)");
+            // Anchored, so a part must be exactly two numbers joined by one dash.
+            var regViaRange = new Regex(@"^(-?\d+)-(-?\d+)$");
             foreach (string s in splitList)
             {
                 if (string.IsNullOrWhiteSpace(s)) { continue; }
@@ -527,8 +528,9 @@ namespace SynoDor
                 else if (regViaRange.IsMatch(trimmedString))
                 {
                     Match mRange = regViaRange.Match(trimmedString);
-                    int start = int.Parse(mRange.Groups[1].Value, System.Globalization.NumberFormatInfo.InvariantInfo);
-                    int stop = int.Parse(mRange.Groups[2].Value, System.Globalization.NumberFormatInfo.InvariantInfo);
+                    // A bound too long for an int is out of range like any other.
+                    if (!int.TryParse(mRange.Groups[1].Value, System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.InvariantInfo, out int start) ||
+                        !int.TryParse(mRange.Groups[2].Value, System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.InvariantInfo, out int stop)) return null;
 
                     if (!IsWithinValidRange(start, minNumber, maxNumber) || !IsWithinValidRange(stop, minNumber, maxNumber)) return null;
 

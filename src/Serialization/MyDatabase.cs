@@ -17,8 +17,9 @@ internal static class MyDatabase
         {
             sb.Append(QuoteIdentifier(col.ColumnName) + " ");
             sb.Append(NetTypeToSqliteType(col.DataType) + " ");
+            // SQLite numbers a column by itself only as an INTEGER PRIMARY KEY.
             if (col.AutoIncrement)
-                sb.Append("IDENTITY ");
+                sb.Append("PRIMARY KEY ");
             sb.Append((col.AllowDBNull ? "" : "NOT ") + "NULL," + Environment.NewLine);
         }
 
@@ -48,7 +49,7 @@ internal static class MyDatabase
             return "REAL";
         if (netType == typeof(bool) || netType == typeof(DateTime))
             return "NUMERIC";
-        if (netType == typeof(bool[]))
+        if (netType == typeof(byte[]))
             return "BLOB";
         // Any type not listed above is mapped to TEXT.
         return "TEXT";

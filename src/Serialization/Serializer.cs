@@ -184,6 +184,7 @@ namespace SynoDor.Serialization
             // removed first.
             File.Delete(dbfile);
             File.Copy(databasePath, dbfile);
+            File.Delete(databasePath);
 
             ZipTempFolder(tempFileFolder, zippedFileName);
         }

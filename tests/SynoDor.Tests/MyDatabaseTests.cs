@@ -1,4 +1,5 @@
 using System.Data;
+using System.Data.SQLite;
 using SynoDor.Serialization;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class MyDatabaseTests
         table.Columns.Add("say \"hi\"", typeof(string));
         table.Columns.Add("price", typeof(decimal));
         table.Columns.Add("when", typeof(DateTime));
-        table.Columns.Add("blob", typeof(bool[]));
+        table.Columns.Add("blob", typeof(byte[]));
         table.Columns.Add("other", typeof(Guid));
 
         var ddl = MyDatabase.CreateSqliteDdlFromDataTable(table, "da\"ta");
@@ -30,5 +31,23 @@ public class MyDatabaseTests
             "\"other\" TEXT NULL" + nl +
             ");" + nl + nl,
             ddl);
+    }
+
+    [Fact]
+    public void AutoIncrementColumnNumbersTheRowsThatLeaveItOut()
+    {
+        var table = new DataTable();
+        var id = table.Columns.Add("id", typeof(long));
+        id.AutoIncrement = true;
+        id.AllowDBNull = false;
+        table.Columns.Add("name", typeof(string));
+
+        using var connection = new SQLiteConnection("Data Source=:memory:");
+        connection.Open();
+        using var command = new SQLiteCommand(MyDatabase.CreateSqliteDdlFromDataTable(table, "data"), connection);
+        command.ExecuteNonQuery();
+        command.CommandText = "INSERT INTO data (name) VALUES ('a'); INSERT INTO data (name) VALUES ('b'); SELECT group_concat(id) FROM data";
+
+        Assert.Equal("1,2", command.ExecuteScalar());
     }
 }

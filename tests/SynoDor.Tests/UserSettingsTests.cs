@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Data.SQLite;
 using Xunit;
 
@@ -96,6 +97,26 @@ public sealed class UserSettingsTests : IDisposable
 
         MruCollection.RemoveFileFromMru("/labels/b.onl");
         Assert.Equal(new[] { "/labels/a.onl" }, new MruCollection().RetrieveTheList().Select(i => i.FullFilePath));
+    }
+
+    [Fact]
+    public void RecentFileSavedUnderAnotherTimeSeparatorReadsBack()
+    {
+        var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        culture.DateTimeFormat.TimeSeparator = ".";
+        var before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = culture;
+        try
+        {
+            MruCollection.SaveFileToMru("/labels/c.onl");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
+
+        var saved = Assert.Single(new MruCollection().RetrieveTheList());
+        Assert.InRange(saved.LastUsedDate, DateTime.Now.AddMinutes(-1), DateTime.Now);
     }
 
     [Fact]
