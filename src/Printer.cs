@@ -58,9 +58,10 @@ namespace SynoDor {
         Application.Current.Dispatcher.BeginInvoke(new Action(PrintingThreadCanceled));
       }
       else {
-        // The actual printing happens in PrintingThreadCompleted on the UI thread, which sends the
-        // saved XPS file.
-        Application.Current.Dispatcher.BeginInvoke(new Action(PrintingThreadCompleted));
+        // The actual printing happens in PrintingThreadCompleted, which sends the saved XPS file.
+        // It runs here on the worker thread, because sending waits for the spooler, and hands its
+        // messages and the end of the job to the UI thread.
+        PrintingThreadCompleted();
       }
     }
 
@@ -158,8 +159,8 @@ namespace SynoDor {
           var retVal = new System.Collections.ObjectModel.ObservableCollection<InputBinInfo>();
           foreach (System.Xml.XmlNode option in res) {
             var optionName = option.Attributes["name"].Value;
-            // Reads the psk:DisplayName value of this option. If the option has none, displayNode
-            // is null and the Add below throws.
+            // Reads the psk:DisplayName value of this option. An option without one is shown by
+            // its name.
             var xPath = $"//psf:Feature[@name='psk:{binName}']/psf:Option[@name='{optionName}']/psf:Property[@name='psk:DisplayName']/psf:Value/text()";
             var displayNode = option.SelectSingleNode(xPath, namespaceMann);
             // A name such as "ns0:Tray1" gives prefix "ns0". A name with no colon leaves both
@@ -178,7 +179,7 @@ namespace SynoDor {
             retVal.Add(new InputBinInfo {
               Name = optionName,
               JobPageOrDocumentInputBin = binName,
-              DisplayName = displayNode.Value,
+              DisplayName = displayNode?.Value ?? optionName,
               NamespaceUri = ns,
               Prefix = prefix
             });
@@ -392,18 +393,19 @@ namespace SynoDor {
     }
 
     /// <summary>
-    /// Any exception from printing is shown to the user; the base completion always runs
-    /// afterwards. Where XpsPrint cannot print the file, the XPS writer of System.Printing does.
+    /// Runs on the printing thread. Any exception from printing is shown to the user; the base
+    /// completion always runs afterwards, on the UI thread. Where XpsPrint cannot print the file,
+    /// the XPS writer of System.Printing does.
     /// </summary>
     protected override void PrintingThreadCompleted() {
       try {
         if (!PrintNative(TempXpsFileName)) PrintXps();
       }
       catch (Exception e) {
-        MessageBox.Show(Application.Current.MainWindow, "Error: " + e.Message);
+        Application.Current.Dispatcher.Invoke(() => MessageBox.Show(Application.Current.MainWindow, "Error: " + e.Message));
       }
 
-      base.PrintingThreadCompleted();
+      Application.Current.Dispatcher.BeginInvoke(new Action(base.PrintingThreadCompleted));
     }
   }
 }

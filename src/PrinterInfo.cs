@@ -26,7 +26,7 @@ class PrinterInfo {
   public string PrintStatusForDisplay {
     get {
       // Each status maps to exactly one flag value. A combined-flag status has no case here and
-      // throws ArgumentOutOfRangeException.
+      // is shown by its flag names, e.g. "Paused, Error".
       switch (PrintStatus) {
         case System.Printing.PrintQueueStatus.None:
           return "Ready";
@@ -81,7 +81,7 @@ class PrinterInfo {
         case System.Printing.PrintQueueStatus.Error:
           return "Error";
         default:
-          throw new ArgumentOutOfRangeException();
+          return PrintStatus.ToString();
       }
     }
   }
