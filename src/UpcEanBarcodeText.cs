@@ -409,11 +409,11 @@ internal sealed class UpcEanBarcodeText : CommonBarcodeText
 
     public override void StartEditing()
     {
+        // Editing works on the raw ControlSource, not on the digits shown. It is loaded before the
+        // mode changes, so loading it raises no TextEdited.
+        _textBox.Text = TheBarcodeObject.ControlSource;
         _currentEditMode = TextEditMode.Editing;
         _textBox.Visibility = Visibility.Visible;
-
-        // Editing works on the raw ControlSource, not on the digits shown.
-        _textBox.Text = TheBarcodeObject.ControlSource;
 
         _textBox.Focus();
 
