@@ -87,6 +87,7 @@ namespace SynoDor {
         var fixedDocSeq = doc.GetFixedDocumentSequence();
         xpsWriter.Write(fixedDocSeq, correctedPrintTicket);
       }
+      printQueue.Dispose();
     }
 
     public static PrintCapabilities GetPrintCapabilities(string printerLocation, string printerName) {
@@ -349,6 +350,7 @@ namespace SynoDor {
         xpsOmObjectFactory = (IXpsOMObjectFactory)new XpsOMObjectFactory();
       }
       catch (COMException) {
+        printQueue.Dispose();
         return false;
       }
       var completed = false;
@@ -375,6 +377,9 @@ namespace SynoDor {
             completionEvent.WaitOne();
             completed = true;
           }
+          if (job != null) Marshal.FinalReleaseComObject(job);
+          if (printJobStream != null) Marshal.FinalReleaseComObject(printJobStream);
+          if (printTicketStream != null) Marshal.FinalReleaseComObject(printTicketStream);
         }
       }
       catch (COMException) {
@@ -389,6 +394,8 @@ namespace SynoDor {
 
 
       if (xpsOmPackage != null) Marshal.FinalReleaseComObject(xpsOmPackage);
+      Marshal.FinalReleaseComObject(xpsOmObjectFactory);
+      printQueue.Dispose();
       return completed;
     }
 
