@@ -113,12 +113,12 @@ namespace SynoDor
         /// Copies only the plain values. The symbology, data, visual and text are rebuilt by the
         /// derived copy constructor, which must not share them with the source.
         /// </summary>
-        protected ABarcodeObject(ABarcodeObject objectCopyFromFrom)
-            : base(objectCopyFromFrom)
+        protected ABarcodeObject(ABarcodeObject objectCopyFrom)
+            : base(objectCopyFrom)
         {
-            TheSymbology = objectCopyFromFrom.TheSymbology;
-            XDimension = objectCopyFromFrom.XDimension;
-            BarcodeHeight = objectCopyFromFrom.BarcodeHeight;
+            TheSymbology = objectCopyFrom.TheSymbology;
+            XDimension = objectCopyFrom.XDimension;
+            BarcodeHeight = objectCopyFrom.BarcodeHeight;
         }
 
 

@@ -18,8 +18,8 @@ namespace SynoDor
 
     protected AShapeObject() {}
 
-    protected AShapeObject(AShapeObject objectCopyFromFrom) :
-      base(objectCopyFromFrom) {}
+    protected AShapeObject(AShapeObject objectCopyFrom) :
+      base(objectCopyFrom) {}
 
     protected AShapeObject(DbSerializeItemProperties info) : base(info) {}
   }
@@ -34,8 +34,8 @@ namespace SynoDor
 
     public EllipseObject(DbSerializeItemProperties info) : base(info) {}
 
-    private EllipseObject(EllipseObject objectCopyFromFrom) :
-      base(objectCopyFromFrom) {}
+    private EllipseObject(EllipseObject objectCopyFrom) :
+      base(objectCopyFrom) {}
 
     public override ACanvasObject DeepCopy() => new EllipseObject(this);
 
@@ -331,8 +331,8 @@ namespace SynoDor
 
     public RectangleObject(DbSerializeItemProperties info) : base(info) {}
 
-    private RectangleObject(RectangleObject objectCopyFromFrom) :
-      base(objectCopyFromFrom) {}
+    private RectangleObject(RectangleObject objectCopyFrom) :
+      base(objectCopyFrom) {}
 
     public override ACanvasObject DeepCopy() => new RectangleObject(this);
 
@@ -366,8 +366,8 @@ namespace SynoDor
 
     public RoundedRectangleObject(DbSerializeItemProperties info) : base(info) {}
 
-    private RoundedRectangleObject(RoundedRectangleObject objectCopyFromFrom)
-      : base(objectCopyFromFrom) {}
+    private RoundedRectangleObject(RoundedRectangleObject objectCopyFrom)
+      : base(objectCopyFrom) {}
 
     public override ACanvasObject DeepCopy() =>
       new RoundedRectangleObject(this);

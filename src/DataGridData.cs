@@ -94,7 +94,7 @@ internal static class DataGridData
     /// The cell as text for a 0-based row; a null row means the first selected row. A row outside the table
     /// (-1 stands for "no selection") or an unknown column gives "".
     /// </summary>
-    public static string ValueForColumnNew(string columnName, int? rowNumber)
+    public static string ValueForColumn(string columnName, int? rowNumber)
     {
         var table = CurrentDataTable;
         var row = rowNumber ?? FirstSelectedRowNumber();

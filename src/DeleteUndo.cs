@@ -27,7 +27,7 @@ namespace SynoDor
 
             // The serialized copy is taken at construction time, so Undo restores the objects as
             // they were then.
-            _stream = Serializer.SaveToMemoryStream(serialized, false);
+            _stream = Serializer.SaveToTempFileStream(serialized, false);
             _tempFolder = _canvas.TheAppWindow.TheDocument.TempFileFolder;
         }
 
@@ -43,7 +43,7 @@ namespace SynoDor
 
         public override void Undo()
         {
-            var objects = Serializer.LoadFromMemoryStream(_stream, _tempFolder);
+            var objects = Serializer.LoadFromTempFileStream(_stream, _tempFolder);
             for (var i = 0; i < objects.Count; i++)
             {
                 var co = objects[i];

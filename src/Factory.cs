@@ -160,11 +160,11 @@ internal static class Factory
     }
     #endregion CreateBarcodeObject
 
-    #region CreateALinearBarcode
+    #region CreateSymbology
     /// <summary>
-    /// Despite the name, this also builds the 2D symbologies QrCode and DataMatrix.
+    /// Builds any symbology, the linear ones and the 2D symbologies QrCode and DataMatrix.
     /// </summary>
-    public static ASymbologyBase CreateALinearBarcode(DbSerializeItemProperties info)
+    public static ASymbologyBase CreateSymbology(DbSerializeItemProperties info)
     {
         var type = info.GetEnum("TheSymbology", Symbology.Code128);
         return type switch
@@ -192,7 +192,7 @@ internal static class Factory
     /// <summary>
     /// This does not set all default or initial variables. 
     /// </summary>
-    public static ASymbologyBase CreateALinearBarcode(Symbology symbology, ABarcodeObject bc)
+    public static ASymbologyBase CreateSymbology(Symbology symbology, ABarcodeObject bc)
     {
         switch (symbology)
         {
@@ -232,5 +232,5 @@ internal static class Factory
                 throw new InvalidEnumArgumentException("Invalid barcode type");
         }
     }
-    #endregion CreateALinearBarcode
+    #endregion CreateSymbology
 }

@@ -45,7 +45,7 @@ namespace SynoDor
                 // A placeholder naming no known column is left in the text unchanged.
                 if (!string.IsNullOrEmpty(foundProperName))
                 {
-                    var replacedValue = DataGridData.ValueForColumnNew(foundProperName, rowNum);
+                    var replacedValue = DataGridData.ValueForColumn(foundProperName, rowNum);
                     // Replace swaps every occurrence, so a placeholder repeated in the text is
                     // filled once per match with the same value.
                     controlSource = controlSource.Replace(m.Groups[0].Value, replacedValue);

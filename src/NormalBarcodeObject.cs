@@ -17,7 +17,7 @@ namespace SynoDor
         /// </summary>
         public NormalBarcodeObject(Symbology symbology)
         {
-            _theSymbologyBase = Factory.CreateALinearBarcode(symbology, this);
+            _theSymbologyBase = Factory.CreateSymbology(symbology, this);
             SetBarcodeDefaults();
             TheBarcodeData = new BarcodeData(_theSymbologyBase.DefaultBarcode);
             TheVisual = new CommonBarcodeVisual(_theSymbologyBase);
@@ -34,16 +34,16 @@ namespace SynoDor
         }
 
         // Copy constructor
-        NormalBarcodeObject(NormalBarcodeObject objectCopyFromFrom, bool forPrintOnly)
-            : base(objectCopyFromFrom)
+        NormalBarcodeObject(NormalBarcodeObject objectCopyFrom, bool forPrintOnly)
+            : base(objectCopyFrom)
         {
-            _theSymbologyBase = objectCopyFromFrom._theSymbologyBase.DeepCopy(this);
-            TheBarcodeData = new BarcodeData(objectCopyFromFrom.TheBarcodeData);
+            _theSymbologyBase = objectCopyFrom._theSymbologyBase.DeepCopy(this);
+            TheBarcodeData = new BarcodeData(objectCopyFrom.TheBarcodeData);
             TheVisual = new CommonBarcodeVisual(_theSymbologyBase);
-            TheText = new NormalBarcodeText(TheBarcodeData, objectCopyFromFrom.TheText as NormalBarcodeText, forPrintOnly);
+            TheText = new NormalBarcodeText(TheBarcodeData, objectCopyFrom.TheText as NormalBarcodeText, forPrintOnly);
             TheText.SetOwner(this);
-            BarcodeTextPosition = objectCopyFromFrom.BarcodeTextPosition;
-            _controlSource = objectCopyFromFrom._controlSource;
+            BarcodeTextPosition = objectCopyFrom.BarcodeTextPosition;
+            _controlSource = objectCopyFrom._controlSource;
             CommonConstructorProps();
         }
 
@@ -53,7 +53,7 @@ namespace SynoDor
         {
             // The owner is attached, and the geometry built, before the data is read, because the
             // data reading depends on the symbology.
-            _theSymbologyBase = Factory.CreateALinearBarcode(info);
+            _theSymbologyBase = Factory.CreateSymbology(info);
                 // symbologyBase must first, so we know the data format
             _theSymbologyBase.SetReferenceToOwner(this);
             _theSymbologyBase.BuildGeometryAfterDeserialization();

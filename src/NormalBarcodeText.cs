@@ -24,7 +24,7 @@ namespace SynoDor
         private bool _fontStrikethrough;
 
         public event TextEditModeChangedEventHandler TextEditModeChanged;
-        public event TextEditedEventHanlder TextEdited;
+        public event TextEditedEventHandler TextEdited;
 
         private string TextFormat { get; set; }
 

@@ -37,11 +37,11 @@ namespace SynoDor
 			var tempFolder = _canvas.TheAppWindow.TheDocument.TempFileFolder;
 			List<ACanvasObject> loaded = _firstRun
 				? Serializer.GetCanvasObjectsFromClipboard(tempFolder)
-				: Serializer.LoadFromMemoryStream(_pasted, tempFolder);
+				: Serializer.LoadFromTempFileStream(_pasted, tempFolder);
 
 			// If it's an invalid clipboard then we may have failed to get our items
 			if (loaded == null) return;
-			if (_firstRun) _pasted = Serializer.SaveToMemoryStream(loaded, false);
+			if (_firstRun) _pasted = Serializer.SaveToTempFileStream(loaded, false);
 
 			for (int i = 0; i < loaded.Count; i++)
 			{

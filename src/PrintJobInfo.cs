@@ -29,7 +29,7 @@ namespace SynoDor
       PrintCopiesCount = 1;
       // Snapshots the canvas objects as a serialized stream, so later edits in the designer do not
       // change this job.
-      _canvasObjectsAsStream = Serializer.SaveToMemoryStream(canvasObjects, true);
+      _canvasObjectsAsStream = Serializer.SaveToTempFileStream(canvasObjects, true);
       _tempFolder = tempFolder;
       LabelLayout = new LabelLayout(layout);
       LabelRectInDesignCanvas = labelRectInDesignCanvas;
@@ -78,7 +78,7 @@ namespace SynoDor
     /// </summary>
     public void ReloadCanvasObjectsFromStream()
     {
-      _canvasObjects = Serializer.LoadFromMemoryStream(_canvasObjectsAsStream, _tempFolder);
+      _canvasObjects = Serializer.LoadFromTempFileStream(_canvasObjectsAsStream, _tempFolder);
     }
 
     /// <summary>

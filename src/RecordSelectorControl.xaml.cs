@@ -376,7 +376,7 @@ namespace SynoDor
             foreach (var row in printRows)
             {
                 // GetRange returns 1-based record numbers, while the table is read 0-based.
-                var print = DataGridData.ValueForColumnNew(columnNameWithQuantity, (row - 1));
+                var print = DataGridData.ValueForColumn(columnNameWithQuantity, (row - 1));
                 // Rows with an empty or non-numeric quantity are skipped and print nothing.
                 if (string.IsNullOrEmpty(print)) continue;
                 if (int.TryParse(print, out var qtyToPrint)) { if (qtyToPrint > 1000000) continue; }

@@ -17,7 +17,7 @@ namespace SynoDor
         public UpcEanBarcodeObject(Symbology symbology)
         {
             // description symbology must come first in the chain!
-            _theSymbologyBase = Factory.CreateALinearBarcode(symbology, this);
+            _theSymbologyBase = Factory.CreateSymbology(symbology, this);
 
             SetBarcodeDefaults();
 
@@ -38,16 +38,16 @@ namespace SynoDor
             RedrawBarcodeObject();
         }
 
-        private UpcEanBarcodeObject(UpcEanBarcodeObject objectCopyFromFrom, bool forPrintOnly)
-            : base(objectCopyFromFrom)
+        private UpcEanBarcodeObject(UpcEanBarcodeObject objectCopyFrom, bool forPrintOnly)
+            : base(objectCopyFrom)
         {
-            _theSymbologyBase = objectCopyFromFrom._theSymbologyBase.DeepCopy(this);
-            TheBarcodeData = new BarcodeData(objectCopyFromFrom.TheBarcodeData);
+            _theSymbologyBase = objectCopyFrom._theSymbologyBase.DeepCopy(this);
+            TheBarcodeData = new BarcodeData(objectCopyFrom.TheBarcodeData);
             TheVisual = new CommonBarcodeVisual(_theSymbologyBase);
-            TheText = new UpcEanBarcodeText(TheBarcodeData, objectCopyFromFrom.TheText as UpcEanBarcodeText, forPrintOnly) {BarcodeDigitOptions = _theSymbologyBase as IBarcodeDigitOptions};
+            TheText = new UpcEanBarcodeText(TheBarcodeData, objectCopyFrom.TheText as UpcEanBarcodeText, forPrintOnly) {BarcodeDigitOptions = _theSymbologyBase as IBarcodeDigitOptions};
             TheText.SetOwner(this);
-            BarcodeTextPosition = objectCopyFromFrom.BarcodeTextPosition;
-            _controlSource = objectCopyFromFrom._controlSource;
+            BarcodeTextPosition = objectCopyFrom.BarcodeTextPosition;
+            _controlSource = objectCopyFrom._controlSource;
 
             CommonConstructorProps();
         }
@@ -55,7 +55,7 @@ namespace SynoDor
         public UpcEanBarcodeObject(DbSerializeItemProperties info)
             : base(info)
         {
-            _theSymbologyBase = Factory.CreateALinearBarcode(info);
+            _theSymbologyBase = Factory.CreateSymbology(info);
             _theSymbologyBase.SetReferenceToOwner(this);
             // The owner reference is set before the geometry is built from the loaded settings.
             _theSymbologyBase.BuildGeometryAfterDeserialization();

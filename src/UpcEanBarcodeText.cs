@@ -57,7 +57,7 @@ internal sealed class UpcEanBarcodeText : CommonBarcodeText
     private bool _textVisible;
 
     public event TextEditModeChangedEventHandler TextEditModeChanged;
-    public event TextEditedEventHanlder TextEdited;
+    public event TextEditedEventHandler TextEdited;
 
     /// <summary>
     /// The owner's symbology. It is set after construction, so the constructors do not use it.

@@ -48,10 +48,10 @@ namespace SynoDor.Serialization
         }
 
         /// <summary>
-        /// Despite the name, the data goes to a temp file on disk. The caller owns the returned
+        /// The data goes to a temp file on disk. The caller owns the returned
         /// stream and must dispose it. The file itself is not deleted here.
         /// </summary>
-        public static FileStream SaveToMemoryStream(IEnumerable<ACanvasObject> objectList, bool sortByZIndex = true)
+        public static FileStream SaveToTempFileStream(IEnumerable<ACanvasObject> objectList, bool sortByZIndex = true)
         {
             var stream = new FileStream(Path.GetTempFileName(), FileMode.OpenOrCreate);
 
@@ -59,7 +59,7 @@ namespace SynoDor.Serialization
             List<DbSerializeItemProperties> propsList = CanvasObjectsListToDbSerializeItemPropertiesList(orderedList);
 
             // Layout: object count, then for each object its id, property count and name/value
-            // string pairs. LoadFromMemoryStream reads it back in this exact order. Null strings
+            // string pairs. LoadFromTempFileStream reads it back in this exact order. Null strings
             // are written as empty.
             using (var writer = new BinaryWriter(stream, Encoding.UTF8, true))
             {
@@ -79,7 +79,7 @@ namespace SynoDor.Serialization
             return stream;
         }
 
-        public static List<ACanvasObject> LoadFromMemoryStream(FileStream stream, string tempFolder)
+        public static List<ACanvasObject> LoadFromTempFileStream(FileStream stream, string tempFolder)
         {
             // Rewinds the stream, because the writer leaves the position at its end.
             stream.Seek(0, SeekOrigin.Begin);

@@ -43,9 +43,9 @@ public class DataGridDataTests
     {
         DataGridData.LoadTable(People());
 
-        Assert.Equal("Bob", DataGridData.ValueForColumnNew("Name", 1));
-        Assert.Equal("3", DataGridData.ValueForColumnNew("Qty", 0));
-        Assert.Equal("", DataGridData.ValueForColumnNew("Qty", 2));
+        Assert.Equal("Bob", DataGridData.ValueForColumn("Name", 1));
+        Assert.Equal("3", DataGridData.ValueForColumn("Qty", 0));
+        Assert.Equal("", DataGridData.ValueForColumn("Qty", 2));
     }
 
     [Fact]
@@ -54,7 +54,7 @@ public class DataGridDataTests
         DataGridData.LoadTable(People());
         DataGridData.SetSelectedRows([2, 1]);
 
-        Assert.Equal("Bob", DataGridData.ValueForColumnNew("Name", null));
+        Assert.Equal("Bob", DataGridData.ValueForColumn("Name", null));
     }
 
     [Fact]
@@ -62,9 +62,9 @@ public class DataGridDataTests
     {
         DataGridData.LoadTable(People());
 
-        Assert.Equal("", DataGridData.ValueForColumnNew("Name", -1));
-        Assert.Equal("", DataGridData.ValueForColumnNew("Name", 3));
-        Assert.Equal("", DataGridData.ValueForColumnNew("Name", null));
+        Assert.Equal("", DataGridData.ValueForColumn("Name", -1));
+        Assert.Equal("", DataGridData.ValueForColumn("Name", 3));
+        Assert.Equal("", DataGridData.ValueForColumn("Name", null));
     }
 
     // Loading and clearing
@@ -146,9 +146,9 @@ public class DataGridDataTests
 
         DataGridData.AddAutonumberColumn(new NumericSequence(7, 2, zerosPadded: 3, prefix: "A-"));
 
-        Assert.Equal("A-007", DataGridData.ValueForColumnNew("AutoNumber1", 0));
-        Assert.Equal("A-008", DataGridData.ValueForColumnNew("AutoNumber1", 1));
-        Assert.Equal("", DataGridData.ValueForColumnNew("AutoNumber1", 2));
+        Assert.Equal("A-007", DataGridData.ValueForColumn("AutoNumber1", 0));
+        Assert.Equal("A-008", DataGridData.ValueForColumn("AutoNumber1", 1));
+        Assert.Equal("", DataGridData.ValueForColumn("AutoNumber1", 2));
         Assert.Equal(3, DataGridData.AllItems.Count);
     }
 
@@ -160,8 +160,8 @@ public class DataGridDataTests
         DataGridData.AddAutonumberColumn(new NumericSequence(1, 5));
 
         Assert.Equal(5, DataGridData.AllItems.Count);
-        Assert.Equal("5", DataGridData.ValueForColumnNew("AutoNumber1", 4));
-        Assert.Equal("", DataGridData.ValueForColumnNew("Name", 4));
+        Assert.Equal("5", DataGridData.ValueForColumn("AutoNumber1", 4));
+        Assert.Equal("", DataGridData.ValueForColumn("Name", 4));
     }
 
     // Selection

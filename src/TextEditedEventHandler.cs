@@ -3,4 +3,4 @@ namespace SynoDor;
 /// <summary>
 /// Raised with the text box's change when a barcode's text is edited in place.
 /// </summary>
-internal delegate void TextEditedEventHanlder(object sender, System.Windows.Controls.TextChangedEventArgs e);
+internal delegate void TextEditedEventHandler(object sender, System.Windows.Controls.TextChangedEventArgs e);
