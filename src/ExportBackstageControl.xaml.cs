@@ -51,8 +51,7 @@ namespace SynoDor
 
         private PrintJobInfo LoadPrintInfo()
         {
-            var theInfo = RecordSelectorControl.CreatePrintJobInfo();
-            return theInfo;
+            return RecordSelectorControl.CreatePrintJobInfo();
         }
 
         private void btnExport_Click(object sender, RoutedEventArgs e)
@@ -127,14 +126,12 @@ namespace SynoDor
 
         private void radioExportPDF_Checked(object sender, RoutedEventArgs e)
         {
-            var bitmapImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_pdf.png", UriKind.Relative));
-            IconImage.Source = bitmapImage;
+            IconImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_pdf.png", UriKind.Relative));
         }
 
         private void radioExportXPS_Checked(object sender, RoutedEventArgs e)
         {
-            var bitmapImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_xps.png", UriKind.Relative));
-            IconImage.Source = bitmapImage;
+            IconImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("/SynoDor;component/Resources/Icons/32/export_xps.png", UriKind.Relative));
         }
 
         public void ResetQuantityColumnSource()

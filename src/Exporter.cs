@@ -42,9 +42,9 @@ internal class Exporter : APrinterExporterBase
         PrintProgressWindow.Show();
     }
 
-    private void ExportThreadEntryPoint(object printCanvasInfo)
+    private void ExportThreadEntryPoint(object printJobInfoObject)
     {
-        var printJobInfo = (PrintJobInfo)printCanvasInfo;
+        var printJobInfo = (PrintJobInfo)printJobInfoObject;
         try
         {
             var fixedDocument = CreateFixedDocument(printJobInfo);

@@ -86,8 +86,7 @@ namespace SynoDor
 
             if (PaperSourceComboBox.SelectedItem is InputBinInfo)
             {
-                InputBinInfo inputBinInfo = (InputBinInfo)PaperSourceComboBox.SelectedItem;
-                printInfo.InputBin = inputBinInfo;
+                printInfo.InputBin = (InputBinInfo)PaperSourceComboBox.SelectedItem;
             }
 
             return printInfo;
@@ -123,7 +122,7 @@ namespace SynoDor
             // printer name.
             for (int i = 0; i < printers.Count; i++)
             {
-                PrinterInfo printerInfo = (PrinterInfo)printers[i];
+                PrinterInfo printerInfo = printers[i];
                 if (printerInfo.IsDefault == true)
                 {
                     // Setting SelectedIndex raises SelectionChanged, which loads the paper sources
@@ -138,8 +137,7 @@ namespace SynoDor
         {
             foreach (var pi in printers)
             {
-                var status = Printer.PrintQueueStatus(pi.Location, pi.PrinterName);
-                pi.PrintStatus = status;
+                pi.PrintStatus = Printer.PrintQueueStatus(pi.Location, pi.PrinterName);
             }
         }
 

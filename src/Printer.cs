@@ -42,8 +42,8 @@ namespace SynoDor {
       PrintProgressWindow.Show();
     }
 
-    private void PrintThreadEntryPoint(object printCanvasInfo) {
-      var printJobInfo = (PrintJobInfo)printCanvasInfo;
+    private void PrintThreadEntryPoint(object printJobInfoObject) {
+      var printJobInfo = (PrintJobInfo)printJobInfoObject;
       var fixedDocument = CreateFixedDocument(printJobInfo);
       // A null or empty document is reported as a cancel, and no XPS file is written.
       if (fixedDocument == null || fixedDocument.Pages.Count == 0) {
@@ -97,8 +97,7 @@ namespace SynoDor {
       }
 
       var printTicket = printQueue.UserPrintTicket;
-      var printCapabilities = printQueue.GetPrintCapabilities(printTicket);
-      return printCapabilities;
+      return printQueue.GetPrintCapabilities(printTicket);
     }
 
     /// <summary>
@@ -148,22 +147,22 @@ namespace SynoDor {
         }
       }
 
-      var namespaceMann = new System.Xml.XmlNamespaceManager(printCapabilitiesAsXml.NameTable);
+      var namespaceManager = new System.Xml.XmlNamespaceManager(printCapabilitiesAsXml.NameTable);
       // The XPath prefixes need a namespace binding; this binds the root element's prefix, so psf
       // must be that prefix for the queries below to match.
-      namespaceMann.AddNamespace(printCapabilitiesAsXml.DocumentElement.Prefix, printCapabilitiesAsXml.DocumentElement.NamespaceURI);
+      namespaceManager.AddNamespace(printCapabilitiesAsXml.DocumentElement.Prefix, printCapabilitiesAsXml.DocumentElement.NamespaceURI);
       var binNames = new List<string> { "JobInputBin", "PageInputBin", "DocumentInputBin" };
       foreach (var binName in binNames) {
         var xpath = "//psf:Feature[@name='psk:" + binName + "']/psf:Option";
-        var res = printCapabilitiesAsXml.SelectNodes(xpath, namespaceMann);
+        var res = printCapabilitiesAsXml.SelectNodes(xpath, namespaceManager);
         if (res != null && res.Count > 0) {
           var retVal = new System.Collections.ObjectModel.ObservableCollection<InputBinInfo>();
           foreach (System.Xml.XmlNode option in res) {
             var optionName = option.Attributes["name"].Value;
             // Reads the psk:DisplayName value of this option. An option without one is shown by
             // its name.
-            var xPath = $"//psf:Feature[@name='psk:{binName}']/psf:Option[@name='{optionName}']/psf:Property[@name='psk:DisplayName']/psf:Value/text()";
-            var displayNode = option.SelectSingleNode(xPath, namespaceMann);
+            var displayNameXpath = $"//psf:Feature[@name='psk:{binName}']/psf:Option[@name='{optionName}']/psf:Property[@name='psk:DisplayName']/psf:Value/text()";
+            var displayNode = option.SelectSingleNode(displayNameXpath, namespaceManager);
             // A name such as "ns0:Tray1" gives prefix "ns0". A name with no colon leaves both
             // prefix and namespace null.
             var colonSplits = optionName.Split(':');
@@ -198,24 +197,24 @@ namespace SynoDor {
     /// </summary>
     private static PrintTicket ModifyPrintTicketToCorrectInputBin(PrintTicket ticket, InputBinInfo inputBinInfo) {
       if (inputBinInfo == null) return ticket;
-      var returnTicket = new System.Xml.XmlDocument();
-      returnTicket.Load(ticket.GetXmlStream());
-      var namespaceMann = new System.Xml.XmlNamespaceManager(returnTicket.NameTable);
-      namespaceMann.AddNamespace(returnTicket.DocumentElement.Prefix, returnTicket.DocumentElement.NamespaceURI);
+      var ticketXml = new System.Xml.XmlDocument();
+      ticketXml.Load(ticket.GetXmlStream());
+      var namespaceManager = new System.Xml.XmlNamespaceManager(ticketXml.NameTable);
+      namespaceManager.AddNamespace(ticketXml.DocumentElement.Prefix, ticketXml.DocumentElement.NamespaceURI);
       var xpath = "//psf:Feature[@name='psk:" + inputBinInfo.JobPageOrDocumentInputBin + "']/psf:Option";
-      var res = returnTicket.SelectSingleNode(xpath, namespaceMann);
+      var res = ticketXml.SelectSingleNode(xpath, namespaceManager);
       if (res != null) {
         // A vendor prefix must be declared on the root, or the new option name would refer to an
         // undeclared prefix. A name without a colon has no prefix to declare.
         if (inputBinInfo.Prefix != null && !inputBinInfo.Prefix.Equals("psk", StringComparison.InvariantCultureIgnoreCase)) {
-          var newAttribute = returnTicket.CreateAttribute("xmlns:" + inputBinInfo.Prefix);
+          var newAttribute = ticketXml.CreateAttribute("xmlns:" + inputBinInfo.Prefix);
           newAttribute.Value = inputBinInfo.NamespaceUri;
-          returnTicket.DocumentElement.Attributes.Append(newAttribute);
+          ticketXml.DocumentElement.Attributes.Append(newAttribute);
         }
         res.Attributes["name"].Value = inputBinInfo.Name;
       }
       var stream = new MemoryStream();
-      returnTicket.Save(stream);
+      ticketXml.Save(stream);
       // Rewinds the stream so that PrintTicket reads it from the start.
       stream.Position = 0;
 

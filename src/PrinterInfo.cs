@@ -16,8 +16,7 @@ class PrinterInfo {
     if (isNullPrinter) {
       PrinterName = "No Printers Installed";
       IsDefault = true;
-      var x = new BitmapImage(new Uri("pack://application:,,,/SynoDor;component/Resources/Icons/32/print.png"));
-      Source = x;
+      Source = new BitmapImage(new Uri("pack://application:,,,/SynoDor;component/Resources/Icons/32/print.png"));
     }
   }
   public bool NullPrinter { get; set; }

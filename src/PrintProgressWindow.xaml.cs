@@ -27,13 +27,12 @@ namespace SynoDor
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             CancelPrint = true;
-            // The assignment returns "Canceling...", so the caption is set twice to the same text.
-            SetCaption(MessageTextBlock.Text = "Canceling...");
+            SetCaption("Canceling...");
         }
 
         public void SetProgress(int progress)
         {
-            progressBar1.Value = progress;
+            progressBar.Value = progress;
             PercentTextBlock.Text = $"{progress} %";
         }
 

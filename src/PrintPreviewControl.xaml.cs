@@ -129,7 +129,7 @@ namespace SynoDor
 
         private void SetZoomAutoPrintPreview(bool setToAuto)
         {
-            btnZoomToFitPreview2.IsChecked = setToAuto;
+            btnZoomToFitPreview.IsChecked = setToAuto;
             _zoomAutoPrintPreview = setToAuto;
         }
 
@@ -186,8 +186,7 @@ namespace SynoDor
             else
             {
                 // Quintuplicate 
-                var quoRatio = (ratio - 1) / 5;
-                return (1 + quoRatio) * 100;
+                return (1 + (ratio - 1) / 5) * 100;
             }
         }
 
@@ -195,7 +194,7 @@ namespace SynoDor
         {
             // The toggle has already flipped its IsChecked before Click, so it holds the new
             // state.
-            _zoomAutoPrintPreview = btnZoomToFitPreview2.IsChecked == true;
+            _zoomAutoPrintPreview = btnZoomToFitPreview.IsChecked == true;
             ReloadZoomPrintPreview();
         }
 
