@@ -186,8 +186,7 @@ namespace SynoDor
             // simply not shown.
             if (_errorAdorner != null)
             {
-                bool symbolIsValid = _theSymbologyBase.Valid;
-                _errorAdorner.Visibility = symbolIsValid ? Visibility.Hidden : Visibility.Visible;
+                _errorAdorner.Visibility = _theSymbologyBase.Valid ? Visibility.Hidden : Visibility.Visible;
             }
 
             TheVisual.Redraw();
@@ -237,10 +236,10 @@ namespace SynoDor
                 TheResizingAdorner.Visibility = Visibility.Hidden;
 
             // reorder to put it in front
-            System.Reflection.MethodInfo mi1 =
+            System.Reflection.MethodInfo mi =
                 al.GetType()
                     .GetMethod("SetAdornerZOrder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            mi1.Invoke(al, new object[] {TheMovingAdorner, Panel.GetZIndex(this)});
+            mi.Invoke(al, new object[] {TheMovingAdorner, Panel.GetZIndex(this)});
         }
 
         #endregion
@@ -326,8 +325,7 @@ namespace SynoDor
                 if (value == TextAlignVert) return;
                 // This setter switches on the current horizontal alignment, while the
                 // TextAlignHorz setter switches on the new value.
-                MultiLineTextAlignHorz foo = TextAlignHorz;
-                switch (foo)
+                switch (TextAlignHorz)
                 {
                     case MultiLineTextAlignHorz.Left:
                         // These setters write the field and call InvalidateArrange themselves,
@@ -370,21 +368,21 @@ namespace SynoDor
             set
             {
                 if (value == TextAlignHorz) return;
-                MultiLineTextAlignVert foo = TextAlignVert;
+                MultiLineTextAlignVert currentVert = TextAlignVert;
                 switch (value)
                 {
                     case MultiLineTextAlignHorz.Left:
-                        _barcodeTextPosition = (foo == MultiLineTextAlignVert.Top)
+                        _barcodeTextPosition = (currentVert == MultiLineTextAlignVert.Top)
                                                     ? BarcodeTextPosition.TopLeft
                                                     : BarcodeTextPosition.BottomLeft;
                         break;
                     case MultiLineTextAlignHorz.Center:
-                        _barcodeTextPosition = (foo == MultiLineTextAlignVert.Top)
+                        _barcodeTextPosition = (currentVert == MultiLineTextAlignVert.Top)
                                                     ? BarcodeTextPosition.TopCenter
                                                     : BarcodeTextPosition.BottomCenter;
                         break;
                     case MultiLineTextAlignHorz.Right:
-                        _barcodeTextPosition = (foo == MultiLineTextAlignVert.Top)
+                        _barcodeTextPosition = (currentVert == MultiLineTextAlignVert.Top)
                                                     ? BarcodeTextPosition.TopRight
                                                     : BarcodeTextPosition.BottomRight;
                         break;

@@ -83,7 +83,7 @@ internal abstract class ATwoDSymbologyBase : ASymbologyBase
         var ret = new StreamGeometry();
         using (StreamGeometryContext geometryContext = ret.Open())
         {
-            double x = XDimension;
+            double moduleSize = XDimension;
             for (int row = 0; row < NumberOfModulesVert; row++)
             {
                 int rowStart = row * NumberOfModulesHorz;
@@ -98,7 +98,7 @@ internal abstract class ATwoDSymbologyBase : ASymbologyBase
                     int runStart = col;
                     while (col < NumberOfModulesHorz && ThePattern[rowStart + col] == '1') col++;
                     // The last two arguments are the bottom and top edges of the row.
-                    DrawOneBarInStreamGeometry(geometryContext, runStart * x, (col - runStart) * x, (row + 1) * x, row * x);
+                    DrawOneBarInStreamGeometry(geometryContext, runStart * moduleSize, (col - runStart) * moduleSize, (row + 1) * moduleSize, row * moduleSize);
                 }
             }
         }

@@ -23,10 +23,7 @@ namespace SynoDor
 
             foreach (var item in all)
             {
-                var newName = ((ABarcodeObject) item).BarcodeColor;
-                // The read value is already the old colour; no change happens before it is stored.
-                var oldName = newName;
-                _previousColors.Add(oldName);
+                _previousColors.Add(((ABarcodeObject) item).BarcodeColor);
             }
         }
 

@@ -127,8 +127,7 @@ internal class BarcodeData
     public int GetAtAsDigit(int position)
     {
         // Subtracts the code of '0' (48), so '7' gives 7. Non-digits give values outside 0-9.
-        var f = TheInts[position] - 48;
-        return f;
+        return TheInts[position] - 48;
     }
 
     /// <summary>

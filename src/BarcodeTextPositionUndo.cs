@@ -11,10 +11,10 @@ namespace SynoDor
         private readonly List<BarcodeTextPosition> _oldValues = new List<BarcodeTextPosition>();
         private readonly BarcodeTextPosition _newValue;
 
-        public BarcodeTextPositionUndo(MyCanvas canvas, BarcodeTextPosition textValue)
+        public BarcodeTextPositionUndo(MyCanvas canvas, BarcodeTextPosition newValue)
             : base(canvas, FilterCanvasObjects.ShowBarcodeText)
         {
-            _newValue = textValue;
+            _newValue = newValue;
 
             // The old values are stored by position. Undo relies on GetCanvasObjects returning the
             // same objects in the same order later.
@@ -35,8 +35,7 @@ namespace SynoDor
                 ((IShowBarcodeText) co).BarcodeTextPosition = _newValue;
                 // Every object that passes the ShowBarcodeText filter is cast to ABarcodeObject
                 // here, so the cast fails for any other type.
-                var acl = (ABarcodeObject) co;
-                acl.RedrawBarcodeObject();
+                ((ABarcodeObject) co).RedrawBarcodeObject();
             }
         }
 

@@ -70,9 +70,9 @@ namespace SynoDor
             }
         }
 
-        public CommonBarcodeVisual(ASymbologyBase bc)
+        public CommonBarcodeVisual(ASymbologyBase symbologyBase)
         {
-            _aSymbologyBase = bc;
+            _aSymbologyBase = symbologyBase;
         }
 
         /// <summary>

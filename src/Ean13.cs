@@ -32,13 +32,13 @@ internal class Ean13 : AUpcEanSymbologyBase
     /// </summary>
     protected override int[] LongBarPositions => new[] { 0, 2, 28, 30, 56, 58 };
 
-    public override DigitPosition[] DigitPositionsFromTo => _digitDigitPositionsFromTo;
+    public override DigitPosition[] DigitPositionsFromTo => _digitPositionsFromTo;
 
     /// <summary>
     /// Where the add-on digits start: the left gap, the 95 modules of the main symbol and the
     /// 9-module gap, plus two modules.
     /// </summary>
-    public override double StartPositionOfAddin => 110.0;
+    public override double StartPositionOfAddOn => 110.0;
 
     /// <summary>
     /// Thirteen zeros form a valid code because the check digit of all zeros is zero; the add-on
@@ -55,7 +55,7 @@ internal class Ean13 : AUpcEanSymbologyBase
     /// The leading digit sits left of the bars; the two groups of six digits sit under the
     /// characters that encode them (modules 3-45 and 50-92, shifted by the left gap).
     /// </summary>
-    private readonly DigitPosition[] _digitDigitPositionsFromTo = new[]
+    private readonly DigitPosition[] _digitPositionsFromTo = new[]
         {
             new DigitPosition { Left = 00, Right = 00, NumDigits = 1, Alignment = 'R', DigitSize = 'N' },
             new DigitPosition { Left = 07, Right = 49, NumDigits = 6, Alignment = 'C', DigitSize = 'N' },
@@ -109,15 +109,15 @@ internal class Ean13 : AUpcEanSymbologyBase
             _ => 0
         };
 
-        var o = TheBarcodeData.DisplayText.Length;
+        var length = TheBarcodeData.DisplayText.Length;
         if (
-            (o == 12 + addChars && AddCheckDigitIfMissing)
+            (length == 12 + addChars && AddCheckDigitIfMissing)
             ||
-            (o == 13 + addChars && FixCheckDigitIfIncorrect)
+            (length == 13 + addChars && FixCheckDigitIfIncorrect)
            )
             TheBarcodeData.SetTo(
                 TheBarcodeData.DisplayText[..12] + CheckDigit(12, null) +
-                TheBarcodeData.DisplayText[(o - addChars)..], false);
+                TheBarcodeData.DisplayText[(length - addChars)..], false);
     }
 
     /// <summary>

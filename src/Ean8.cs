@@ -32,7 +32,7 @@ internal class Ean8 : AUpcEanSymbologyBase {
    /// Each half shows four digits centred between its guard bars, and no digits sit outside the
    /// symbol.
    /// </summary>
-   readonly DigitPosition[] _digitDigitPositionsFromTo = new DigitPosition[]{
+   readonly DigitPosition[] _digitPositionsFromTo = new DigitPosition[]{
       new DigitPosition
          { Left = 4, Right = 31, NumDigits = 4, Alignment = 'C', DigitSize = 'N' },
       new DigitPosition
@@ -44,8 +44,8 @@ internal class Ean8 : AUpcEanSymbologyBase {
    /// digit bars.
    /// </summary>
    protected override int[] LongBarPositions => new int[] { 0, 2, 20, 22, 40, 42 };
-   public override DigitPosition[] DigitPositionsFromTo => _digitDigitPositionsFromTo;
-   public override double StartPositionOfAddin => 0;
+   public override DigitPosition[] DigitPositionsFromTo => _digitPositionsFromTo;
+   public override double StartPositionOfAddOn => 0;
    public override string DefaultBarcode => "00000000";
    public override double DefaultBarcodeHeight => 76.80000000000001;
 

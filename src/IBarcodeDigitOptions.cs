@@ -8,7 +8,7 @@ internal interface IBarcodeDigitOptions
     DigitPosition[] DigitPositionsFromTo { get; }
     int NumOutsideDigits { get; }
     double SpaceBetweenLeftDigitAndBarcode { get; }
-    double StartPositionOfAddin { get; }
+    double StartPositionOfAddOn { get; }
     AddOnOptions AddOnType { get; }
     double TheWidthInNarrowBarsExcludingOutsideDigits { get; }
 }

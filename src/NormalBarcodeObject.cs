@@ -253,15 +253,15 @@ namespace SynoDor
         {
             // Dragging width changes XDimension by one printer dot per step, so the bars stay
             // aligned to whole dots.
-            double oneThirdDot = UserSettings.PrinterDotSize.Width*TheVisual.WidthInNarrowBars;
-            if (newWidth <= oneThirdDot) return; // widen and narrow bars get too close to one another
+            double oneDotStep = UserSettings.PrinterDotSize.Width*TheVisual.WidthInNarrowBars;
+            if (newWidth <= oneDotStep) return; // widen and narrow bars get too close to one another
             double barcodeWidth = TheVisual.BarcodeWidth;
             double proposedXDim;
-            // Dead zone: a drag under oneThirdDot/1.5 either way does nothing. For example, with a
+            // Dead zone: a drag under oneDotStep/1.5 either way does nothing. For example, with a
             // 1.0 dot and 30 narrow bars, the drag has to pass ±20 before anything changes.
-            if (newWidth > (barcodeWidth + (oneThirdDot/1.5)))
+            if (newWidth > (barcodeWidth + (oneDotStep/1.5)))
                 proposedXDim = GetXDimension() + UserSettings.PrinterDotSize.Width; // bigger
-            else if (newWidth < (barcodeWidth - (oneThirdDot/1.5))) // smaller - but don't go away altogether
+            else if (newWidth < (barcodeWidth - (oneDotStep/1.5))) // smaller - but don't go away altogether
                 proposedXDim = GetXDimension() - UserSettings.PrinterDotSize.Width;
             else
                 return;
@@ -275,16 +275,16 @@ namespace SynoDor
         {
             // The bars take whatever height is left after the text, never below 0. The bottom
             // stays fixed while the top edge moves.
-            double textHeight = Math.Max(newHeight - TheText.SizeOfContent.Height, 0);
-            TheVisual.RedrawGeometryWithNewHeight(textHeight);
+            double barHeight = Math.Max(newHeight - TheText.SizeOfContent.Height, 0);
+            TheVisual.RedrawGeometryWithNewHeight(barHeight);
             ResizeAndPositionToRefPoint(new Size(Width, newHeight), ReferencePointPosition.BottomCenter);
         }
 
         public override void ResizeToBottom(double newHeight)
         {
             // Same as above, but the top stays fixed.
-            double textHeight = Math.Max(newHeight - TheText.SizeOfContent.Height, 0);
-            TheVisual.RedrawGeometryWithNewHeight(textHeight);
+            double barHeight = Math.Max(newHeight - TheText.SizeOfContent.Height, 0);
+            TheVisual.RedrawGeometryWithNewHeight(barHeight);
             ResizeAndPositionToRefPoint(new Size(Width, newHeight), ReferencePointPosition.TopCenter);
         }
 
@@ -304,9 +304,8 @@ namespace SynoDor
             double visualHeight = (this is TwoDBarcodeObject)
                                       ? TheVisual.ModulesPerSideVert*TheVisual.XDimension
                                       : TheVisual.BarcodeHeight;
-            var size = new Size(Math.Max(visualWidth, TheText.SizeOfContent.Width),
+            return new Size(Math.Max(visualWidth, TheText.SizeOfContent.Width),
                 visualHeight + TheText.SizeOfContent.Height);
-            return size;
         }
 
         protected override Size MeasureOverride(Size availableSize)
@@ -316,7 +315,7 @@ namespace SynoDor
 
         /// <summary>
         /// The narrower of bars and text is shifted by the width difference: half of it for centred
-        /// text, all of it for right-aligned text. deltaX moves the bars and deltaY moves the text.
+        /// text, all of it for right-aligned text. deltaX moves the bars and textDeltaX moves the text.
         /// For example, text 120 over bars 100, centred, moves the bars by 10.
         /// </summary>
         protected override Size ArrangeOverride(Size finalSize)
@@ -333,7 +332,7 @@ namespace SynoDor
             double tH = TheText.SizeOfContent.Height;
 
             double deltaX = 0;
-            double deltaY = 0;
+            double textDeltaX = 0;
 
             if (BarcodeTextPosition == BarcodeTextPosition.TopCenter
                 || BarcodeTextPosition == BarcodeTextPosition.BottomCenter)
@@ -341,7 +340,7 @@ namespace SynoDor
                 if (tW > visualWidth)
                     deltaX = (tW - visualWidth)/2;
                 else
-                    deltaY = (visualWidth - tW)/2;
+                    textDeltaX = (visualWidth - tW)/2;
             }
             else if (BarcodeTextPosition == BarcodeTextPosition.TopRight
                      || BarcodeTextPosition == BarcodeTextPosition.BottomRight)
@@ -349,7 +348,7 @@ namespace SynoDor
                 if (tW > visualWidth)
                     deltaX = tW - visualWidth;
                 else
-                    deltaY = visualWidth - tW;
+                    textDeltaX = visualWidth - tW;
             }
 
             double yOffset = 0;
@@ -364,7 +363,7 @@ namespace SynoDor
                 yOffset = tH;
 
             TheVisual.Arrange(new Rect(deltaX, yOffset, visualWidth, visualHeight));
-            TextVisualHost.Arrange(new Rect(deltaY, tOffset, tW, tH));
+            TextVisualHost.Arrange(new Rect(textDeltaX, tOffset, tW, tH));
 
             return base.ArrangeOverride(finalSize);
         }

@@ -220,10 +220,10 @@ namespace SynoDor
         /// <summary>
         /// Normal constructor: used when the user creates a new normal barcode through the UI.
         /// </summary>
-        public NormalBarcodeText(BarcodeData bc)
+        public NormalBarcodeText(BarcodeData bcdata)
         {
             // The barcode data must be set before UpdateTextFromBarcodeData, which reads it.
-            this._theBarcodeData = bc;
+            this._theBarcodeData = bcdata;
             this.TextFormat = "";
             UpdateTextFromBarcodeData();
 

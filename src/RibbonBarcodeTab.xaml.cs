@@ -248,7 +248,7 @@ namespace SynoDor
 
         private void Code11TabCheckDigitCombo_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Code11CheckDigitOptions temp = Code11CheckDigitOptions.Automatic;
+            Code11CheckDigitOptions option = Code11CheckDigitOptions.Automatic;
             // Skips events where the selection was only cleared, so no command runs without a real
             // choice.
             if (e.AddedItems.Count > 0)
@@ -259,28 +259,28 @@ namespace SynoDor
                 {
                     case 0:
                     {
-                        temp = Code11CheckDigitOptions.None;
+                        option = Code11CheckDigitOptions.None;
                         break;
                     }
                     case 1:
                     {
-                        temp = Code11CheckDigitOptions.Automatic;
+                        option = Code11CheckDigitOptions.Automatic;
                         break;
                     }
                     case 2:
                     {
-                        temp = Code11CheckDigitOptions.One;
+                        option = Code11CheckDigitOptions.One;
                         break;
                     }
                     case 3:
                     {
-                        temp = Code11CheckDigitOptions.Two;
+                        option = Code11CheckDigitOptions.Two;
                         break;
                     }
                 }
 
                 // The chosen option is passed as the command parameter, with no explicit target.
-                TheMainWindow.AddCode11CheckDigit.Execute(temp, null);
+                TheMainWindow.AddCode11CheckDigit.Execute(option, null);
             }
         }
 
@@ -295,32 +295,32 @@ namespace SynoDor
             // Skips events where the selection was only cleared.
             if (e.AddedItems.Count > 0)
             {
-                Code128Subset temp = Code128Subset.Auto;
+                Code128Subset option = Code128Subset.Auto;
                 // The index follows the XAML order Auto, A, B, C. Keep the two in step.
                 switch (Code128Tab_SubsetCombo.SelectedIndex)
                 {
                     case 0:
                     {
-                        temp = Code128Subset.Auto;
+                        option = Code128Subset.Auto;
                         break;
                     }
                     case 1:
                     {
-                        temp = Code128Subset.SubsetA;
+                        option = Code128Subset.SubsetA;
                         break;
                     }
                     case 2:
                     {
-                        temp = Code128Subset.SubsetB;
+                        option = Code128Subset.SubsetB;
                         break;
                     }
                     case 3:
                     {
-                        temp = Code128Subset.SubsetC;
+                        option = Code128Subset.SubsetC;
                         break;
                     }
                 }
-                TheMainWindow.SetCode128Subset.Execute(temp, null);
+                TheMainWindow.SetCode128Subset.Execute(option, null);
             }
         }
 
@@ -332,7 +332,7 @@ namespace SynoDor
 
         private void Gs1128TabTextFormat_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Gs1AiTextFormat temp = Gs1AiTextFormat.None;
+            Gs1AiTextFormat option = Gs1AiTextFormat.None;
             if (e.AddedItems.Count > 0)
             {
                 // The index follows the XAML order None, Parentheses, Parentheses and Spaces.
@@ -340,21 +340,21 @@ namespace SynoDor
                 {
                     case 0:
                     {
-                        temp = Gs1AiTextFormat.None;
+                        option = Gs1AiTextFormat.None;
                         break;
                     }
                     case 1:
                     {
-                        temp = Gs1AiTextFormat.Parentheses;
+                        option = Gs1AiTextFormat.Parentheses;
                         break;
                     }
                     case 2:
                     {
-                        temp = Gs1AiTextFormat.ParenthesesAndSpaces;
+                        option = Gs1AiTextFormat.ParenthesesAndSpaces;
                         break;
                     }
                 }
-                TheMainWindow.SetGs1128TextFormat.Execute(temp, null);
+                TheMainWindow.SetGs1128TextFormat.Execute(option, null);
             }
         }
 
@@ -367,27 +367,27 @@ namespace SynoDor
         {
             if (e.AddedItems.Count > 0)
             {
-                MsiPlesseyCheckDigitOptions temp = MsiPlesseyCheckDigitOptions.None;
+                MsiPlesseyCheckDigitOptions option = MsiPlesseyCheckDigitOptions.None;
                 // The index follows the XAML order None, Mod 10, Mod 10/10.
                 switch (MsiPlesseyTab_CheckDigitCombo.SelectedIndex)
                 {
                     case 0:
                     {
-                        temp = MsiPlesseyCheckDigitOptions.None;
+                        option = MsiPlesseyCheckDigitOptions.None;
                         break;
                     }
                     case 1:
                     {
-                        temp = MsiPlesseyCheckDigitOptions.Mod10;
+                        option = MsiPlesseyCheckDigitOptions.Mod10;
                         break;
                     }
                     case 2:
                     {
-                        temp = MsiPlesseyCheckDigitOptions.Mod1010;
+                        option = MsiPlesseyCheckDigitOptions.Mod1010;
                         break;
                     }
                 }
-                TheMainWindow.AddMsiPlesseyCheckDigit.Execute(temp, null);
+                TheMainWindow.AddMsiPlesseyCheckDigit.Execute(option, null);
             }
         }
 
@@ -398,7 +398,7 @@ namespace SynoDor
         /// <param name = "e"></param>
         private void UpcEanAddOnCombo_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            AddOnOptions temp = AddOnOptions.None; //default
+            AddOnOptions option = AddOnOptions.None; //default
 
             // SelectionChanged is a routed event, so the combo is taken from e.Source. Events
             // raised by anything other than a Fluent ComboBox are ignored.
@@ -411,21 +411,21 @@ namespace SynoDor
                 {
                     case 0:
                         {
-                            temp = AddOnOptions.None;
+                            option = AddOnOptions.None;
                             break;
                         }
                     case 1:
                         {
-                            temp = AddOnOptions.Add2;
+                            option = AddOnOptions.Add2;
                             break;
                         }
                     case 2:
                         {
-                            temp = AddOnOptions.Add5;
+                            option = AddOnOptions.Add5;
                             break;
                         }
                 }
-                TheMainWindow.SetUpcEanAddOn.Execute(temp, null);
+                TheMainWindow.SetUpcEanAddOn.Execute(option, null);
             }
         }
 

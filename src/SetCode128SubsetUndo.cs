@@ -21,8 +21,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (Code128)((ABarcodeObject)co)._theSymbologyBase;
-                var subset = sb.TheSubset;
-                _oldValues.Add(subset);
+                _oldValues.Add(sb.TheSubset);
             }
         }
 

@@ -20,8 +20,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (DataMatrix.DataMatrix)((ABarcodeObject)co)._theSymbologyBase;
-                var version = sb.DataMatrixVersion;
-                _oldValues.Add(version);
+                _oldValues.Add(sb.DataMatrixVersion);
             }
         }
 

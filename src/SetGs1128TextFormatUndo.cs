@@ -21,8 +21,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (Gs1128)((ABarcodeObject)co)._theSymbologyBase;
-                var textFormat = sb.TheGs1TextFormat;
-                _oldValues.Add(textFormat);
+                _oldValues.Add(sb.TheGs1TextFormat);
             }
         }
 

@@ -20,8 +20,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (QrCode.QrCode)((ABarcodeObject)co)._theSymbologyBase;
-                var qrCodeErrorCorrectionLevel = sb.ErrorCorrectionLevel;
-                _oldValues.Add(qrCodeErrorCorrectionLevel);
+                _oldValues.Add(sb.ErrorCorrectionLevel);
             }
         }
 

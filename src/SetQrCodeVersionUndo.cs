@@ -20,8 +20,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (QrCode.QrCode)((ABarcodeObject)co)._theSymbologyBase;
-                var qrCodeVersion = sb.QrCodeVersion;
-                _oldValues.Add(qrCodeVersion);
+                _oldValues.Add(sb.QrCodeVersion);
             }
         }
 

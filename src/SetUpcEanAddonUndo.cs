@@ -20,8 +20,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (AUpcEanSymbologyBase)((ABarcodeObject)co)._theSymbologyBase;
-                var addOn = sb.AddOnType;
-                _oldValues.Add(addOn);
+                _oldValues.Add(sb.AddOnType);
             }
         }
 

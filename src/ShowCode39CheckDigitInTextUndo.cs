@@ -21,8 +21,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (Code39)((ABarcodeObject)co)._theSymbologyBase;
-                var ez = sb.ShowCheckDigitInText;
-                _oldValues.Add(ez);
+                _oldValues.Add(sb.ShowCheckDigitInText);
             }
         }
 

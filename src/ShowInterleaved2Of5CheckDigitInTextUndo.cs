@@ -22,8 +22,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (Interleaved2Of5)((ABarcodeObject)co)._theSymbologyBase;
-                var ez = sb.ShowCheckDigitInText;
-                _oldValues.Add(ez);
+                _oldValues.Add(sb.ShowCheckDigitInText);
             }
         }
 

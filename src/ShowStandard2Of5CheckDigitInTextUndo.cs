@@ -20,8 +20,7 @@ namespace SynoDor
             foreach (var co in canvasObjects)
             {
                 var sb = (Standard2Of5)((ABarcodeObject)co)._theSymbologyBase;
-                var ez = sb.ShowCheckDigitInText;
-                _oldValues.Add(ez);
+                _oldValues.Add(sb.ShowCheckDigitInText);
             }
         }
 

@@ -13,7 +13,7 @@ namespace SynoDor
             : base(info)
         { }
 
-        private System.Windows.Size? ResizeUmHere(System.Windows.Size potentialSize)
+        private System.Windows.Size? ResizeByOneDot(System.Windows.Size potentialSize)
         {
             // s is the change in overall width when every module grows or shrinks by one printer
             // dot.
@@ -46,7 +46,6 @@ namespace SynoDor
 
             TheVisual.RedrawGeometryWithNewXDim(xdim);
 
-            bw = TheVisual.BarcodeWidth;
             bw = TheVisual.ModulesPerSideHorz * xdim;
             double bh = TheVisual.ModulesPerSideVert * xdim;
 
@@ -60,14 +59,14 @@ namespace SynoDor
         public override void ResizeNew(System.Windows.Rect before, System.Windows.Rect after, ResizingDirection rd)
         {
             // ensure whole objects have even dimension: that is, at least one dot size
-            var z = ResizeUmHere(after.Size);
-            if (!z.HasValue) return;
+            var newSize = ResizeByOneDot(after.Size);
+            if (!newSize.HasValue) return;
             // The differences are taken before Width and Height change. When the left or top
             // handle is dragged, the object is shifted so that the opposite edge stays fixed.
-            double wdiff = Width - z.Value.Width;
-            double hdiff = Height - z.Value.Height;
-            Width = z.Value.Width;
-            Height = z.Value.Height;
+            double wdiff = Width - newSize.Value.Width;
+            double hdiff = Height - newSize.Value.Height;
+            Width = newSize.Value.Width;
+            Height = newSize.Value.Height;
 
             if (rd.HasFlag(ResizingDirection.Left))
             {

@@ -32,9 +32,9 @@ internal class UpcA : AUpcEanSymbologyBase
     /// </summary>
     protected override int[] LongBarPositions => new int[] { 0, 2, 4, 6, 28, 30, 52, 54, 56, 58 };
 
-    public override DigitPosition[] DigitPositionsFromTo => _digitDigitPositionsFromTo;
+    public override DigitPosition[] DigitPositionsFromTo => _digitPositionsFromTo;
 
-    public override double StartPositionOfAddin => 111.0;
+    public override double StartPositionOfAddOn => 111.0;
 
     /// <summary>
     /// Twelve zeros form a valid code because the check digit of all zeros is zero; the add-on
@@ -51,7 +51,7 @@ internal class UpcA : AUpcEanSymbologyBase
     /// The outer entries hold the single first and last digits drawn outside the bars, and the
     /// middle entries hold the two groups of five digits under the bars.
     /// </summary>
-    private readonly DigitPosition[] _digitDigitPositionsFromTo = new[]
+    private readonly DigitPosition[] _digitPositionsFromTo = new[]
         {
             new DigitPosition { Left = 00, Right = 00, NumDigits = 1, Alignment = 'R', DigitSize = 'S' },
             new DigitPosition { Left = 15, Right = 49, NumDigits = 5, Alignment = 'C', DigitSize = 'N' },
@@ -102,15 +102,15 @@ internal class UpcA : AUpcEanSymbologyBase
 
         // For example, with a 2-digit add-on, 13 characters means the check digit is missing and
         // 14 means it is present and gets recomputed.
-        var o = TheBarcodeData.DisplayText.Length;
+        var length = TheBarcodeData.DisplayText.Length;
         if (
-            (o == 11 + addChars && AddCheckDigitIfMissing)
+            (length == 11 + addChars && AddCheckDigitIfMissing)
             ||
-            (o == 12 + addChars && FixCheckDigitIfIncorrect)
+            (length == 12 + addChars && FixCheckDigitIfIncorrect)
            )
             TheBarcodeData.SetTo(
                 TheBarcodeData.DisplayText[..11] + CheckDigit(11, null) +
-                TheBarcodeData.DisplayText[(o - addChars)..], false);
+                TheBarcodeData.DisplayText[(length - addChars)..], false);
     }
 
     /// <summary>

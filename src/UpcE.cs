@@ -29,12 +29,12 @@ internal class UpcE : AUpcEanSymbologyBase
     /// </summary>
     protected override int[] LongBarPositions => new[] { 0, 2, 28, 30, 32 };
 
-    public override DigitPosition[] DigitPositionsFromTo => _digitDigitPositionsFromTo;
+    public override DigitPosition[] DigitPositionsFromTo => _digitPositionsFromTo;
 
     /// <summary>
     /// Where the add-on starts, measured from the left edge of the main symbol.
     /// </summary>
-    public override double StartPositionOfAddin { get; } = 64.5;
+    public override double StartPositionOfAddOn { get; } = 64.5;
 
     public override string DefaultBarcode => AddOnType switch
     {
@@ -47,7 +47,7 @@ internal class UpcE : AUpcEanSymbologyBase
     /// The first digit (number system) and the check digit are printed outside the bars, and the
     /// middle six digits sit under them.
     /// </summary>
-    private readonly DigitPosition[] _digitDigitPositionsFromTo = new[]
+    private readonly DigitPosition[] _digitPositionsFromTo = new[]
         {
             new DigitPosition { Left = 00,  Right = 00,  NumDigits = 1, Alignment = 'R', DigitSize = 'S' },
             new DigitPosition { Left = 06, Right = 47, NumDigits = 6, Alignment = 'C', DigitSize = 'N' },
@@ -103,18 +103,18 @@ internal class UpcE : AUpcEanSymbologyBase
 
         // For example, with a 5-digit add-on, 12 characters means the check digit is missing and
         // 13 means it is present.
-        var o = TheBarcodeData.DisplayText.Length;
+        var length = TheBarcodeData.DisplayText.Length;
         if (
-            (o == 7 + addChars && AddCheckDigitIfMissing)
+            (length == 7 + addChars && AddCheckDigitIfMissing)
             ||
-            (o == 8 + addChars && FixCheckDigitIfIncorrect)
+            (length == 8 + addChars && FixCheckDigitIfIncorrect)
            )
         {
             var substring = TheBarcodeData.DisplayText[..7];
             // The check digit is computed over the code expanded to 11 digits, not over the 7
             // compressed digits.
             var upcA = UpceToUpca(substring);
-            TheBarcodeData.SetTo(substring + CheckDigit(11, upcA) + TheBarcodeData.DisplayText[(o - addChars)..], false);
+            TheBarcodeData.SetTo(substring + CheckDigit(11, upcA) + TheBarcodeData.DisplayText[(length - addChars)..], false);
         }
     }
 

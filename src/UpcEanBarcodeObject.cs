@@ -274,15 +274,15 @@ namespace SynoDor
         {
             // The guard bars reach into the text band, so the bar height is the new height minus
             // the text height plus the guard height. It is never negative.
-            double theight = Math.Max(newHeight - TheText.SizeOfContent.Height + TheVisual.GuardBarHeight, 0);
-            TheVisual.RedrawGeometryWithNewHeight(theight);
+            double barHeight = Math.Max(newHeight - TheText.SizeOfContent.Height + TheVisual.GuardBarHeight, 0);
+            TheVisual.RedrawGeometryWithNewHeight(barHeight);
             ResizeAndPositionToRefPoint(new Size(Width, newHeight), ReferencePointPosition.BottomCenter);
         }
 
         public override void ResizeToBottom(double newHeight)
         {
-            double theight = Math.Max(newHeight - TheText.SizeOfContent.Height + TheVisual.GuardBarHeight, 0);
-            TheVisual.RedrawGeometryWithNewHeight(theight);
+            double barHeight = Math.Max(newHeight - TheText.SizeOfContent.Height + TheVisual.GuardBarHeight, 0);
+            TheVisual.RedrawGeometryWithNewHeight(barHeight);
             ResizeAndPositionToRefPoint(new Size(Width, newHeight), ReferencePointPosition.TopCenter);
         }
 
@@ -294,8 +294,8 @@ namespace SynoDor
         private double TotalBarcodeWidth()
         {
             IBarcodeDigitOptions options = TheTextAsUpcEan.BarcodeDigitOptions;
-            bool spaceDigitIsS = options.DigitPositionsFromTo[0].DigitSize == 'S';
-            Size singleDigitSize = TheTextAsUpcEan.GetDigitSize(spaceDigitIsS);
+            bool outsideDigitIsSmall = options.DigitPositionsFromTo[0].DigitSize == 'S';
+            Size singleDigitSize = TheTextAsUpcEan.GetDigitSize(outsideDigitIsSmall);
 
             int digitCount = 0;
             if (options.NumOutsideDigits >= 1)
@@ -303,10 +303,10 @@ namespace SynoDor
                 digitCount = 1;
             }
 
-            var ubsc = (AUpcEanSymbologyBase) _theSymbologyBase;
+            var upcEanSymbology = (AUpcEanSymbologyBase) _theSymbologyBase;
             if (options.NumOutsideDigits == 2)
             {
-                if (ubsc.AddOnType == AddOnOptions.None)
+                if (upcEanSymbology.AddOnType == AddOnOptions.None)
                 {
                     digitCount++;
                 }
@@ -344,8 +344,8 @@ namespace SynoDor
             double bh = TheVisual.BarcodeHeight;
 
             IBarcodeDigitOptions options = TheTextAsUpcEan.BarcodeDigitOptions;
-            bool spaceDigitIsS = options.DigitPositionsFromTo[0].DigitSize == 'S';
-            Size singleDigitSize = TheTextAsUpcEan.GetDigitSize(spaceDigitIsS);
+            bool outsideDigitIsSmall = options.DigitPositionsFromTo[0].DigitSize == 'S';
+            Size singleDigitSize = TheTextAsUpcEan.GetDigitSize(outsideDigitIsSmall);
 
             // When digits sit to the left of the bars, the bars move right by one digit width plus
             // the gap, measured in modules.

@@ -486,7 +486,7 @@ internal sealed class UpcEanBarcodeText : CommonBarcodeText
     /// <summary>
     /// Hands the display text out to the digit positions in order; what is left after them are
     /// the add-on digits, drawn at the top of the symbol above the add-on bars, from
-    /// StartPositionOfAddin to the end of the add-on. Text shorter than the positions (invalid
+    /// StartPositionOfAddOn to the end of the add-on. Text shorter than the positions (invalid
     /// data) is drawn as far as it goes.
     /// </summary>
     protected override void OnRender(DrawingContext drawingContext)
@@ -517,7 +517,7 @@ internal sealed class UpcEanBarcodeText : CommonBarcodeText
             // above it.
             var visual = TheBarcodeObject.TheVisual;
             DrawDigits(drawingContext, text[next..], text.Length - next,
-                left + options.StartPositionOfAddin * _xDimension,
+                left + options.StartPositionOfAddOn * _xDimension,
                 left + options.TheWidthInNarrowBarsExcludingOutsideDigits * _xDimension, 'C', false,
                 visual.GuardBarHeight - visual.BarcodeHeight);
         }
