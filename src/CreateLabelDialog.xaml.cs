@@ -36,8 +36,7 @@ namespace SynoDor
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            var paperSizes = new List<string>() { "Letter", "A4", "Custom" };
-            cboPaperSize.ItemsSource = paperSizes;
+            cboPaperSize.ItemsSource = new List<string>() { "Letter", "A4", "Custom" };
             // Loading checks a radio button and sets spinners, which raises Checked and
             // ValueChanged handlers before the flag below is set.
             LoadValuesFromLayout();
@@ -151,7 +150,7 @@ namespace SynoDor
                     spnPaperWidth.IsEnabled = false;
                     spnPaperWidth.Value = 8.5;
                     spnPaperHeight.Value = 11;
-                    _paperSizeId = 1;
+                    _paperSizeId = (int)PaperSize.Letter;
                     break;
 
                 case 1:
@@ -160,7 +159,7 @@ namespace SynoDor
                     // A4 size, 210 x 297 mm, expressed in inches.
                     spnPaperWidth.Value = 8.26771653;
                     spnPaperHeight.Value = 11.6929133;
-                    _paperSizeId = 9;
+                    _paperSizeId = (int)PaperSize.A4;
                     break;
 
                 default:
@@ -181,19 +180,19 @@ namespace SynoDor
             spnHorizontalSpacing.Visibility = vis;
             spnVerticalSpacing.Visibility = vis;
 
-            GridLength auto = GridLength.Auto;
+            GridLength rowHeight = GridLength.Auto;
 
             if (vis == Visibility.Visible)
-                auto = new GridLength(1, GridUnitType.Auto);
+                rowHeight = new GridLength(1, GridUnitType.Auto);
             else
-                auto = new GridLength(0);
+                rowHeight = new GridLength(0);
 
-            rowSideMargin.Height = auto;
-            rowTopMargin.Height = auto;
-            rowHorizontalPitch.Height = auto;
-            rowVerticalPitch.Height = auto;
-            rowLabelWidth.Height = auto;
-            rowLabelHeight.Height = auto;
+            rowSideMargin.Height = rowHeight;
+            rowTopMargin.Height = rowHeight;
+            rowHorizontalPitch.Height = rowHeight;
+            rowVerticalPitch.Height = rowHeight;
+            rowLabelWidth.Height = rowHeight;
+            rowLabelHeight.Height = rowHeight;
         }
 
         private void radioContinuous_Checked(object sender, RoutedEventArgs e)
@@ -235,7 +234,7 @@ namespace SynoDor
                 {
                     // Added for both statements; the INSERT text has no @id placeholder.
                     command.Parameters.AddWithValue("id", _labelId);
-                    command.Parameters.AddWithValue("@mfg", 4); // 4 is custom
+                    command.Parameters.AddWithValue("@mfg", (int)MfgEnum.Custom);
                     command.Parameters.AddWithValue("@label_name", txtName.Text);
                     command.Parameters.AddWithValue("@paper_sizes_id", _paperSizeId); 
                     command.Parameters.AddWithValue("@page_width", SelectedLabelLayout.PageWidth);
@@ -259,7 +258,7 @@ namespace SynoDor
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
             // The dialog closes with a true result only after the save returns; an exception from
             // the database leaves it open.

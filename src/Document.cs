@@ -205,9 +205,9 @@ namespace SynoDor
 
         private void SaveDataGridColumnVisibilities()
         {
-            List<int> columnSizeList = _window.TheGrid.GetColumnVisibilities();
-            if (columnSizeList == null || columnSizeList.Count == 0) return;
-            _fileSettings.DataTableColumnVisibilities = columnSizeList;
+            List<int> columnVisibilityList = _window.TheGrid.GetColumnVisibilities();
+            if (columnVisibilityList == null || columnVisibilityList.Count == 0) return;
+            _fileSettings.DataTableColumnVisibilities = columnVisibilityList;
         }
 
         /// <summary>
@@ -318,15 +318,15 @@ namespace SynoDor
 
         private string AskForFileNameToOpen()
         {
-            var openFileDialog1 = new OpenFileDialog
+            var openFileDialog = new OpenFileDialog
             {
                 Filter = "SynoDor Documents(*.onl)|*.onl|All Files(*.*)|*.*",
                 InitialDirectory = UserSettings.UserFilesFolder
             };
 
-            var result = openFileDialog1.ShowDialog(_window);
+            var result = openFileDialog.ShowDialog(_window);
             if (result == null || result == false) return null;
-            return openFileDialog1.FileName;
+            return openFileDialog.FileName;
         }
 
         /// <summary>

@@ -16,9 +16,9 @@ internal static class Factory
     /// This is the create method that will be used for the
     /// drawing canvas window.
     /// </summary>
-    public static ACanvasObject? CreateACanvasObject(CanvasObjectType? d, string tempFolderPath)
+    public static ACanvasObject? CreateACanvasObject(CanvasObjectType? objectType, string tempFolderPath)
     {
-        switch (d)
+        switch (objectType)
         {
             case CanvasObjectType.Text:
                 return new MultiLineTextObject();

@@ -56,7 +56,7 @@ namespace SynoDor
             }
             // Selecting the first entry raises SelectionChanged, which starts the first preview;
             // an empty file leaves nothing selected and no data loaded.
-            if (comboBox1.Items.Count > 0) comboBox1.SelectedIndex = 0;
+            if (cboTableOrQuery.Items.Count > 0) cboTableOrQuery.SelectedIndex = 0;
             contentGrid.Visibility = Visibility.Visible;
 
             OKButton.IsEnabled = true;
@@ -69,7 +69,7 @@ namespace SynoDor
         /// </summary>
         private bool LoadTableAndQueryNames()
         {
-            DataTable d;
+            DataTable schemaTable;
             var connectionString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + FileName;
 
             try
@@ -77,7 +77,7 @@ namespace SynoDor
                 using (var connection = new OleDbConnection(connectionString))
                 {
                     connection.Open();
-                    d = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
+                    schemaTable = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                     connection.Close();
                 }
             }
@@ -86,18 +86,18 @@ namespace SynoDor
                 return false;
             }
 
-            if (d == null) return false;
+            if (schemaTable == null) return false;
 
             // Keeps only user tables and queries, which the schema reports as TABLE and VIEW,
             // dropping system and other entries. Sorting on TABLE_TYPE lists every table before
             // any query.
-            d.DefaultView.RowFilter = "TABLE_TYPE = 'VIEW' or TABLE_TYPE = 'TABLE'";
-            d.DefaultView.Sort = "TABLE_TYPE, TABLE_NAME";
+            schemaTable.DefaultView.RowFilter = "TABLE_TYPE = 'VIEW' or TABLE_TYPE = 'TABLE'";
+            schemaTable.DefaultView.Sort = "TABLE_TYPE, TABLE_NAME";
 
             var infoList = new List<AccessTableInfo>();
-            for (var i = 0; i < d.DefaultView.Count; i++)
+            for (var i = 0; i < schemaTable.DefaultView.Count; i++)
             {
-                var r = d.DefaultView[i].Row;
+                var r = schemaTable.DefaultView[i].Row;
                 infoList.Add(new AccessTableInfo
                 {
                     TableName = r["TABLE_NAME"].ToString(),
@@ -105,7 +105,7 @@ namespace SynoDor
                     TableType = r["TABLE_TYPE"].ToString().ToUpper() == "TABLE" ? TableType.Table : TableType.Query
                 });
             }
-            comboBox1.ItemsSource = infoList;
+            cboTableOrQuery.ItemsSource = infoList;
             ShowGrid();
             return true;
         }
@@ -122,14 +122,14 @@ namespace SynoDor
 
         }
 
-        private void comboBox1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void cboTableOrQuery_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (comboBox1.SelectedItem == null) return;
+            if (cboTableOrQuery.SelectedItem == null) return;
             // Hides the grid and disables OK while the new preview loads; DoneWaiting undoes both.
             PleaseWait();
             // The item is copied before dispatching so a later selection change cannot alter which
             // table this preview reads.
-            var info = (AccessTableInfo)comboBox1.SelectedItem;
+            var info = (AccessTableInfo)cboTableOrQuery.SelectedItem;
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => PreviewTableData(info.TableName)));
         }
 
@@ -187,14 +187,14 @@ namespace SynoDor
                 Duration = new Duration(TimeSpan.FromSeconds(.5)),
             };
 
-            var saveLabelSB = new Storyboard();
-            saveLabelSB.Children.Add(ani);
+            var storyboard = new Storyboard();
+            storyboard.Children.Add(ani);
             Storyboard.SetTarget(ani, TheGrid);
             Storyboard.SetTargetProperty(ani, new PropertyPath(OpacityProperty));
             // The animation stops when done, so a later PleaseWait can hide the grid again; Opacity
             // is set directly on completion so the grid stays visible.
-            saveLabelSB.Completed += (a, b) => { TheGrid.Opacity = 1; };
-            saveLabelSB.Begin();
+            storyboard.Completed += (a, b) => { TheGrid.Opacity = 1; };
+            storyboard.Begin();
 
         }
 

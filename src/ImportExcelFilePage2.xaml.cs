@@ -77,9 +77,9 @@ namespace SynoDor
                 return false;
             }
 
-            // Setting the index raises comboBox1_SelectionChanged, which does the actual sheet
+            // Setting the index raises cboWorksheet_SelectionChanged, which does the actual sheet
             // import.
-            if (comboBox1.Items.Count > 0) comboBox1.SelectedIndex = 0;
+            if (cboWorksheet.Items.Count > 0) cboWorksheet.SelectedIndex = 0;
             contentGrid.Visibility = Visibility.Visible;
             OKButton.IsEnabled = true;
 
@@ -179,7 +179,7 @@ namespace SynoDor
         /// a sheet with no used cells or on any exception; the grid then keeps its previous
         /// contents.
         /// </summary>
-        bool NewOpenExcelFile(int sheetIndex, bool firstRowAsHeaderChecked)
+        bool LoadWorksheet(int sheetIndex, bool firstRowAsHeaderChecked)
         {
             var workSheet = _workbook.Worksheets[sheetIndex];
             // Turning this off means cells that only carry formatting do not widen the used range.
@@ -210,7 +210,7 @@ namespace SynoDor
         }
 
         /// <summary>
-        /// Combo box item. Index holds the sheet's TabIndex, which NewOpenExcelFile uses as the
+        /// Combo box item. Index holds the sheet's TabIndex, which LoadWorksheet uses as the
         /// worksheet index.
         /// </summary>
         struct SheetNameIndex
@@ -229,11 +229,11 @@ namespace SynoDor
         {
             if (worksheets is null || worksheets.Count == 0) return false;
 
-            comboBox1.Items.Clear();
+            cboWorksheet.Items.Clear();
 
             foreach (var item in worksheets)
             {
-                comboBox1.Items.Add(
+                cboWorksheet.Items.Add(
                     new SheetNameIndex
                     {
                         Index = item.TabIndex,
@@ -371,34 +371,34 @@ namespace SynoDor
         /// The work is queued at Background priority so PleaseWait's fade-out and disabled OK
         /// button render before the reload runs.
         /// </summary>
-        private void checkBox1_Checked(object sender, RoutedEventArgs e)
+        private void chkFirstRowHasColumnNames_Checked(object sender, RoutedEventArgs e)
         {
             PleaseWait();
             Application.Current.Dispatcher.BeginInvoke(
                 DispatcherPriority.Background, new Action(() => ReloadDataWithNewHeaders(true)));
         }
 
-        private void checkBox1_Unchecked(object sender, RoutedEventArgs e)
+        private void chkFirstRowHasColumnNames_Unchecked(object sender, RoutedEventArgs e)
         {
             PleaseWait();
             Application.Current.Dispatcher.BeginInvoke(
                 DispatcherPriority.Background, new Action(() => ReloadDataWithNewHeaders(false)));
         }
 
-        private void comboBox1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void cboWorksheet_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (comboBox1.SelectedItem == null) return;
+            if (cboWorksheet.SelectedItem == null) return;
             PleaseWait();
-            var sni = (SheetNameIndex)comboBox1.SelectedItem;
+            var sni = (SheetNameIndex)cboWorksheet.SelectedItem;
             // Read now, because the queued action runs later. A null (indeterminate) state counts
             // as unchecked.
-            var useFirstRowAsHeaders = checkBox1.IsChecked;
+            var useFirstRowAsHeaders = chkFirstRowHasColumnNames.IsChecked;
             Application.Current.Dispatcher.BeginInvoke(
                 DispatcherPriority.Background,
                 new Action(() =>
                 {
                     // An empty or unreadable sheet loads nothing, and OK stays disabled.
-                    if (!NewOpenExcelFile(sni.Index, true == useFirstRowAsHeaders))
+                    if (!LoadWorksheet(sni.Index, true == useFirstRowAsHeaders))
                         MessageBox.Show(this, "This sheet has no data, or it could not be read.");
                 }));
         }

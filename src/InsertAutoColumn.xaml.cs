@@ -97,12 +97,12 @@ namespace SynoDor
         public int RepeatTimes { get; set; }
         public int ZerosPadded { get; set; }
 
-        public NumericSequence(long starringNumber, long quantity, long incrementBy = 1, int repeatTimes = 1,
+        public NumericSequence(long startingNumber, long quantity, long incrementBy = 1, int repeatTimes = 1,
             int zerosPadded = 1, string prefix = "", string suffix = "")
         {
             Prefix = prefix;
             Suffix = suffix;
-            StartingNumber = starringNumber;
+            StartingNumber = startingNumber;
             IncrementBy = incrementBy;
             Quantity = quantity;
             RepeatTimes = repeatTimes;

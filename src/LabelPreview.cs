@@ -38,8 +38,7 @@ namespace SynoDor
                 drawingContext.DrawRectangle(brush, new Pen(Brushes.Gray, 1), rect);
                 // The effect is attached to the visual itself, so it shadows only the page
                 // outline, not the labels drawn above it.
-                var drop = new System.Windows.Media.Effects.DropShadowEffect { BlurRadius = 18, ShadowDepth = 0, Opacity = 0.5, Color = Colors.DimGray };
-                visual.Effect = drop;
+                visual.Effect = new System.Windows.Media.Effects.DropShadowEffect { BlurRadius = 18, ShadowDepth = 0, Opacity = 0.5, Color = Colors.DimGray };
             }
             return visual;
         }

@@ -158,18 +158,18 @@ namespace SynoDor
 
         private void SetDescriptionText(LabelLayout layout)
         {
-            descriptisynoDor1.Text = layout.Mfg + " " + layout.Name + " " + layout.Description;
-            descriptisynoDor2.Text = layout.LabelsPerPage.ToString() + " Per Sheet";
+            description1.Text = layout.Mfg + " " + layout.Name + " " + layout.Description;
+            description2.Text = layout.LabelsPerPage.ToString() + " Per Sheet";
             if (layout.LabelsPerPage > 1)
             {
                 // The column count decides singular or plural; the row count is printed as is.
                 string extra = layout.Across > 1 ? " Columns" : " Column";
-                descriptisynoDor2.Text += " (" + layout.Across.ToString() + extra + " of " + layout.Down.ToString() + ")";
+                description2.Text += " (" + layout.Across.ToString() + extra + " of " + layout.Down.ToString() + ")";
             }
             // Sizes are rounded to three decimals for display and formatted with the current
             // culture.
-            descriptisynoDor3.Text = "Label Size: " + Math.Round(layout.LabelWidth, 3).ToString() + " x " + Math.Round(layout.LabelHeight, 3).ToString() + "\"";
-            descriptisynoDor4.Text = "Sheet Size: " + Math.Round(layout.PageWidth, 3).ToString() + " x " + Math.Round(layout.PageHeight, 3).ToString() + "\"";
+            description3.Text = "Label Size: " + Math.Round(layout.LabelWidth, 3).ToString() + " x " + Math.Round(layout.LabelHeight, 3).ToString() + "\"";
+            description4.Text = "Sheet Size: " + Math.Round(layout.PageWidth, 3).ToString() + " x " + Math.Round(layout.PageHeight, 3).ToString() + "\"";
         }
 
         private void DrawEmptyText()
@@ -287,8 +287,7 @@ namespace SynoDor
             this.SelectedLabelLayout = this.labelsListBox.SelectedItem as LabelLayout;
 
             var labelDialog = new CreateLabelDialog(SelectedLabelLayout, false) { Owner = this };
-            bool? result = labelDialog.ShowDialog();
-            if (result == true)
+            if (labelDialog.ShowDialog() == true)
             {
                 LoadEverything();
                 // This assumes the new or edited row ends up last in the reloaded, unsorted list.
@@ -303,8 +302,7 @@ namespace SynoDor
         {
             this.SelectedLabelLayout = this.labelsListBox.SelectedItem as LabelLayout;
             var labelDialog = new CreateLabelDialog(SelectedLabelLayout, true) { Owner = this };
-            bool? result = labelDialog.ShowDialog();
-            if (result == true)
+            if (labelDialog.ShowDialog() == true)
             {
                 LoadEverything();
                 this.labelsListBox.ScrollIntoView(this.labelsListBox.Items[this.labelsListBox.Items.Count - 1]);
@@ -317,8 +315,7 @@ namespace SynoDor
         {
             var itemToDelete = this.labelsListBox.SelectedItem as LabelLayout;
             if (itemToDelete == null) return;
-            bool isOk = LabelsList.DeleteLabelLayout(itemToDelete.Id);
-            if (isOk) LoadEverything();
+            if (LabelsList.DeleteLabelLayout(itemToDelete.Id)) LoadEverything();
         }
 
         private void TextBoxBase_OnTextChanged(object sender, TextChangedEventArgs e)
@@ -338,7 +335,7 @@ namespace SynoDor
 
         private void TimerOnTick(object sender, EventArgs e)
         {
-            var searchStr = textBox.Text;
+            var searchStr = txtSearch.Text;
             // The search reads the box's current text, not Tag. Matching is a case-insensitive
             // substring test against each layout's ToString.
             _collectionView.Filter = o => (o as LabelLayout).ToString().Contains(searchStr, StringComparison.InvariantCultureIgnoreCase);

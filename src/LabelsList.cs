@@ -35,8 +35,7 @@ namespace SynoDor
                         if (reader.HasRows)
                         {
                             reader.Read();
-                            var label = CreateLabelLayout(reader);
-                            return label;
+                            return CreateLabelLayout(reader);
                         }
 
                         reader.Close();
@@ -67,8 +66,7 @@ namespace SynoDor
                         var labels = new ObservableCollection<LabelLayout>();
                         while (reader.Read())
                         {
-                            var label = CreateLabelLayout(reader);
-                            labels.Add(label);
+                            labels.Add(CreateLabelLayout(reader));
                         }
 
                         reader.Close();
@@ -85,16 +83,16 @@ namespace SynoDor
             PaperSize paperSize;
             switch (paperIdInt)
             {
-                case 1:
+                case (int)PaperSize.Letter:
                     paperSize = PaperSize.Letter;
                     break;
-                case 9:
+                case (int)PaperSize.A4:
                     paperSize = PaperSize.A4;
                     break;
-                case 11:
+                case (int)PaperSize.A5:
                     paperSize = PaperSize.A5;
                     break;
-                case 302:
+                case (int)PaperSize.Custom4X6:
                     paperSize = PaperSize.Custom4X6;
                     break;
                 default:
@@ -144,8 +142,7 @@ namespace SynoDor
                     // Returns false when no row has that id, and the caller then skips reloading.
                     command.CommandText = "DELETE FROM all_labels WHERE ID = " + labelId;
 
-                    int rowsAffected = command.ExecuteNonQuery();
-                    isOK = rowsAffected > 0;
+                    isOK = command.ExecuteNonQuery() > 0;
                 }
             }
 

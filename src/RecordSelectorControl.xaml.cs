@@ -116,7 +116,7 @@ namespace SynoDor
             var qtyEachLabel = (int)copiesOfLabelSpinner.Value;
             string quantityFieldName = null;
             var startFromDirection = (PrintDirectionComboBox.SelectedItem as BigComboValueWithImage<PrintDirection>).EnumValue;
-            var startSynoDorPosition = StartWithLabelPosition(startFromDirection);
+            var startingLabelPosition = StartWithLabelPosition(startFromDirection);
 
             var labelSelection = (LabelSelectionComboBox.SelectedItem as BigComboWithLabelSelection).EnumValue;
 
@@ -124,7 +124,7 @@ namespace SynoDor
             {
                 // A full page prints only the positions left after the starting position. Example:
                 // 30 per page, starting index 5 gives 25 copies.
-                qtyEachLabel = TheCanvas.SelectedLabel.LabelsPerPage - startSynoDorPosition;
+                qtyEachLabel = TheCanvas.SelectedLabel.LabelsPerPage - startingLabelPosition;
             }
             else if (labelSelection == LabelSelection.Merge)
             {
@@ -142,10 +142,8 @@ namespace SynoDor
 
             var tempFolder = (Application.Current.MainWindow as TheMainWindow).TheDocument.TempFileFolder;
 
-            var jobInfo = new PrintJobInfo(TheCanvas.GetAllCanvasObjects(), tempFolder, TheCanvas.SelectedLabel, TheCanvas.GetLabelRectOnCanvas(),
-                hasTableData, printRowNumbersWithQty, startFromDirection, startSynoDorPosition, qtyEachLabel, quantityFieldName);
-
-            return jobInfo;
+            return new PrintJobInfo(TheCanvas.GetAllCanvasObjects(), tempFolder, TheCanvas.SelectedLabel, TheCanvas.GetLabelRectOnCanvas(),
+                hasTableData, printRowNumbersWithQty, startFromDirection, startingLabelPosition, qtyEachLabel, quantityFieldName);
         }
 
         private int StartWithLabelPosition(PrintDirection pd)
@@ -248,13 +246,13 @@ namespace SynoDor
         private void ShowLayoutBeginWithRowColumn(bool show)
         {
             rowLayout.Height = show ? GridLength.Auto : new GridLength(0);
-            row2BeginWithRow.Height = show ? GridLength.Auto : new GridLength(0);
-            row3PrintDirection.Height = show ? GridLength.Auto : new GridLength(0);
+            rowBeginWithRow.Height = show ? GridLength.Auto : new GridLength(0);
+            rowPrintDirection.Height = show ? GridLength.Auto : new GridLength(0);
         }
 
         private void ShowTableHasNoDataWarning(bool showWarning)
         {
-            row4TableHasNoData.Height = showWarning ? GridLength.Auto : new GridLength(0);
+            rowTableHasNoData.Height = showWarning ? GridLength.Auto : new GridLength(0);
         }
 
         private void ShowPagesOfLabel(bool showPagesOfLabel)
@@ -376,13 +374,13 @@ namespace SynoDor
             foreach (var row in printRows)
             {
                 // GetRange returns 1-based record numbers, while the table is read 0-based.
-                var print = DataGridData.ValueForColumn(columnNameWithQuantity, (row - 1));
+                var quantityText = DataGridData.ValueForColumn(columnNameWithQuantity, (row - 1));
                 // Rows with an empty or non-numeric quantity are skipped and print nothing.
-                if (string.IsNullOrEmpty(print)) continue;
-                if (int.TryParse(print, out var qtyToPrint)) { if (qtyToPrint > 1000000) continue; }
+                if (string.IsNullOrEmpty(quantityText)) continue;
+                if (int.TryParse(quantityText, out var qtyToPrint)) { if (qtyToPrint > 1000000) continue; }
                 else
                 {
-                    if (!double.TryParse(print, out var parsedVal)) continue; //Not a valid number?
+                    if (!double.TryParse(quantityText, out var parsedVal)) continue; //Not a valid number?
                     if (parsedVal > 1000000) continue; //Protect against crazy numbers
                     // Whole numbers parse as int first; other numeric text is read as a double and
                     // rounded by Convert.ToInt32, so "2.6" prints 3 copies. Values above 1000000,
@@ -450,8 +448,7 @@ namespace SynoDor
             else if (mergeSelection == LabelSelection.MergeLabelsSelected)
             {
                 //Selected
-                var getSelectedRange = DataGridData.GetSelectedRowsRangeAsText();
-                var listRowNumbers = GetRange(getSelectedRange, 1, DataGridData.AllItems.Count);
+                var listRowNumbers = GetRange(DataGridData.GetSelectedRowsRangeAsText(), 1, DataGridData.AllItems.Count);
                 if (listRowNumbers == null) return records;
 
                 foreach (var rowNumber in listRowNumbers)

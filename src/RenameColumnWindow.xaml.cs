@@ -6,15 +6,15 @@ namespace SynoDor
     {
         private readonly string _oldColName;
 
-        public RenameColumnWindow(string newColumn)
+        public RenameColumnWindow(string columnName)
         {
             InitializeComponent();
 
-            _oldColName = newColumn;
-            ColumnNameTextBox.Text = newColumn;
+            _oldColName = columnName;
+            ColumnNameTextBox.Text = columnName;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void OKButton_Click(object sender, RoutedEventArgs e)
         {
             // An unchanged name closes the dialog as cancelled, so it is not flagged as a
             // duplicate of itself.

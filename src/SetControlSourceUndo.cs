@@ -31,9 +31,7 @@ namespace SynoDor
 
 		public override void Do()
 		{
-			List<ACanvasObject> items = GetCanvasObjects();
-
-			foreach (var item in items)
+			foreach (var item in GetCanvasObjects())
 			{
 				IDataCapable dataCapable = (IDataCapable)item;
 				dataCapable.ControlSource = _newColumnBinding;

@@ -38,11 +38,11 @@ internal class DbSerializeItemProperties
     {
         // A name already present has its value replaced, so the last write wins, whatever the case
         // of the name.
-        var ret = _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase));
-        if (ret == null)
+        var item = _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase));
+        if (item == null)
             _items.Add(new DbSerializeItem { PropertyName = name, PropertyValue = value });
         else
-            ret.PropertyValue = value;
+            item.PropertyValue = value;
     }
 
     public void AddValue(string name, byte[] value)
@@ -52,14 +52,12 @@ internal class DbSerializeItemProperties
 
     public void AddValue(string name, double value)
     {
-        var stringValue = value.ToString(CultureInfo.InvariantCulture);
-        AddValue(name, stringValue);
+        AddValue(name, value.ToString(CultureInfo.InvariantCulture));
     }
 
     public void AddValue(string name, int value)
     {
-        var stringValue = value.ToString(CultureInfo.InvariantCulture);
-        AddValue(name, stringValue);
+        AddValue(name, value.ToString(CultureInfo.InvariantCulture));
     }
 
     public void AddValue(string name, bool value)
@@ -72,8 +70,7 @@ internal class DbSerializeItemProperties
     {
         // Written in A,R,G,B order, which GetColor reads back in the same order. Opaque red is
         // stored as "255,255,0,0".
-        var stringValue = $"{value.A},{value.R},{value.G},{value.B}";
-        AddValue(name, stringValue);
+        AddValue(name, $"{value.A},{value.R},{value.G},{value.B}");
     }
 
     public void AddValue(string name, Enum value)
@@ -86,56 +83,49 @@ internal class DbSerializeItemProperties
     {
         // Doubles are joined with '|' and ints with ','. The getters split on the same characters,
         // so the separators must not change. For example, {1.5, 2} becomes "1.5|2".
-        var stringValue = string.Join("|", values.Select(p => p.ToString(CultureInfo.InvariantCulture)).ToArray());
-        AddValue(name, stringValue);
+        AddValue(name, string.Join("|", values.Select(p => p.ToString(CultureInfo.InvariantCulture)).ToArray()));
     }
 
     public void AddValue(string name, IEnumerable<int> values)
     {
-        var stringValue = string.Join(",", values.Select(p => p.ToString(CultureInfo.InvariantCulture)).ToArray());
-        AddValue(name, stringValue);
+        AddValue(name, string.Join(",", values.Select(p => p.ToString(CultureInfo.InvariantCulture)).ToArray()));
     }
 
     public void AddValue(string name, Point value)
     {
         // The invariant culture keeps the decimal mark as '.', so it cannot clash with the ','
         // separator. Point(1.5, 2) is stored as "1.5,2".
-        var stringValue = FormattableString.Invariant($"{value.X},{value.Y}");
-        AddValue(name, stringValue);
+        AddValue(name, FormattableString.Invariant($"{value.X},{value.Y}"));
     }
 
     public void AddValue(string name, Size value)
     {
-        var stringValue = FormattableString.Invariant($"{value.Width},{value.Height}");
-        AddValue(name, stringValue);
+        AddValue(name, FormattableString.Invariant($"{value.Width},{value.Height}"));
     }
 
     public Point GetPoint(string name)
     {
-        var stringValue = GetString(name);
-        var arrayvalue = stringValue.Split(',');
+        var arrayvalue = GetString(name).Split(',');
         return new Point(Convert.ToDouble(arrayvalue[0], NumberFormatInfo.InvariantInfo),
             Convert.ToDouble(arrayvalue[1], NumberFormatInfo.InvariantInfo));
     }
 
     public Size GetSize(string name)
     {
-        var stringValue = GetString(name);
-        var arrayvalue = stringValue.Split(',');
+        var arrayvalue = GetString(name).Split(',');
         return new Size(Convert.ToDouble(arrayvalue[0], NumberFormatInfo.InvariantInfo),
             Convert.ToDouble(arrayvalue[1], NumberFormatInfo.InvariantInfo));
     }
 
     public bool Exists(string name)
     {
-        var ret = _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase));
-        return ret != null;
+        return _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase)) != null;
     }
 
     public string GetString(string name)
     {
-        var ret = _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase));
-        if (ret == null)
+        var item = _items.Find(i => string.Equals(i.PropertyName, name, StringComparison.InvariantCultureIgnoreCase));
+        if (item == null)
         {
             _propertyFound = false;
             // A missing name yields an empty string and clears the found flag.
@@ -143,13 +133,12 @@ internal class DbSerializeItemProperties
         }
 
         _propertyFound = true;
-        return ret.PropertyValue;
+        return item.PropertyValue;
     }
 
     public double GetDouble(string name)
     {
-        var value = GetString(name);
-        return Convert.ToDouble(value, NumberFormatInfo.InvariantInfo);
+        return Convert.ToDouble(GetString(name), NumberFormatInfo.InvariantInfo);
     }
 
     public double GetVersion()
@@ -172,8 +161,7 @@ internal class DbSerializeItemProperties
         var ret = new double[arrayvalue.Count()];
         for (var i = 0; i < arrayvalue.Length; i++)
         {
-            var s = arrayvalue[i];
-            ret[i] = Convert.ToDouble(s, NumberFormatInfo.InvariantInfo);
+            ret[i] = Convert.ToDouble(arrayvalue[i], NumberFormatInfo.InvariantInfo);
         }
 
         return ret;
@@ -191,8 +179,7 @@ internal class DbSerializeItemProperties
         var ret = new int[arrayvalue.Count()];
         for (var i = 0; i < arrayvalue.Length; i++)
         {
-            var s = arrayvalue[i];
-            ret[i] = Convert.ToInt32(s, NumberFormatInfo.InvariantInfo);
+            ret[i] = Convert.ToInt32(arrayvalue[i], NumberFormatInfo.InvariantInfo);
         }
 
         return ret;
@@ -219,8 +206,7 @@ internal class DbSerializeItemProperties
 
     public bool GetBoolean(string name)
     {
-        var value = GetString(name);
-        return Convert.ToBoolean(value, NumberFormatInfo.InvariantInfo);
+        return Convert.ToBoolean(GetString(name), NumberFormatInfo.InvariantInfo);
     }
 
     public T GetEnum<T>(string name, T defaultValue)
@@ -238,8 +224,7 @@ internal class DbSerializeItemProperties
 
     public Color GetColor(string name)
     {
-        var value = GetString(name);
-        var arrayvalue = value.Split(',');
+        var arrayvalue = GetString(name).Split(',');
         var a = Convert.ToByte(arrayvalue[0]);
         var r = Convert.ToByte(arrayvalue[1]);
         var g = Convert.ToByte(arrayvalue[2]);

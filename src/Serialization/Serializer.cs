@@ -99,9 +99,7 @@ namespace SynoDor.Serialization
                     propsList.Add(props);
                 }
             }
-            List<ACanvasObject> list = DbSerializeItemPropertiesListToCanvasObjectsList(propsList, tempFolder);
-
-            return list;
+            return DbSerializeItemPropertiesListToCanvasObjectsList(propsList, tempFolder);
         }
 
         private static List<DbSerializeItemProperties> CanvasObjectsListToDbSerializeItemPropertiesList(
@@ -231,14 +229,13 @@ namespace SynoDor.Serialization
                         list.Add(item);
                     }
                 }
-                var obj = new SynoDorFileInfo
+                return new SynoDorFileInfo
                 {
                     LabelLayout = layout,
                     CanvasObjects = list,
                     DataTable = dataTable,
                     FileSettings = fileSettings
                 };
-                return obj;
             }
             catch (FileNotFoundException)
             {
