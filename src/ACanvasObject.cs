@@ -336,10 +336,8 @@ internal abstract class ACanvasObject : FrameworkElement
         ReferencePointPosition = info.GetEnum("ReferencePointPosition", ReferencePointPosition.BottomCenter);
         Width = info.GetDouble("Width");
         Height = info.GetDouble("Height");
-        var left = info.GetDouble("Left");
-        Canvas.SetLeft(this, left);
-        var top = info.GetDouble("Top");
-        Canvas.SetTop(this, top);
+        Canvas.SetLeft(this, info.GetDouble("Left"));
+        Canvas.SetTop(this, info.GetDouble("Top"));
         // ZIndex defaults to 0 when absent.
         Panel.SetZIndex(this, info.GetInt32("ZIndex", 0));
         BackColor = info.GetColor("BackColor");
@@ -834,8 +832,7 @@ internal abstract class ACanvasObject : FrameworkElement
     public Point GetOffsetForPrint(Size oldSize)
     {
         var newSize = GetObjectSize();
-        var oldOffset = CalculateObjectPositionOffset(oldSize, GetObjectSize(), ReferencePointPosition);
-        return oldOffset;
+        return CalculateObjectPositionOffset(oldSize, GetObjectSize(), ReferencePointPosition);
     }
 
     protected void RefreshRibbonDoButtons()

@@ -56,16 +56,14 @@ namespace SynoDor
 
       double adjustment = OutlinePen.Thickness / 2;
 
-      EllipseGeometry eg2 = new EllipseGeometry(rect);
-      dc.DrawGeometry(BackgroundColorBrush, null, eg2);
+      dc.DrawGeometry(BackgroundColorBrush, null, new EllipseGeometry(rect));
 
       rect.Inflate(-adjustment, -adjustment);
       // A pen thicker than the shape can make the inset rectangle empty; the outline is skipped
       // then, and the fill stays.
       if (rect.IsEmpty) return;
 
-      EllipseGeometry eg1 = new EllipseGeometry(rect);
-      dc.DrawGeometry(null, OutlinePen, eg1);
+      dc.DrawGeometry(null, OutlinePen, new EllipseGeometry(rect));
     }
   }
 
@@ -279,11 +277,11 @@ namespace SynoDor
 
     public PictureObject(
       DbSerializeItemProperties info,
-      string tempFilePath
+      string tempFolderPath
     ) : base(info)
     {
       ImageName = info.GetString("ImageName");
-      _imageFolder = tempFilePath;
+      _imageFolder = tempFolderPath;
 
       this.LoadImageFile();
     }
@@ -346,13 +344,13 @@ namespace SynoDor
       // bounds.
       double adjustment = OutlinePen.Thickness / 2;
 
-      RectangleGeometry rg2 = new RectangleGeometry(rect);
+      RectangleGeometry fillGeometry = new RectangleGeometry(rect);
 
       rect.Inflate(-adjustment, -adjustment);
-      RectangleGeometry rg1 = new RectangleGeometry(rect);
+      RectangleGeometry outlineGeometry = new RectangleGeometry(rect);
 
-      dc.DrawGeometry(BackgroundColorBrush, null, rg2);
-      dc.DrawGeometry(null, OutlinePen, rg1);
+      dc.DrawGeometry(BackgroundColorBrush, null, fillGeometry);
+      dc.DrawGeometry(null, OutlinePen, outlineGeometry);
     }
   }
 
@@ -382,13 +380,13 @@ namespace SynoDor
 
       // The fill uses 25-unit corners. The outline radius below is reduced by the same inset, so
       // its curve follows the fill.
-      RectangleGeometry rg2 = new RectangleGeometry(rect, 25, 25);
+      RectangleGeometry fillGeometry = new RectangleGeometry(rect, 25, 25);
 
       rect.Inflate(-adjustment, -adjustment);
-      RectangleGeometry rg1 = new RectangleGeometry(rect, 25 - adjustment, 25 - adjustment);
+      RectangleGeometry outlineGeometry = new RectangleGeometry(rect, 25 - adjustment, 25 - adjustment);
 
-      dc.DrawGeometry(BackgroundColorBrush, null, rg2);
-      dc.DrawGeometry(null, OutlinePen, rg1);
+      dc.DrawGeometry(BackgroundColorBrush, null, fillGeometry);
+      dc.DrawGeometry(null, OutlinePen, outlineGeometry);
     }
   }
 }

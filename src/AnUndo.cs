@@ -24,7 +24,7 @@ namespace SynoDor
 
             foreach (var item in all)
                 if ((item as ABarcodeObject)?.TheSymbology == symbology)
-                    _guids.Add(((ABarcodeObject)item).Guid);
+                    _guids.Add(item.Guid);
         }
 
         protected AnUndo(MyCanvas canvas, FilterCanvasObjects guidFilter)
@@ -102,9 +102,7 @@ namespace SynoDor
         /// </summary>
         protected List<ACanvasObject> GetCanvasObjects(List<string> guids = null)
         {
-            var guidsReal = guids ?? _guids;
-
-            return _canvas.TheCanvasSelection.GetObjectsByGuid(guidsReal);
+            return _canvas.TheCanvasSelection.GetObjectsByGuid(guids ?? _guids);
         }
     }
 }

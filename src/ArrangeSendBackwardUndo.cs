@@ -38,8 +38,7 @@ namespace SynoDor
                     continue;
 
                 // See if they intersect, because we don't want items that have the same ZIndex but don't slide over each other.
-                var intersectsWith = itemRect.IntersectsWith(GetObjectRect(all[intersectionPos.Value]));
-                if (intersectsWith)
+                if (itemRect.IntersectsWith(GetObjectRect(all[intersectionPos.Value])))
                     return intersectionPos;
             }
 

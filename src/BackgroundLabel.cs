@@ -43,8 +43,7 @@ internal class BackgroundLabel : FrameworkElement
     {
         var drawingVisual = new DrawingVisual();
         // ShadowDepth 0 spreads the shadow evenly on all sides instead of offsetting it.
-        var dropShadowEffect = new DropShadowEffect { BlurRadius = 16, ShadowDepth = 0, Opacity = 0.30 };
-        drawingVisual.Effect = dropShadowEffect;
+        drawingVisual.Effect = new DropShadowEffect { BlurRadius = 16, ShadowDepth = 0, Opacity = 0.30 };
         using (var visualDC = drawingVisual.RenderOpen())
         {
             // background item border

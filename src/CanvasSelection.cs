@@ -181,8 +181,7 @@ namespace SynoDor
     {
       // SequenceEqual is order-sensitive, so the same objects in another order still go through a
       // full reselect.
-      bool isSameSelection = SelectedCanvasObjects.SequenceEqual(items);
-      if (isSameSelection) return;
+      if (SelectedCanvasObjects.SequenceEqual(items)) return;
 
       SelectedCanvasObjects.ForEach(selectedItem =>
       {

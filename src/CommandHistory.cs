@@ -28,8 +28,7 @@ namespace SynoDor
             {
                 if (CanUndo)
                 {
-                    var cmd = _undoStack.Peek();
-                    return cmd.Name;
+                    return _undoStack.Peek().Name;
                 }
                 else
                     return string.Empty;

@@ -19,15 +19,15 @@ namespace SynoDor
             _canvas = canvas;
             // Objects are sorted by z-index before saving, so Undo reinserts them in stacking
             // order. The Guid list follows that same order.
-            var serialized = Serializer.SortByZIndex(canvasObjects);
-            foreach (var co in serialized)
+            var sortedObjects = Serializer.SortByZIndex(canvasObjects);
+            foreach (var co in sortedObjects)
             {
                 _guids.Add(co.Guid);
             }
 
             // The serialized copy is taken at construction time, so Undo restores the objects as
             // they were then.
-            _stream = Serializer.SaveToTempFileStream(serialized, false);
+            _stream = Serializer.SaveToTempFileStream(sortedObjects, false);
             _tempFolder = _canvas.TheAppWindow.TheDocument.TempFileFolder;
         }
 

@@ -59,7 +59,7 @@ namespace SynoDor {
 		}
 
 		private void ThumbDragDelta(object sender, DragDeltaEventArgs args) {
-			double minSnapTreshold = 10.0;    //because of zooming, we need to enlarge snap threshold on zoom
+			double minSnapThreshold = 10.0;    //because of zooming, we need to enlarge snap threshold on zoom
 			Thumb thumb = sender as Thumb;
 			if(thumb == null) return;
 
@@ -76,9 +76,9 @@ namespace SynoDor {
 				// Snap only when the ends are already within 10 units and the drag step is small
 				// in screen terms (10 × zoom), so a fast drag can still pull away from level. The
 				// gap is in canvas units, so it is scaled to screen terms like the drag step.
-				if(Math.Abs(verticalDiff) < minSnapTreshold && Math.Abs(verticalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
+				if(Math.Abs(verticalDiff) < minSnapThreshold && Math.Abs(verticalChange) < minSnapThreshold * TheCanvas.ZoomRatio)
 					verticalChange = -verticalDiff * TheCanvas.ZoomRatio;
-				if(Math.Abs(horizontalDiff) < minSnapTreshold && Math.Abs(horizontalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
+				if(Math.Abs(horizontalDiff) < minSnapThreshold && Math.Abs(horizontalChange) < minSnapThreshold * TheCanvas.ZoomRatio)
 					horizontalChange = -horizontalDiff * TheCanvas.ZoomRatio;
 
 				ResizeVertical(ref _theLineObject.PointA, ref _theLineObject.PointB, verticalChange / TheCanvas.ZoomRatio);
@@ -87,9 +87,9 @@ namespace SynoDor {
 			
 			} else {
 				// Same test as for A, but moving B by plus the gap brings B onto A.
-				if(Math.Abs(verticalDiff) < minSnapTreshold && Math.Abs(verticalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
+				if(Math.Abs(verticalDiff) < minSnapThreshold && Math.Abs(verticalChange) < minSnapThreshold * TheCanvas.ZoomRatio)
 					verticalChange = verticalDiff * TheCanvas.ZoomRatio;
-				if(Math.Abs(horizontalDiff) < minSnapTreshold && Math.Abs(horizontalChange) < minSnapTreshold * TheCanvas.ZoomRatio)
+				if(Math.Abs(horizontalDiff) < minSnapThreshold && Math.Abs(horizontalChange) < minSnapThreshold * TheCanvas.ZoomRatio)
 					horizontalChange = horizontalDiff * TheCanvas.ZoomRatio;
 
 				// Changes arrive in screen pixels and are divided by zoom to get canvas units,
@@ -203,8 +203,8 @@ namespace SynoDor {
 
 		protected override Size ArrangeOverride(Size finalSize) {
 			//this puts thumb in the middle of the point
-			_thumbA.Arrange(new Rect(_theLineObject.PointA.X - 5, _theLineObject.PointA.Y - 5, 10, 10));
-			_thumbB.Arrange(new Rect(_theLineObject.PointB.X - 5, _theLineObject.PointB.Y - 5, 10, 10));
+			_thumbA.Arrange(new Rect(_theLineObject.PointA.X - RoundThumbWidth / 2, _theLineObject.PointA.Y - RoundThumbWidth / 2, RoundThumbWidth, RoundThumbWidth));
+			_thumbB.Arrange(new Rect(_theLineObject.PointB.X - RoundThumbWidth / 2, _theLineObject.PointB.Y - RoundThumbWidth / 2, RoundThumbWidth, RoundThumbWidth));
 
 			return finalSize;
 		}

@@ -292,8 +292,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void AddCode39CheckDigit_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var show = (bool)e.Parameter;
-        var info = new AddCode39CheckDigitUndo(TheCanvas, show);
+        var addCheckDigit = (bool)e.Parameter;
+        var info = new AddCode39CheckDigitUndo(TheCanvas, addCheckDigit);
         PushUndoCommand(info);
         info.Do();
     }
@@ -326,8 +326,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void AddCode39ExtendedCheckDigit_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var show = (bool)e.Parameter;
-        var info = new AddCode39ExtendedCheckDigitUndo(TheCanvas, show);
+        var addCheckDigit = (bool)e.Parameter;
+        var info = new AddCode39ExtendedCheckDigitUndo(TheCanvas, addCheckDigit);
         PushUndoCommand(info);
         info.Do();
     }
@@ -343,8 +343,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void AddInterleaved2Of5CheckDigit_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var show = (bool)e.Parameter;
-        var info = new AddInterleaved2Of5CheckDigitUndo(TheCanvas, show);
+        var addCheckDigit = (bool)e.Parameter;
+        var info = new AddInterleaved2Of5CheckDigitUndo(TheCanvas, addCheckDigit);
         PushUndoCommand(info);
         info.Do();
     }
@@ -360,8 +360,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void AddStandard2Of5CheckDigit_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var show = (bool)e.Parameter;
-        var info = new AddStandard2Of5CheckDigitUndo(TheCanvas, show);
+        var addCheckDigit = (bool)e.Parameter;
+        var info = new AddStandard2Of5CheckDigitUndo(TheCanvas, addCheckDigit);
         PushUndoCommand(info);
         info.Do();
     }
@@ -421,8 +421,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     private void SetUpcEanAddOn_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         if (SuppressButtonEvents) return;
-        var format = (AddOnOptions)e.Parameter;
-        var info = new SetUpcEanAddonUndo(TheCanvas, format);
+        var addOn = (AddOnOptions)e.Parameter;
+        var info = new SetUpcEanAddonUndo(TheCanvas, addOn);
         PushUndoCommand(info);
         info.Do();
     }
@@ -726,15 +726,13 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
         // The list is saved first, then read back into a new collection, so the gallery shows the
         // stored order.
         MruCollection.SaveFileToMru(filePath);
-        var mruCollection = new MruCollection();
-        MruGallery.ItemsSource = mruCollection.RetrieveTheList();
+        MruGallery.ItemsSource = new MruCollection().RetrieveTheList();
     }
 
     public void RemoveFileFromMru(string filePath)
     {
         MruCollection.RemoveFileFromMru(filePath);
-        var mruCollection = new MruCollection();
-        MruGallery.ItemsSource = mruCollection.RetrieveTheList();
+        MruGallery.ItemsSource = new MruCollection().RetrieveTheList();
     }
 
     private void MruGallery_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -786,15 +784,13 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
 
     private void InsertNewSingleObject_Executed(object sender, ExecutedRoutedEventArgs e)
     {
-        var objectType = (CanvasObjectType)e.Parameter;
-        TheCanvas.NewInsert(objectType);
+        TheCanvas.NewInsert((CanvasObjectType)e.Parameter);
     }
 
     private void InsertNewSingleBarcode_Executed(object sender, ExecutedRoutedEventArgs e)
     {
-        var objectType = CanvasObjectType.Barcode;
         var barcodeType = (Symbology)e.Parameter;
-        TheCanvas.NewInsert(objectType, barcodeType);
+        TheCanvas.NewInsert(CanvasObjectType.Barcode, barcodeType);
     }
 
     private void InsertObjects_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -819,8 +815,7 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     {
         // Undo_CanExecute gates this on CanUndo, so a pop is only attempted when the history has
         // an entry.
-        var undoCommand = _undoHistory.PopUndoCommand();
-        undoCommand.Undo();
+        _undoHistory.PopUndoCommand().Undo();
         // The selection is cleared after every undo and the ribbon buttons are refreshed to match.
         TheCanvas.TheCanvasSelection.ClearSelection();
         TheCanvas.TheCanvasSelection.DoButtons();
@@ -830,8 +825,7 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     {
         // Redo_CanExecute gates this on CanRedo. The popped command is reapplied with Do, just as
         // when it was first run.
-        var redoCommand = _undoHistory.PopRedoCommand();
-        redoCommand.Do();
+        _undoHistory.PopRedoCommand().Do();
     }
 
     private void ShapeFillChanged_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1168,9 +1162,8 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
 
     private void ClearTableButton_Click(object sender, RoutedEventArgs e)
     {
-        var theResult = MessageBox.Show(this, "Remove all records from the data table?", "Are you sure?",
-            MessageBoxButton.YesNo);
-        if (theResult == MessageBoxResult.Yes)
+        if (MessageBox.Show(this, "Remove all records from the data table?", "Are you sure?",
+            MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             DataGridData.ClearTable();
     }
 
@@ -1220,26 +1213,25 @@ internal partial class TheMainWindow : RibbonWindow, IDisposable
     {
         // Window placement and splitter height are saved before the dirty check, so they persist
         // even when the close is then cancelled.
-        var placement = WindowPlacementInfo.WindowPlacement.GetPlacement(new WindowInteropHelper(this).Handle);
-        UserSettings.WindowPlacement = placement;
+        UserSettings.WindowPlacement = WindowPlacementInfo.WindowPlacement.GetPlacement(new WindowInteropHelper(this).Handle);
         UserSettings.GridRowHeight = TheGridRow.Height.Value;
         UserSettings.SaveUserSettingsToDatabase();
         
         if (!TheDocument.IsDirty) return;
 
-        var x = new ShouldISaveWindow("Save the changes before exiting?")
+        var shouldSaveWindow = new ShouldISaveWindow("Save the changes before exiting?")
         {
             Owner = this,
         };
-        var result = x.ShowDialog();
+        var result = shouldSaveWindow.ShowDialog();
         const bool okPressed = true;
         // ShowDialog returns bool?. Only true lets the window close, after an optional save. False
         // or null cancels the close.
         if (result == okPressed)
         {
-            if (x.Save) TheDocument.Save();
+            if (shouldSaveWindow.Save) TheDocument.Save();
             // A Save whose Save As dialog was cancelled leaves the document dirty and the window open.
-            e.Cancel = x.Save && TheDocument.IsDirty;
+            e.Cancel = shouldSaveWindow.Save && TheDocument.IsDirty;
         }
         else
         {

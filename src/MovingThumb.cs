@@ -60,13 +60,13 @@ internal class MovingThumb : Thumb
         BuildContextMenu();
     }
 
-    private MenuItem _dataBindingContextMenu;
+    private MenuItem _controlSourceMenuItem;
 
     private readonly VisualCollection _visualCollection;
     
     private void BuildContextMenu()
     {
-        _dataBindingContextMenu = new MenuItem
+        _controlSourceMenuItem = new MenuItem
         {
             Header = "Control Source"
         };
@@ -103,7 +103,7 @@ internal class MovingThumb : Thumb
         if (_canvasObject is IDataCapable)
         {
             contextMenu.Items.Add(new Separator());
-            contextMenu.Items.Add(_dataBindingContextMenu);
+            contextMenu.Items.Add(_controlSourceMenuItem);
         }
 
         ContextMenu = contextMenu;
@@ -132,15 +132,15 @@ internal class MovingThumb : Thumb
         
         // The submenu is rebuilt on every opening so it reflects the current data columns and
         // binding.
-        _dataBindingContextMenu.Items.Clear();
-        _dataBindingContextMenu.Items.Add(none);
+        _controlSourceMenuItem.Items.Clear();
+        _controlSourceMenuItem.Items.Add(none);
         
         if (DataGridData.GetColumnNames().Any())
         {
-            _dataBindingContextMenu.Items.Add(new Separator());
+            _controlSourceMenuItem.Items.Add(new Separator());
             foreach (var columnName in DataGridData.GetColumnNames())
             {
-                var columnContextMenu = new MenuItem
+                var columnMenuItem = new MenuItem
                 {
                     Header = columnName,
                     IsCheckable = true,
@@ -150,9 +150,9 @@ internal class MovingThumb : Thumb
                 };
 
                 if (controlSource == $"[{columnName}]")
-                    columnContextMenu.IsChecked = true;
+                    columnMenuItem.IsChecked = true;
 
-                _dataBindingContextMenu.Items.Add(columnContextMenu);
+                _controlSourceMenuItem.Items.Add(columnMenuItem);
             }
         }
 
@@ -310,8 +310,8 @@ internal class MovingThumb : Thumb
         if (adorners == null) return;
 
         // Removes only HoverAdorner instances and leaves other adorners in place.
-        foreach (var removeRed in adorners.OfType<HoverAdorner>())
-            adornerLayer.Remove(removeRed);
+        foreach (var hoverAdorner in adorners.OfType<HoverAdorner>())
+            adornerLayer.Remove(hoverAdorner);
     }
 
     public void ArrangeMovingThumbOverBarcode()
@@ -387,9 +387,8 @@ internal class MovingThumb : Thumb
             var yAbsolute = Math.Sin(Math.PI / 2 - angle) * totalThickness / 2;
             var xAbsolute = Math.Sin(angle) * totalThickness / 2;
 
-            var rect = new Rect(-xAbsolute, -yAbsolute, _canvasObject.Width + xAbsolute * 2,
+            return new Rect(-xAbsolute, -yAbsolute, _canvasObject.Width + xAbsolute * 2,
                 _canvasObject.Height + yAbsolute * 2);
-            return rect;
         }
 
         return new Rect(0, 0, _canvasObject.Width, _canvasObject.Height);

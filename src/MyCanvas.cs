@@ -160,10 +160,9 @@ namespace SynoDor
       {
         ACanvasObject co = TheCanvasSelection.SelectedCanvasObjects[0];
 
-        string objSize = "Object Size: " +
+        TheAppWindow.statusBarTextObject.Text = "Object Size: " +
                   Math.Round(MyMath.DiuToInches(co.Width), 3).ToString() + " x " +
                   Math.Round(MyMath.DiuToInches(co.Height), 3).ToString() + "\"";
-        TheAppWindow.statusBarTextObject.Text = objSize;
       }
       else
       {
@@ -222,33 +221,33 @@ namespace SynoDor
         }
         suggestedSize = new Size(scale * po.Image.Width, scale * po.Image.Height);
       }
-      var iii = new CanvasObjectCreationInfo { cot = canvasObjectType, symbology = symbology, topLeft=suggestedPoint, size = suggestedSize, PicturePath = picturePath};
+      var creationInfo = new CanvasObjectCreationInfo { objectType = canvasObjectType, symbology = symbology, topLeft=suggestedPoint, size = suggestedSize, PicturePath = picturePath};
       // Pushed onto the undo stack before Do, so the insert itself runs through the undo command.
-      var undo = new InsertUndoNew(this, new[]{iii});
+      var undo = new InsertUndoNew(this, new[]{creationInfo});
       _theMainWindow.PushUndoCommand(undo);
       undo.Do();
     }
 
-    public string NewInsertObjectWithAdorners(CanvasObjectCreationInfo iii, bool isZIndexDefined = false, bool showResizingAdorner = true)
+    public string NewInsertObjectWithAdorners(CanvasObjectCreationInfo creationInfo, bool isZIndexDefined = false, bool showResizingAdorner = true)
     {
       ACanvasObject canvasObject;
-      switch (iii.cot)
+      switch (creationInfo.objectType)
       {
         case CanvasObjectType.Barcode:
-          canvasObject = Factory.CreateBarcodeObject(iii.symbology.Value); break;
+          canvasObject = Factory.CreateBarcodeObject(creationInfo.symbology.Value); break;
         case CanvasObjectType.Picture:
-          canvasObject = Factory.CreateACanvasObject(iii.cot, iii.PicturePath); break;
+          canvasObject = Factory.CreateACanvasObject(creationInfo.objectType, creationInfo.PicturePath); break;
         default:
-          canvasObject = Factory.CreateACanvasObject(iii.cot, null); break;
+          canvasObject = Factory.CreateACanvasObject(creationInfo.objectType, null); break;
       }
 
-      Size insertObjectSize = iii.size ?? canvasObject.DefaultSize;
+      Size insertObjectSize = creationInfo.size ?? canvasObject.DefaultSize;
 
       canvasObject.Width = insertObjectSize.Width;
       canvasObject.Height = insertObjectSize.Height;
       // Without a suggested point the object is centred on the whole canvas, which centres it on
       // the label too.
-      Point newTopLeft = iii.topLeft ?? new Point((Width - insertObjectSize.Width) / 2.0, (Height - insertObjectSize.Height) / 2.0);
+      Point newTopLeft = creationInfo.topLeft ?? new Point((Width - insertObjectSize.Width) / 2.0, (Height - insertObjectSize.Height) / 2.0);
       SetLeft(canvasObject, newTopLeft.X);
       SetTop(canvasObject, newTopLeft.Y);
       // Z-index is computed before the object is added, so it lands one above the current top
@@ -264,8 +263,7 @@ namespace SynoDor
 
     public void RemoveObjectWithAdorners(string guid)
     {
-      IEnumerable<ACanvasObject> canvasObjects = Children.OfType<ACanvasObject>();
-      ACanvasObject toRemove = canvasObjects.FirstOrDefault(co => co.Guid == guid);
+      ACanvasObject toRemove = Children.OfType<ACanvasObject>().FirstOrDefault(co => co.Guid == guid);
       if (toRemove != null)
       {
         toRemove.RemoveAdorners();
@@ -287,13 +285,12 @@ namespace SynoDor
         // the original file do not affect the label.
         var tempPath = Path.Combine(_theMainWindow.TheDocument.TempFileFolder, Path.GetRandomFileName());
         File.Copy(openFileDialog.FileName, tempPath);
-        string path = tempPath;
-        if (!string.IsNullOrEmpty(path))
+        if (!string.IsNullOrEmpty(tempPath))
         {
           PictureObject po;
           try
           {
-            po = new PictureObject(path);
+            po = new PictureObject(tempPath);
           }
           catch (System.Exception)
           {
@@ -326,14 +323,13 @@ namespace SynoDor
     {
       // With no objects, the new object keeps its default z-index.
       if (!GetAllCanvasObjects().Any()) return;
-      var maxzindex = GetAllCanvasObjects().Cast<ACanvasObject>().Select(o=>GetZIndex(o)).Max();
+      var maxzindex = GetAllCanvasObjects().Select(o=>GetZIndex(o)).Max();
       SetZIndex(canvasObject, maxzindex+1);
     }
 
     public void UpdateDataItems(int rowNumber)
     {
-      IEnumerable<IDataCapable> idcs = GetAllCanvasObjects().OfType<IDataCapable>();
-      foreach (var idc in idcs)
+      foreach (var idc in GetAllCanvasObjects().OfType<IDataCapable>())
       {
         idc.ParseData(rowNumber);
       }
@@ -378,16 +374,14 @@ namespace SynoDor
     {
       AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(this);
       if (adornerLayer == null) return;
-      var adorner = new RubberbandAdorner(this, _rubberbandSelectionStartPoint);
-      adornerLayer.Add(adorner);
+      adornerLayer.Add(new RubberbandAdorner(this, _rubberbandSelectionStartPoint));
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
     {
       // Arrow keys nudge the selection 1 unit, or 4 with Shift held.
       double step = 1;
-      bool isShiftKeyDown = Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift);
-      if (isShiftKeyDown)
+      if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
         step = 4;
 
       switch (e.Key)

@@ -87,8 +87,7 @@ namespace SynoDor {
 
 		public RectangleResizingAdorner(ACanvasObject canvasObject) : base(canvasObject) {
 			// 2D barcodes get corner thumbs only.
-			bool isBarcode = canvasObject is TwoDBarcodeObject;
-			BuildThumbs(isBarcode);
+			BuildThumbs(canvasObject is TwoDBarcodeObject);
 
 			foreach(Thumb thumb in TheVisualChildren.OfType<Thumb>()) {
 				thumb.DragStarted += ThumbDragStarted;
@@ -99,7 +98,7 @@ namespace SynoDor {
 				thumb.Visibility = canvasObject.ShowResizingNubs ? Visibility.Visible : Visibility.Hidden;
 			}
 
-			SetStyleToDataBound();
+			SetRegularStyle();
 		}
 
 		public override void UnhookEvents() {
@@ -110,7 +109,7 @@ namespace SynoDor {
 			}
 		}
 
-		public void SetStyleToDataBound() {
+		public void SetRegularStyle() {
 			foreach(Thumb thumb in TheVisualChildren.OfType<Thumb>()) {
 				if(thumb is ResizingThumbSquare)
 					thumb.Style = FindResource("ResizingThumbSquare") as Style;
@@ -217,18 +216,18 @@ namespace SynoDor {
 		
 
 		private void SaveResizingThumbPos(Thumb thumb) {
-			ResizingThumbPosition rtb = ResizingThumbPosition.None;
+			ResizingThumbPosition thumbPosition = ResizingThumbPosition.None;
 
-			if(thumb.Equals(_topLeftThumb)) rtb = ResizingThumbPosition.TopLeft;
-			else if(thumb.Equals(_topThumb)) rtb = ResizingThumbPosition.TopCenter;
-			else if(thumb.Equals(_topRightThumb)) rtb = ResizingThumbPosition.TopRight;
-			else if(thumb.Equals(_leftThumb)) rtb = ResizingThumbPosition.MiddleLeft;
-			else if(thumb.Equals(_rightThumb)) rtb = ResizingThumbPosition.MiddleRight;
-			else if(thumb.Equals(_bottomLeftThumb)) rtb = ResizingThumbPosition.BottomLeft;
-			else if (thumb.Equals(_bottomThumb)) rtb = ResizingThumbPosition.BottomCenter;
-			else if(thumb.Equals(_bottomRightThumb)) rtb = ResizingThumbPosition.BottomRight;
+			if(thumb.Equals(_topLeftThumb)) thumbPosition = ResizingThumbPosition.TopLeft;
+			else if(thumb.Equals(_topThumb)) thumbPosition = ResizingThumbPosition.TopCenter;
+			else if(thumb.Equals(_topRightThumb)) thumbPosition = ResizingThumbPosition.TopRight;
+			else if(thumb.Equals(_leftThumb)) thumbPosition = ResizingThumbPosition.MiddleLeft;
+			else if(thumb.Equals(_rightThumb)) thumbPosition = ResizingThumbPosition.MiddleRight;
+			else if(thumb.Equals(_bottomLeftThumb)) thumbPosition = ResizingThumbPosition.BottomLeft;
+			else if (thumb.Equals(_bottomThumb)) thumbPosition = ResizingThumbPosition.BottomCenter;
+			else if(thumb.Equals(_bottomRightThumb)) thumbPosition = ResizingThumbPosition.BottomRight;
 
-			_resizingThumbPosition = rtb;
+			_resizingThumbPosition = thumbPosition;
 		}
 
 		private void ThumbDragStarted(object sender, DragStartedEventArgs args) {
@@ -276,10 +275,10 @@ namespace SynoDor {
 			double fullHorzChange = currentPosition.X - _mouseDownPoint.X;
 			double fullVertChange = currentPosition.Y - _mouseDownPoint.Y;
 
-			double taddWidth = 0;
-			double taddHeight = 0;
-			double taddXOnLeftChange = 0;
-			double taddYOnTopChange = 0;
+			double widthChange = 0;
+			double heightChange = 0;
+			double leftChange = 0;
+			double topChange = 0;
 
 			// Uses the adorned object's rotation for every selected object, so items with a
 			// different rotation follow the same mapping.
@@ -288,25 +287,25 @@ namespace SynoDor {
 			if(resizingDirection.HasFlag(ResizingDirection.Left)) {
 				// Dragging a left edge to the right shrinks the width and moves Left by the same
 				// amount.
-				taddWidth = -fullHorzChange;
-				taddXOnLeftChange = taddWidth;
+				widthChange = -fullHorzChange;
+				leftChange = widthChange;
 			} else if(resizingDirection.HasFlag(ResizingDirection.Right)) {
-				taddWidth = fullHorzChange;
+				widthChange = fullHorzChange;
 			}
 
 			if(resizingDirection.HasFlag(ResizingDirection.Top)) {
-				taddHeight = -fullVertChange;
-				taddYOnTopChange = taddHeight;
+				heightChange = -fullVertChange;
+				topChange = heightChange;
 			} else if(resizingDirection.HasFlag(ResizingDirection.Bottom)) {
-				taddHeight = fullVertChange;
+				heightChange = fullVertChange;
 			}
 
 			foreach (var coResizing in _canvasObjectsForResizing) {
 				//calculating properties for canvas object
-				double newLeft = coResizing.OriginalPositionAsShown.Left - taddXOnLeftChange;
-				double newTop = coResizing.OriginalPositionAsShown.Top - taddYOnTopChange;
-				double newWidth = Math.Max(coResizing.OriginalPositionAsShown.Width + taddWidth, 0);
-				double newHeight = Math.Max(coResizing.OriginalPositionAsShown.Height + taddHeight, 0);
+				double newLeft = coResizing.OriginalPositionAsShown.Left - leftChange;
+				double newTop = coResizing.OriginalPositionAsShown.Top - topChange;
+				double newWidth = Math.Max(coResizing.OriginalPositionAsShown.Width + widthChange, 0);
+				double newHeight = Math.Max(coResizing.OriginalPositionAsShown.Height + heightChange, 0);
 
 
 				//now adjusting
@@ -317,7 +316,7 @@ namespace SynoDor {
 					if (resizingDirection.HasFlag(ResizingDirection.Left)) {
 						// Keeps the right edge where it was: Left becomes right edge minus new
 						// width.
-						newLeft = coResizing.OriginalPositionAsShown.Left - taddHeight +
+						newLeft = coResizing.OriginalPositionAsShown.Left - heightChange +
 						          (coResizing.OriginalPositionAsShown.Width - coResizing.OriginalPositionAsShown.Height);
 					}
 				}
@@ -327,7 +326,7 @@ namespace SynoDor {
 					newWidth = newHeight * coResizing.OriginalPositionAsShown.Width / coResizing.OriginalPositionAsShown.Height;
 					if (resizingDirection.HasFlag(ResizingDirection.Left)) {
 						newLeft = coResizing.OriginalPositionAsShown.Left -
-						          (taddHeight * coResizing.OriginalPositionAsShown.Width / coResizing.OriginalPositionAsShown.Height);
+						          (heightChange * coResizing.OriginalPositionAsShown.Width / coResizing.OriginalPositionAsShown.Height);
 					}
 				}
 
@@ -348,11 +347,11 @@ namespace SynoDor {
 
 
 		//NOTE: this is "degrees" we check the current Canvas Object Degrees, since the other ones are being destroyed...
-		private ResizingDirection GetResizingDirection(ResizingThumbPosition rtb, RotateDegrees degrees) {
+		private ResizingDirection GetResizingDirection(ResizingThumbPosition thumbPosition, RotateDegrees degrees) {
 			ResizingDirection returnVal = ResizingDirection.None;
 			switch(degrees) {
 				case RotateDegrees.None:
-					switch(rtb) {
+					switch(thumbPosition) {
 						case ResizingThumbPosition.TopLeft:
 							returnVal = ResizingDirection.Left | ResizingDirection.Top;
 							break;
@@ -380,7 +379,7 @@ namespace SynoDor {
 					}
 					break;
 				case RotateDegrees.Rotate90:
-					switch(rtb) {
+					switch(thumbPosition) {
 						case ResizingThumbPosition.TopLeft:
 							returnVal = ResizingDirection.Top | ResizingDirection.Right;
 							break;
@@ -408,7 +407,7 @@ namespace SynoDor {
 					}
 					break;
 				case RotateDegrees.Rotate180:
-					switch(rtb) {
+					switch(thumbPosition) {
 						case ResizingThumbPosition.TopLeft:
 							returnVal = ResizingDirection.Right | ResizingDirection.Bottom;
 							break;
@@ -436,7 +435,7 @@ namespace SynoDor {
 					}
 					break;
 				case RotateDegrees.Rotate270:
-					switch(rtb) {
+					switch(thumbPosition) {
 						case ResizingThumbPosition.TopLeft:
 							returnVal = ResizingDirection.Left | ResizingDirection.Bottom;
 							break;

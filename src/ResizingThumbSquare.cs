@@ -3,7 +3,7 @@ using System.Windows.Input;
 
 namespace SynoDor {
 	/// <summary>
-	/// Square side thumb; starts with the data-bound style, which SetStyleToDataBound later
+	/// Square side thumb; starts with the data-bound style, which SetRegularStyle later
 	/// replaces.
 	/// </summary>
 	class ResizingThumbSquare : Thumb {

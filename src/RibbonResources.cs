@@ -149,9 +149,7 @@ namespace SynoDor
                                          Source = theImage
                                      };
 
-            var result = new LineWeight {Weight = weight, LineImage = theImageObject};
-
-            return result;
+            return new LineWeight {Weight = weight, LineImage = theImageObject};
         }
 
         /// <summary>
@@ -193,21 +191,19 @@ namespace SynoDor
 
             dashStyle.Freeze();
 
-            var theResult = CreateImageWithDashStyle(dashStyle);
-
-            return theResult;
+            return CreateImageWithDashStyle(dashStyle);
         }
 
         static LineDash CreateImageWithDashStyle(DashStyle dashStyle)
         {
             // Every dash preview uses the same 3-wide black pen, so the previews differ only in
             // dash pattern.
-            var redPen = new Pen(Brushes.Black, 3) {DashStyle = dashStyle};
+            var blackPen = new Pen(Brushes.Black, 3) {DashStyle = dashStyle};
 
-            redPen.Freeze();
+            blackPen.Freeze();
 
             // The line is 120 long at y = 8, matching the 120 x 16 image that holds it.
-            var theGeometryDrawing = new GeometryDrawing(null, redPen, new LineGeometry(new Point(0, 8), new Point(120, 8)));
+            var theGeometryDrawing = new GeometryDrawing(null, blackPen, new LineGeometry(new Point(0, 8), new Point(120, 8)));
 
             theGeometryDrawing.Freeze();
 
@@ -224,9 +220,7 @@ namespace SynoDor
 
             // The stored DashStyle is the same frozen instance the preview uses, so the chosen
             // style matches what was shown.
-            var result = new LineDash {DashStyle = dashStyle, Image = theImageObject};
-
-            return result;
+            return new LineDash {DashStyle = dashStyle, Image = theImageObject};
         }
     }
 }

@@ -1217,15 +1217,15 @@ namespace SynoDor
             // Font strikethrough
             _window.buttonStrikethrough.IsChecked = bs.FontStrikethroughAllSame && bs.FontStrikethrough == true;
             // Font size
-            double? fontSizeString = null;
+            double? fontSizePoints = null;
             // Size is stored in DIU and shown in rounded points. When FontSizeDIU is null, the
             // null double? prints as an empty string.
-            if (bs.FontSizeDIU.HasValue) fontSizeString = MyMath.DiuToPointSizeRounded(bs.FontSizeDIU.Value);
-            string fontSizeString2 = bs.FontSizeAllSame ? fontSizeString.ToString() : "";
-            _window.FontSizeCombo.Text = fontSizeString2;
+            if (bs.FontSizeDIU.HasValue) fontSizePoints = MyMath.DiuToPointSizeRounded(bs.FontSizeDIU.Value);
+            string fontSizeText = bs.FontSizeAllSame ? fontSizePoints.ToString() : "";
+            _window.FontSizeCombo.Text = fontSizeText;
             // SelectedItem is set only when the size is shared; otherwise just the Text is
             // blanked, leaving the last selected item in place.
-            if (bs.FontSizeAllSame) _window.FontSizeCombo.SelectedItem = fontSizeString2;
+            if (bs.FontSizeAllSame) _window.FontSizeCombo.SelectedItem = fontSizeText;
             // Font name
             string fontNameString = bs.FontNameAllSame ? bs.FontName : "";
             // Font name is only written as text; no list selection is attempted.
@@ -1289,25 +1289,25 @@ namespace SynoDor
             }
 
             // For each barcode tab
-            SetButonsStatesForCodabarTab(bs);
+            SetButtonStatesForCodabarTab(bs);
             // Every tab is refreshed on every call, including hidden ones. A tab whose symbology
             // is not in the selection gets its checkboxes set to false and its text position group
             // cleared.
-            SetButonsStatesForCode11Tab(bs);
-            SetButonsStatesForCode39Tab(bs);
-            SetButonsStatesForCode39ExtendedTab(bs);
-            SetButonsStatesForCode93Tab(bs);
-            SetButonsStatesForCode128Tab(bs);
-            SetButonsStatesForGs1128Tab(bs);
-            SetButonsStatesForStandard2Of5Tab(bs);
-            SetButonsStatesForInterleaved2Of5Tab(bs);
-            SetButonsStatesForMsiPlesseyTab(bs);
-            SetButonsStatesForUpcATab(bs);
-            SetButonsStatesForUpcETab(bs);
-            SetButonsStatesForEan13Tab(bs);
-            SetButonsStatesForEan8Tab(bs);
-            SetButonsStatesForQrCodeTab(bs);
-            SetButonsStatesForDataMatrixTab(bs);
+            SetButtonStatesForCode11Tab(bs);
+            SetButtonStatesForCode39Tab(bs);
+            SetButtonStatesForCode39ExtendedTab(bs);
+            SetButtonStatesForCode93Tab(bs);
+            SetButtonStatesForCode128Tab(bs);
+            SetButtonStatesForGs1128Tab(bs);
+            SetButtonStatesForStandard2Of5Tab(bs);
+            SetButtonStatesForInterleaved2Of5Tab(bs);
+            SetButtonStatesForMsiPlesseyTab(bs);
+            SetButtonStatesForUpcATab(bs);
+            SetButtonStatesForUpcETab(bs);
+            SetButtonStatesForEan13Tab(bs);
+            SetButtonStatesForEan8Tab(bs);
+            SetButtonStatesForQrCodeTab(bs);
+            SetButtonStatesForDataMatrixTab(bs);
 
             // Set back to false so that other events can set button states
             _window.SuppressButtonEvents = false;
@@ -1315,7 +1315,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCodabarTab(ButtonStates bs)
+        private void SetButtonStatesForCodabarTab(ButtonStates bs)
         {
             // For each button on Codabar tab, set controls
 
@@ -1341,7 +1341,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCode11Tab(ButtonStates bs)
+        private void SetButtonStatesForCode11Tab(ButtonStates bs)
         {
             // For each button on Code11 tab, set controls
 
@@ -1392,7 +1392,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCode39Tab(ButtonStates bs)
+        private void SetButtonStatesForCode39Tab(ButtonStates bs)
         {
             // For each button on Code39 tab, set controls
 
@@ -1424,7 +1424,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCode39ExtendedTab(ButtonStates bs)
+        private void SetButtonStatesForCode39ExtendedTab(ButtonStates bs)
         {
             // For each button on Code39 Extended tab, set controls
 
@@ -1456,7 +1456,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCode93Tab(ButtonStates bs)
+        private void SetButtonStatesForCode93Tab(ButtonStates bs)
         {
             // For each button on Code93 tab, set controls
 
@@ -1483,7 +1483,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForCode128Tab(ButtonStates bs)
+        private void SetButtonStatesForCode128Tab(ButtonStates bs)
         {
             // For each button on Code128 tab, set controls
 
@@ -1531,7 +1531,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForGs1128Tab(ButtonStates bs)
+        private void SetButtonStatesForGs1128Tab(ButtonStates bs)
         {
             // For each button on Gs1128 tab, set controls
 
@@ -1577,7 +1577,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForStandard2Of5Tab(ButtonStates bs)
+        private void SetButtonStatesForStandard2Of5Tab(ButtonStates bs)
         {
             // For each button on Standard2Of5 tab, set controls
 
@@ -1609,7 +1609,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForInterleaved2Of5Tab(ButtonStates bs)
+        private void SetButtonStatesForInterleaved2Of5Tab(ButtonStates bs)
         {
             // For each button on Interleaved2Of5 tab, set controls
 
@@ -1643,7 +1643,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForMsiPlesseyTab(ButtonStates bs)
+        private void SetButtonStatesForMsiPlesseyTab(ButtonStates bs)
         {
             // For each button on MsiPlessey tab, set controls
 
@@ -1690,7 +1690,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForUpcATab(ButtonStates bs)
+        private void SetButtonStatesForUpcATab(ButtonStates bs)
         {
             // For each button on UpcA tab, set controls
 
@@ -1723,7 +1723,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForUpcETab(ButtonStates bs)
+        private void SetButtonStatesForUpcETab(ButtonStates bs)
         {
             // For each button on UpcE tab, set controls
 
@@ -1754,7 +1754,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForEan13Tab(ButtonStates bs)
+        private void SetButtonStatesForEan13Tab(ButtonStates bs)
         {
             // For each button on Ean13 tab, set controls
 
@@ -1785,7 +1785,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForEan8Tab(ButtonStates bs)
+        private void SetButtonStatesForEan8Tab(ButtonStates bs)
         {
             // For each button on Ean8 tab, set controls
 
@@ -1799,7 +1799,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForQrCodeTab(ButtonStates bs)
+        private void SetButtonStatesForQrCodeTab(ButtonStates bs)
         {
             // For each button on QrCode tab, set controls
 
@@ -1838,7 +1838,7 @@ namespace SynoDor
 
         // ===================================
 
-        private void SetButonsStatesForDataMatrixTab(ButtonStates bs)
+        private void SetButtonStatesForDataMatrixTab(ButtonStates bs)
         {
             // For each button on Data Matrix tab, set controls
 

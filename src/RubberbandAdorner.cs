@@ -157,12 +157,11 @@ namespace SynoDor
 				if(!(element.DesiredSize.Width >= 0) || !(element.DesiredSize.Height >= 0))
 					continue;
 
-				IdAndRect idAndRect = new IdAndRect
+				_allObjectRects.Add(new IdAndRect
 				{
 					Id	 = i,
 					Rect = element.GetRectRotated()
-				};
-				_allObjectRects.Add(idAndRect);
+				});
 			}
 		}
 
@@ -295,8 +294,7 @@ namespace SynoDor
 
 		private void RemoveAdorner()
 		{
-			AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(_myCanvas);
-			adornerLayer?.Remove(this);
+			AdornerLayer.GetAdornerLayer(_myCanvas)?.Remove(this);
 		}
 
 		protected override int VisualChildrenCount => _visualChildren.Count;

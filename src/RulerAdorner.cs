@@ -37,14 +37,14 @@ namespace SynoDor
 		/// </summary>
 		public static readonly double 	RulerHeight = 22.5;
 
-		public RulerAdorner(ScrollViewer theElementUnder, MyCanvas canvase) : base(theElementUnder)
+		public RulerAdorner(ScrollViewer theElementUnder, MyCanvas canvas) : base(theElementUnder)
 		{
 			// Snapping to device pixels keeps the 1-pixel ticks crisp instead of blurred across
 			// two pixels.
 			SnapsToDevicePixels = true;
 
 			_scroller 		= theElementUnder;
-			_canvas 		= canvase;
+			_canvas 		= canvas;
 			_pen 			= new Pen { Brush = Brushes.Gray, Thickness = 1.0 };
 			_pen.Freeze();
 
@@ -87,14 +87,14 @@ namespace SynoDor
 
 			// This is the pixel distance between adjacent ticks, based on 96 DIPs per inch. For
 			// example, 96 × 1.5 / 16 = 9 pixels.
-			double inchick = (96.0 * zoomRatio) / minor;
+			double tickSpacing = (96.0 * zoomRatio) / minor;
 
 			GuidelineSet guidelineSet = new GuidelineSet();
 
 			guidelineSet.GuidelinesY.Add(RulerHeight + 0.5);
 			guidelineSet.GuidelinesX.Add(RulerHeight + 0.5);
 
-			for(double x = 0.5; x < w; x += inchick)
+			for(double x = 0.5; x < w; x += tickSpacing)
 				guidelineSet.GuidelinesX.Add(x);
 
 			dc.PushGuidelineSet(guidelineSet);
@@ -108,13 +108,13 @@ namespace SynoDor
 
 			// Draw square in the corner
 			dc.DrawRectangle(_rulerBackBrush, null, new Rect(0, 0, RulerHeight, RulerHeight));
-			int digits = Math.Max((int)(_horzOffset / inchick) + 1, 0);
+			int digits = Math.Max((int)(_horzOffset / tickSpacing) + 1, 0);
 			int digitsInit = -digits;
-			double xPos = _horzOffset - inchick * digits * minor ;
+			double xPos = _horzOffset - tickSpacing * digits * minor ;
 			int cnt = 0;
 
 			// Drawing strokes
-			for(double x = xPos; x < w; x += inchick)
+			for(double x = xPos; x < w; x += tickSpacing)
 			{
 				int strokeIndex = 0;
 
@@ -189,29 +189,29 @@ namespace SynoDor
 			if(h <= RulerHeight)
 				return;
 			
-			Rect rctop 			= new Rect(0, 0 + RulerHeight, RulerHeight, h - RulerHeight);
+			Rect rcleft 		= new Rect(0, 0 + RulerHeight, RulerHeight, h - RulerHeight);
 			double zoomRatio 	= _canvas.ZoomRatio;
 
 			int minor = zoomRatio > 2 ? 32 : (zoomRatio > 1 ? 16 : (zoomRatio > 0.75 ? 8 : (zoomRatio > 0.5 ? 4 : zoomRatio > 0.2 ? 2 : 1)));
 
-			double inchick = (96.0 * zoomRatio) / minor;
+			double tickSpacing = (96.0 * zoomRatio) / minor;
 
 			GuidelineSet guidelineSet = new GuidelineSet();
 			guidelineSet.GuidelinesY.Add(RulerHeight + 0.5);
 
-			for(double y = 0.5; y < h; y += inchick)
+			for(double y = 0.5; y < h; y += tickSpacing)
 				guidelineSet.GuidelinesY.Add(y);
 			dc.PushGuidelineSet(guidelineSet);
 
-			dc.DrawRectangle(_rulerBackBrush, null, rctop);
-			dc.DrawLine(_pen, rctop.TopRight, rctop.BottomRight);
+			dc.DrawRectangle(_rulerBackBrush, null, rcleft);
+			dc.DrawLine(_pen, rcleft.TopRight, rcleft.BottomRight);
 
-			int digits = Math.Max((int)(_vertOffset / inchick) + 1, 0);
+			int digits = Math.Max((int)(_vertOffset / tickSpacing) + 1, 0);
 			int digitsInit = -digits;
-			double yPos = _vertOffset - inchick * digits * minor;
+			double yPos = _vertOffset - tickSpacing * digits * minor;
 			int cnt = 0;
 
-			for(double y = yPos; y < h; y += inchick)
+			for(double y = yPos; y < h; y += tickSpacing)
 			{
 				int strokeIndex = 0;
 
