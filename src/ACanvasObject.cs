@@ -149,9 +149,9 @@ internal abstract class ACanvasObject : FrameworkElement
         get => _outlineThickness;
         set
         {
-            // Compared with a tolerance because thickness is a double, and against the pen,
-            // because a new pen starts at thickness 1 while the field starts at 0.
-            if (OutlinePen != null && MyMath.AreEqual(value, OutlinePen.Thickness)) return;
+            // Compared with a tolerance because thickness is a double, and against both the field
+            // and the pen, because a new pen starts at thickness 1 while the field starts at 0.
+            if (OutlinePen != null && MyMath.AreEqual(value, _outlineThickness) && MyMath.AreEqual(value, OutlinePen.Thickness)) return;
             _outlineThickness = value;
             if (OutlinePen == null) OutlinePen = new Pen();
             OutlinePen.Thickness = value;
