@@ -832,7 +832,7 @@ internal abstract class ACanvasObject : FrameworkElement
     public Point GetOffsetForPrint(Size oldSize)
     {
         var newSize = GetObjectSize();
-        return CalculateObjectPositionOffset(oldSize, GetObjectSize(), ReferencePointPosition);
+        return CalculateObjectPositionOffset(oldSize, newSize, ReferencePointPosition);
     }
 
     protected void RefreshRibbonDoButtons()
